@@ -1,0 +1,19 @@
+/*
+ * Thrown when an event subscriber stops a run; it carries no extra data.
+ */
+using System;
+
+namespace Evmeria.Framework.Encryption
+{
+	public class EncryptionAbortedException : Exception
+	{
+		#region Constuctor
+
+		public EncryptionAbortedException() : base()
+                {}
+
+		#endregion Constructor
+
+        
+	}
+}

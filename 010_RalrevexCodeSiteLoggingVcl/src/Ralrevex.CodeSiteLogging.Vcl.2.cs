@@ -1,0 +1,204 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Borland.Delphi;
+using Borland.Vcl.Units;
+
+namespace Ralrevex.CodeSiteLogging.Vcl
+{
+	[TUnitName("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
+	public partial class TAliasDestination : TBaseDestination
+	{
+		protected internal override void Validate()
+		{
+			if (Active && Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(FName, "") == 0)
+			{
+				InvalidDestination("Name");
+			}
+		}
+
+		protected internal override void Clear()
+		{
+			base.Clear();
+			FName = "";
+		}
+
+		protected internal override void ProcessOption([In] string Option, [In] string Value)
+		{
+			if (SysUtils.AnsiSameText(Option, "Name"))
+			{
+				FName = Value;
+			}
+			else
+			{
+				InvalidDestinationOption(Option);
+			}
+		}
+
+		public TAliasDestination([In] TCodeSiteDestination AOwner) : base(AOwner)
+		{
+			FDestName = "Alias";
+		}
+
+		static TAliasDestination()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+		}
+
+		[CLSCompliant(false)]
+		[ComVisible(false)]
+		public class AliasDestinationFactory : TBaseDestination.BaseDestinationFactory
+		{
+			public AliasDestinationFactory()
+			{
+				FInstanceTypeHandle = typeof(TAliasDestination).TypeHandle;
+				FClassParent = TBaseDestination.BaseDestinationFactory.br;
+			}
+
+			static AliasDestinationFactory()
+			{
+				bw = new TAliasDestination.AliasDestinationFactory();
+				RuntimeHelpers.RunClassConstructor(typeof(TAliasDestination).TypeHandle);
+			}
+
+			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
+			{
+				object result = new TAliasDestination(AOwner);
+				return result;
+			}
+		}
+
+		public override void Assign(MarshalByRefObject Source)
+		{
+			base.Assign(Source);
+			if (Source is TAliasDestination)
+			{
+				Name = (Source as TAliasDestination).Name;
+			}
+		}
+
+		public override string AsString()
+		{
+			string result = "";
+			if (Active)
+			{
+				result = SysUtils.Format("%s[Name=%s]", new object[]
+				{
+					FDestName,
+					Name
+				});
+			}
+			return result;
+		}
+
+		public void SetName([In] string Value)
+		{
+			if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(FName, Value) != 0)
+			{
+				FName = Value;
+				Changed();
+			}
+		}
+
+		[Browsable(true)]
+		public string Name
+		{
+			get
+			{
+				return FName;
+			}
+			[param: In]
+			set
+			{
+				SetName(value);
+			}
+		}
+	}
+
+	[TUnitName("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
+	public class TTcpDestination : TNetworkDestination
+	{
+		protected internal override void Clear()
+		{
+			base.Clear();
+			FPort = 3434;
+		}
+
+		public TTcpDestination([In] TCodeSiteDestination AOwner) : base(AOwner)
+		{
+			FDestName = "TCP";
+		}
+
+		static TTcpDestination()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+		}
+
+		[ComVisible(false)]
+		[CLSCompliant(false)]
+		public class TcpDestinationFactory : TNetworkDestination.NetworkDestinationFactory
+		{
+			public TcpDestinationFactory()
+			{
+				FInstanceTypeHandle = typeof(TTcpDestination).TypeHandle;
+				FClassParent = TNetworkDestination.NetworkDestinationFactory.bu;
+			}
+
+			static TcpDestinationFactory()
+			{
+				bx = new TTcpDestination.TcpDestinationFactory();
+				RuntimeHelpers.RunClassConstructor(typeof(TTcpDestination).TypeHandle);
+			}
+
+			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
+			{
+				object result = new TTcpDestination(AOwner);
+				return result;
+			}
+		}
+	}
+
+	[TUnitName("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
+	public class TUdpDestination : TNetworkDestination
+	{
+		protected internal override void Clear()
+		{
+			base.Clear();
+			FPort = 3435;
+		}
+
+		public TUdpDestination([In] TCodeSiteDestination AOwner) : base(AOwner)
+		{
+			FDestName = "UDP";
+		}
+
+		static TUdpDestination()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+		}
+
+		[ComVisible(false)]
+		[CLSCompliant(false)]
+		public class UdpDestinationFactory : TNetworkDestination.NetworkDestinationFactory
+		{
+			public UdpDestinationFactory()
+			{
+				FInstanceTypeHandle = typeof(TUdpDestination).TypeHandle;
+				FClassParent = TNetworkDestination.NetworkDestinationFactory.bu;
+			}
+
+			static UdpDestinationFactory()
+			{
+				bz = new TUdpDestination.UdpDestinationFactory();
+				RuntimeHelpers.RunClassConstructor(typeof(TUdpDestination).TypeHandle);
+			}
+
+			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
+			{
+				object result = new TUdpDestination(AOwner);
+				return result;
+			}
+		}
+	}
+}

@@ -1,0 +1,1228 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+using System.Reflection;
+using Borland.Vcl;
+using Borland.Delphi;
+using Ralrevex.CodeSiteLogging.Vcl.Units;
+
+namespace Ralrevex.CodeSiteLogging.Vcl
+{
+	/// <summary>Class type for Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties</summary>
+	[Borland.Delphi.TUnitNameAttribute("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
+	public partial class TCodeSiteProperties : Component, System.IDisposable, Borland.Vcl.IComponentHooks, Borland.Vcl.IPersistent
+	{
+		[System.CLSCompliant(false)]
+		[System.Runtime.InteropServices.ComVisible(false)]
+		public partial class PropertiesMetaclass : Borland.Delphi.ObjectClass
+		{
+			public PropertiesMetaclass()
+			{
+				FInstanceTypeHandle = typeof(TCodeSiteProperties).TypeHandle;
+			}
+#pragma warning restore
+
+#pragma warning disable
+			static PropertiesMetaclass()
+			{
+				cl = new TCodeSiteProperties.PropertiesMetaclass();
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCodeSiteProperties).TypeHandle);
+			}
+#pragma warning restore
+
+			public virtual object CreateInstance(Component AOwner)
+			{
+				object result = ((object)new TCodeSiteProperties(AOwner));
+				return result;
+			}
+#pragma warning restore
+
+#pragma warning disable
+			protected internal virtual void UpdateRegistry(bool @Register, [In] string @ClassID, [In] string @ProgID)
+			{
+				Borland.Vcl.TComponentHelper.UpdateRegistry(this, Register, ClassID, ProgID);
+			}
+#pragma warning restore
+		}
+
+		internal void SendMsgHandler(object Sender, TCodeSiteMsgData MsgData, ref bool Handled)
+		{
+			if (FOnSendMsg != null)
+			{
+				FOnSendMsg(Sender, MsgData, ref Handled);
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void ReadDestinationDetails(Borland.Vcl.TReader Reader)
+		{
+			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination NewDest = new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination(TComponentHelper.get_Owner(this));
+			NewDest.Name = Units.CodeSiteLogging.GetNewComponentName(TComponentHelper.get_Owner(this), "CSDestination", false);
+			NewDest.AsString = Reader.ReadString();
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void ReadOldStringProperty(Borland.Vcl.TReader Reader)
+		{
+			Reader.ReadString();
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void ReadOldIntegerProperty(Borland.Vcl.TReader Reader)
+		{
+			Reader.ReadInteger();
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination GetDestination()
+		{
+			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination Result = default(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination);
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				Result = FDestination;
+			}
+			else
+			{
+				Result = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Destination;
+			}
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void SetDestination([In] Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination Value)
+		{
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				if (!object.Equals((object)FDestination, (object)Value))
+				{
+					FDestination = Value;
+					if (Value != null)
+					{
+						Value.FreeNotification(this);
+					}
+				}
+			}
+			else
+			{
+				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Destination = Value;
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal bool GetEnabled()
+		{
+			bool Result = (bool)(0 != 0);
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				Result = FEnabled;
+			}
+			else
+			{
+				Result = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Enabled;
+			}
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void SetEnabled(bool Value)
+		{
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				FEnabled = Value;
+			}
+			else
+			{
+				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Enabled = Value;
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal string GetCategory()
+		{
+			string result = default(string);
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				result = FCategory;
+			}
+			else
+			{
+				result = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Category;
+			}
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void SetCategory([In] string Value)
+		{
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				FCategory = Value;
+			}
+			else
+			{
+				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Category = Value;
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal Borland.Vcl.TColor GetCategoryColor()
+		{
+			Borland.Vcl.TColor result = default(Borland.Vcl.TColor);
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				result = FCategoryColor;
+			}
+			else
+			{
+				result = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.CategoryColor;
+			}
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void SetCategoryColor(Borland.Vcl.TColor Value)
+		{
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				FCategoryColor = Value;
+			}
+			else
+			{
+				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.CategoryColor = Value;
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal Borland.Vcl.TColor GetCategoryFontColor()
+		{
+			Borland.Vcl.TColor result = default(Borland.Vcl.TColor);
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				result = FCategoryFontColor;
+			}
+			else
+			{
+				result = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.CategoryFontColor;
+			}
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void SetCategoryFontColor(Borland.Vcl.TColor Value)
+		{
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				FCategoryFontColor = Value;
+			}
+			else
+			{
+				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.CategoryFontColor = Value;
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal string GetDateTimeFormat()
+		{
+			string result = default(string);
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				result = FDateTimeFormat;
+			}
+			else
+			{
+				result = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.DateTimeFormat;
+			}
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		internal void SetDateTimeFormat([In] string Value)
+		{
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
+			{
+				FDateTimeFormat = Value;
+			}
+			else
+			{
+				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.DateTimeFormat = Value;
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void DefineProperties(Borland.Vcl.TFiler Filer)
+		{
+			TComponentHelper.DefineProperties(this, Filer);
+			Filer.DefineProperty(((string)("DestinationDetails")), new TReaderProc(this.ReadDestinationDetails), null, (bool)(0 != 0));
+			Filer.DefineProperty(((string)("HexNumPrefix")), new TReaderProc(this.ReadOldStringProperty), null, (bool)(0 != 0));
+			Filer.DefineProperty(((string)("HexViewWidth")), new TReaderProc(this.ReadOldIntegerProperty), null, (bool)(0 != 0));
+			Filer.DefineProperty(((string)("QuoteChar")), new TReaderProc(this.ReadOldStringProperty), null, (bool)(0 != 0));
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IPersistent.DefineProperties(Borland.Vcl.TFiler Filer)
+		{
+			this.DefineProperties(Filer);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void Notification(Component AComponent, Borland.Vcl.TOperation Operation)
+		{
+			TComponentHelper.Notification(this, AComponent, Operation);
+			if ((Operation == Borland.Vcl.TOperation.opRemove) && object.Equals((object)AComponent, (object)Destination))
+			{
+				Destination = null;
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.Notification(Component AComponent, Borland.Vcl.TOperation Operation)
+		{
+			this.Notification(AComponent, Operation);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void SetOnSendMsg(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent Value)
+		{
+			FOnSendMsg = Value;
+			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) == 0)
+			{
+				if (FOnSendMsg != null)
+				{
+					Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.set_OnSendMsg(new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent(this.SendMsgHandler));
+				}
+				else
+				{
+					Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.set_OnSendMsg(null);
+				}
+			}
+		}
+#pragma warning restore
+
+		static TCodeSiteProperties()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+		}
+
+		public TCodeSiteProperties(Component AOwner)
+		{
+			TComponentHelper.Create(this, AOwner);
+			FDestination = null;
+			FEnabled = true;
+			FCategory = "";
+			FCategoryColor = (Borland.Vcl.TColor)0xFFFFFF;
+			FCategoryFontColor = 0;
+			FDateTimeFormat = "";
+		}
+
+		public virtual void Dispose()
+		{
+			if (!Disposed_)
+			{
+				if (FOnSendMsg != null)
+				{
+					Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.set_OnSendMsg(null);
+				}
+				base.Dispose();
+				Disposed_ = true;
+			}
+		}
+
+		public Ralrevex.CodeSiteLogging.Vcl.TCodeSiteAboutInfo get_About()
+		{
+			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteAboutInfo result = FAboutInfo;
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void set_About(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteAboutInfo Value)
+		{
+			FAboutInfo = Value;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public bool stored_About()
+		{
+			bool Result = (bool)(0 != 0);
+			return Result;
+		}
+#pragma warning restore
+
+		[DefaultValue((short) -1)]
+		[Browsable(true)]
+		public bool Enabled
+		{
+			get
+			{
+				bool get_EnabledResult = GetEnabled();
+				return get_EnabledResult;
+			}
+			set
+			{
+				SetEnabled(value);
+			}
+		}
+#pragma warning restore
+
+		[Browsable(true)]
+		public string Category
+		{
+			get
+			{
+				string get_CategoryResult = GetCategory();
+				return get_CategoryResult;
+			}
+			[param: In]
+			set
+			{
+				SetCategory(value);
+			}
+		}
+#pragma warning restore
+
+		[Browsable(true)]
+		[DefaultValue(0xFFFFFF)]
+		public Borland.Vcl.TColor CategoryColor
+		{
+			get
+			{
+				Borland.Vcl.TColor get_CategoryColorResult = GetCategoryColor();
+				return get_CategoryColorResult;
+			}
+			set
+			{
+				SetCategoryColor(value);
+			}
+		}
+#pragma warning restore
+
+		[DefaultValue(0)]
+		[Browsable(true)]
+		public Borland.Vcl.TColor CategoryFontColor
+		{
+			get
+			{
+				Borland.Vcl.TColor get_CategoryFontColorResult = GetCategoryFontColor();
+				return get_CategoryFontColorResult;
+			}
+			set
+			{
+				SetCategoryFontColor(value);
+			}
+		}
+#pragma warning restore
+
+		[Browsable(true)]
+		public string DateTimeFormat
+		{
+			get
+			{
+				string get_DateTimeFormatResult = GetDateTimeFormat();
+				return get_DateTimeFormatResult;
+			}
+			[param: In]
+			set
+			{
+				SetDateTimeFormat(value);
+			}
+		}
+#pragma warning restore
+
+		[Browsable(true)]
+		public Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination Destination
+		{
+			get
+			{
+				Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination get_DestinationResult = GetDestination();
+				return get_DestinationResult;
+			}
+			set
+			{
+				SetDestination(value);
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+		public Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent get_OnSendMsg()
+		{
+			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent result = FOnSendMsg;
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+		public void set_OnSendMsg(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent Value)
+		{
+			SetOnSendMsg(Value);
+		}
+#pragma warning restore
+
+		public event TCodeSiteSendMsgEvent OnSendMsg
+		{
+			[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+			add
+			{
+				this.set_OnSendMsg(value);
+			}
+			remove
+			{
+				this.set_OnSendMsg((global::Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent)System.Delegate.Remove(this.get_OnSendMsg(), value));
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[return: TComponentName()]
+		protected internal string GetName()
+		{
+			return TComponentHelper.GetName(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[return: TComponentName()]
+		public string get_Name()
+		{
+			string result = GetName();
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void SetName([In] [TComponentName()] string NewName)
+		{
+			TComponentHelper.SetName(this, NewName);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.SetName(string NewName)
+		{
+			this.SetName(NewName);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void set_Name([In] [TComponentName()] string NewName)
+		{
+			SetName(NewName);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public bool stored_Name()
+		{
+			bool result = TComponentHelper.stored_Name(this);
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[return: Borland.Vcl.Variant]
+		protected internal object GetTag()
+		{
+			return TComponentHelper.GetTag(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[Browsable(true)]
+		[Borland.Vcl.Variant]
+		public object Tag
+		{
+			[return: Borland.Vcl.Variant]
+			get
+			{
+				object get_TagResult = GetTag();
+				return get_TagResult;
+			}
+			[param: Borland.Vcl.Variant]
+			set
+			{
+				SetTag(value);
+			}
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal void SetTag([Borland.Vcl.Variant] object Value)
+		{
+			TComponentHelper.SetTag(this, Value);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal void ChangeName([In] [TComponentName()] string NewName)
+		{
+			TComponentHelper.ChangeName(this, NewName);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void GetChildren(TGetChildProc Proc, Component Root)
+		{
+			TComponentHelper.GetChildren(this, Proc, Root);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.GetChildren(TGetChildProc Proc, Component Root)
+		{
+			this.GetChildren(Proc, Root);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual Component GetChildOwner()
+		{
+			return TComponentHelper.GetChildOwner(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		Component Borland.Vcl.IComponentHooks.GetChildOwner()
+		{
+			Component Result = this.GetChildOwner();
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual Component GetChildParent()
+		{
+			return TComponentHelper.GetChildParent(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		Component Borland.Vcl.IComponentHooks.GetChildParent()
+		{
+			Component Result = this.GetChildParent();
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual System.MarshalByRefObject GetOwner()
+		{
+			return TComponentHelper.GetOwner(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		System.MarshalByRefObject Borland.Vcl.IPersistent.GetOwner()
+		{
+			System.MarshalByRefObject Result = this.GetOwner();
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal TComponentSite GetSiteObject()
+		{
+			return TComponentHelper.GetSiteObject(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal void HandleDisposed(object Sender, EventArgs Args)
+		{
+			TComponentHelper.HandleDisposed(this, Sender, Args);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void Loaded()
+		{
+			TComponentHelper.Loaded(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.Loaded()
+		{
+			this.Loaded();
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void PaletteCreated()
+		{
+			TComponentHelper.PaletteCreated(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.PaletteCreated()
+		{
+			this.PaletteCreated();
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void ReadState(Borland.Vcl.TReader Reader)
+		{
+			TComponentHelper.ReadState(this, Reader);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.ReadState(Borland.Vcl.TReader Reader)
+		{
+			this.ReadState(Reader);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal void SetAncestor(bool Value)
+		{
+			TComponentHelper.SetAncestor(this, Value);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal void SetDesigning(bool Value, [DefaultParameterValue(true)] bool SetChildren)
+		{
+			TComponentHelper.SetDesigning(this, Value, SetChildren);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal void SetInline(bool Value)
+		{
+			TComponentHelper.SetInline(this, Value);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal void SetDesignInstance(bool Value)
+		{
+			TComponentHelper.SetDesignInstance(this, Value);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void SetChildOrder(Component Child, int Order)
+		{
+			TComponentHelper.SetChildOrder(this, Child, Order);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.SetChildOrder(Component Child, int Order)
+		{
+			this.SetChildOrder(Child, Order);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void Updating()
+		{
+			TComponentHelper.Updating(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.Updating()
+		{
+			this.Updating();
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void Updated()
+		{
+			TComponentHelper.Updated(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.Updated()
+		{
+			this.Updated();
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void ValidateRename(Component AComponent, [In] string CurName, [In] string NewName)
+		{
+			TComponentHelper.ValidateRename(this, AComponent, CurName, NewName);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.ValidateRename(Component AComponent, string CurName, string NewName)
+		{
+			this.ValidateRename(AComponent, CurName, NewName);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void ValidateContainer(Component AComponent)
+		{
+			TComponentHelper.ValidateContainer(this, AComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.ValidateContainer(Component AComponent)
+		{
+			this.ValidateContainer(AComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void ValidateInsert(Component AComponent)
+		{
+			TComponentHelper.ValidateInsert(this, AComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.ValidateInsert(Component AComponent)
+		{
+			this.ValidateInsert(AComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void WriteState(Borland.Vcl.TWriter Writer)
+		{
+			TComponentHelper.WriteState(this, Writer);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IComponentHooks.WriteState(Borland.Vcl.TWriter Writer)
+		{
+			this.WriteState(Writer);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void DestroyComponents()
+		{
+			TComponentHelper.DestroyComponents(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void Destroying()
+		{
+			TComponentHelper.Destroying(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public virtual bool ExecuteAction(Borland.Vcl.TBasicAction Action)
+		{
+			bool Result = TComponentHelper.ExecuteAction(this, Action);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public Component FindComponent([In] string AName)
+		{
+			Component Result = TComponentHelper.FindComponent(this, AName);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void FreeNotification(Component AComponent)
+		{
+			TComponentHelper.FreeNotification(this, AComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void RemoveFreeNotification(Component AComponent)
+		{
+			TComponentHelper.RemoveFreeNotification(this, AComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public Borland.Vcl.TComponentEnumerator GetEnumerator()
+		{
+			Borland.Vcl.TComponentEnumerator Result = TComponentHelper.GetEnumerator(this);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public virtual Component GetParentComponent()
+		{
+			Component Result = TComponentHelper.GetParentComponent(this);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public virtual string GetNamePath()
+		{
+			string Result = TComponentHelper.GetNamePath(this);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public virtual bool HasParent()
+		{
+			bool Result = TComponentHelper.HasParent(this);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void InsertComponent(Component AComponent)
+		{
+			TComponentHelper.InsertComponent(this, AComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void RemoveComponent(Component AComponent)
+		{
+			TComponentHelper.RemoveComponent(this, AComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public virtual void SetParentComponent(Component Value)
+		{
+			TComponentHelper.SetParentComponent(this, Value);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void SetSubComponent(bool IsSubComponent)
+		{
+			TComponentHelper.SetSubComponent(this, IsSubComponent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public virtual bool UpdateAction(Borland.Vcl.TBasicAction Action)
+		{
+			bool Result = TComponentHelper.UpdateAction(this, Action);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public bool IsImplementorOf([In] [Borland.Delphi.IInterface] object I)
+		{
+			bool Result = TComponentHelper.IsImplementorOf(this, I);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public bool ReferenceInterface([In] [Borland.Delphi.IInterface] object I, Borland.Vcl.TOperation Operation)
+		{
+			bool Result = TComponentHelper.ReferenceInterface(this, I, Operation);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public static void ChangeComponentName(Component Instance, [In] string NewName)
+		{
+			TComponentHelper.ChangeComponentName(Instance, NewName);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public static void SetComponentParent(Component Instance, Component Parent)
+		{
+			TComponentHelper.SetComponentParent(Instance, Parent);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		protected internal virtual void AssignTo(System.MarshalByRefObject Dest)
+		{
+			TPersistentHelper.AssignTo(this, Dest);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		void Borland.Vcl.IPersistent.AssignTo(System.MarshalByRefObject Dest)
+		{
+			this.AssignTo(Dest);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public virtual void Assign(System.MarshalByRefObject Source)
+		{
+			TPersistentHelper.Assign(this, Source);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public virtual Borland.Vcl.IDesignerNotify GetRootDesigner()
+		{
+			Borland.Vcl.IDesignerNotify Result = TPersistentHelper.GetRootDesigner(this);
+			return Result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void Free()
+		{
+			TObjectHelper.Free(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[return: TAliasType(typeof(Borland.Delphi.ObjectClass))]
+		public Borland.Delphi.ObjectClass ClassType()
+		{
+			return Borland.Delphi.TObjectHelper.ClassType(this);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[TMethod(4u)]
+		public static string ClassName(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self)
+		{
+			string result = TObjectHelper.ClassName(Self);
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[TMethod(4u)]
+		public static bool ClassNameIs(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, [In] string Name)
+		{
+			bool result = TObjectHelper.ClassNameIs(Self, Name);
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[TMethod(4u)]
+		[return: TAliasType(typeof(Borland.Delphi.ObjectClass))]
+		public static Borland.Delphi.ObjectClass ClassParent(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self)
+		{
+			return Borland.Delphi.TObjectHelper.ClassParent(Self);
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[TMethod(4u)]
+		public static System.Type ClassInfo(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self)
+		{
+			System.Type result = TObjectHelper.ClassInfo(Self);
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[TMethod(4u)]
+		public static bool InheritsFrom(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, Borland.Delphi.ObjectClass AClass)
+		{
+			bool result = TObjectHelper.InheritsFrom(Self, AClass);
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[TMethod(4u)]
+		public static MemberInfo MethodAddress(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, [In] string AName)
+		{
+			MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		[TMethod(4u)]
+		public static string MethodName(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, MemberInfo ACode)
+		{
+			string result = TObjectHelper.MethodName(Self, ACode);
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public object FieldAddress([In] string AName)
+		{
+			object result = TObjectHelper.FieldAddress(this, AName);
+			return result;
+		}
+#pragma warning restore
+
+#pragma warning disable
+		public void Dispatch(ref object Message)
+		{
+			TObjectHelper.Dispatch(this, ref Message);
+		}
+#pragma warning restore
+	}
+
+	/// <summary>Class type for Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject</summary>
+	[Borland.Delphi.TUnitNameAttribute("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
+	public partial class TCSGlobalObject : TCodeSiteProperties
+	{
+		[System.Runtime.InteropServices.ComVisible(false)]
+		[System.CLSCompliant(false)]
+		public partial class GlobalObjectMetaclass : Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass
+		{
+			public GlobalObjectMetaclass()
+			{
+				FInstanceTypeHandle = typeof(Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject).TypeHandle;
+				FClassParent = Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass.cl;
+			}
+#pragma warning restore
+
+#pragma warning disable
+			static GlobalObjectMetaclass()
+			{
+				cm = new Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject.GlobalObjectMetaclass();
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject).TypeHandle);
+			}
+#pragma warning restore
+
+#pragma warning disable
+			public override object CreateInstance(Component AOwner)
+			{
+				object result = ((object)new Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject(AOwner));
+				return result;
+			}
+#pragma warning restore
+		}
+#pragma warning restore
+
+#pragma warning disable
+		static TCSGlobalObject()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+		}
+#pragma warning restore
+
+		public TCSGlobalObject(Component AOwner)
+			:base(AOwner)
+		{
+		}
+	}
+
+	/// <summary>Class type for Ralrevex.CodeSiteLogging.Vcl.TCSObject</summary>
+	[Borland.Delphi.TUnitNameAttribute("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
+	public partial class TCSObject : TCodeSiteLogger
+	{
+		[System.CLSCompliant(false)]
+		[System.Runtime.InteropServices.ComVisible(false)]
+		public partial class CSObjectMetaclass : Ralrevex.CodeSiteLogging.Vcl.TCodeSiteLogger.LoggerMetaclass
+		{
+			public CSObjectMetaclass()
+			{
+				FInstanceTypeHandle = typeof(Ralrevex.CodeSiteLogging.Vcl.TCSObject).TypeHandle;
+				FClassParent = Ralrevex.CodeSiteLogging.Vcl.TCodeSiteLogger.LoggerMetaclass.ca;
+			}
+#pragma warning restore
+
+#pragma warning disable
+			static CSObjectMetaclass()
+			{
+				cn = new Ralrevex.CodeSiteLogging.Vcl.TCSObject.CSObjectMetaclass();
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCSObject).TypeHandle);
+			}
+#pragma warning restore
+
+#pragma warning disable
+			public override object CreateInstance(Component AOwner)
+			{
+				object result = ((object)new Ralrevex.CodeSiteLogging.Vcl.TCSObject(AOwner));
+				return result;
+			}
+#pragma warning restore
+		}
+#pragma warning restore
+
+#pragma warning disable
+		static TCSObject()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+		}
+#pragma warning restore
+
+		public TCSObject(Component AOwner)
+			:base(AOwner)
+		{
+		}
+	}
+
+	/// <summary>Class type for Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject</summary>
+	[Borland.Delphi.TUnitNameAttribute("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
+	public partial class TCodeSiteObject : TCodeSiteLogger
+	{
+		[System.CLSCompliant(false)]
+		[System.Runtime.InteropServices.ComVisible(false)]
+		public partial class CodeSiteObjectMetaclass : Ralrevex.CodeSiteLogging.Vcl.TCodeSiteLogger.LoggerMetaclass
+		{
+			public CodeSiteObjectMetaclass()
+			{
+				FInstanceTypeHandle = typeof(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject).TypeHandle;
+				FClassParent = Ralrevex.CodeSiteLogging.Vcl.TCodeSiteLogger.LoggerMetaclass.ca;
+			}
+#pragma warning restore
+
+#pragma warning disable
+			static CodeSiteObjectMetaclass()
+			{
+				co = new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject.CodeSiteObjectMetaclass();
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject).TypeHandle);
+			}
+#pragma warning restore
+
+#pragma warning disable
+			public override object CreateInstance(Component AOwner)
+			{
+				object result = ((object)new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject(AOwner));
+				return result;
+			}
+#pragma warning restore
+		}
+#pragma warning restore
+
+#pragma warning disable
+		static TCodeSiteObject()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+		}
+#pragma warning restore
+
+		public TCodeSiteObject(Component AOwner)
+			:base(AOwner)
+		{
+		}
+	}
+}

@@ -29,3 +29,27 @@ namespace Evmeria.Tests
         }
     }
 }
+
+namespace Evmeria.Tests
+{
+    /// <summary>Mono's local event log store, from MONO_EVENTLOG_TYPE=local:&lt;folder&gt;.</summary>
+    public static class EventLogStore
+    {
+        public static string Folder
+        {
+            get
+            {
+                string type = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") ?? "";
+                if (!type.StartsWith("local:"))
+                    throw new InvalidOperationException("Run the tests with MONO_EVENTLOG_TYPE=local:<folder>");
+                return type.Substring("local:".Length);
+            }
+        }
+
+        /// <summary>Creates a log's folder, as the installer does on Windows (Mono's store can't set an overflow policy).</summary>
+        public static void CreateLog(string logName)
+        {
+            Directory.CreateDirectory(Path.Combine(Folder, logName));
+        }
+    }
+}

@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Reflection;
 
 namespace Evmeria.Tests
 {
@@ -13,8 +14,12 @@ namespace Evmeria.Tests
             config.AppSettings.Settings.Remove(key);
             if (value != null)
                 config.AppSettings.Settings.Add(key, value);
-            config.Save(ConfigurationSaveMode.Modified);
+            // Full: Mono's Modified mode does not save the removal of the last key.
+            config.Save(ConfigurationSaveMode.Full);
             System.Configuration.ConfigurationManager.RefreshSection("appSettings");
+            // Mono's RefreshSection does nothing: its config system keeps the file it read first until its cache is dropped.
+            object system = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
         }
     }
 

@@ -44,9 +44,9 @@ namespace Evmeria.Framework.Encryption
 
             try
             {
-                Logging.LogVariable(this, plaintextFilename, "plaintextFilename");
-                Logging.LogVariable(this, ciphertextFilename, "ciphertextFilename");
-                Logging.LogVariable(this, configFilename, "configFilename");
+                Logging.LogVariable(this, "plaintextFilename", plaintextFilename);
+                Logging.LogVariable(this, "ciphertextFilename", ciphertextFilename);
+                Logging.LogVariable(this, "configFilename", configFilename);
 
                 if (!System.IO.File.Exists(plaintextFilename))
                 {
@@ -111,8 +111,8 @@ namespace Evmeria.Framework.Encryption
 
             try
             {
-                Logging.LogVariable(this, plaintextFilename, "plaintextFilename");
-                Logging.LogVariable(this, ciphertextFilename, "ciphertextFilename");
+                Logging.LogVariable(this, "plaintextFilename", plaintextFilename);
+                Logging.LogVariable(this, "ciphertextFilename", ciphertextFilename);
 
                 if (!System.IO.File.Exists(plaintextFilename))
                 {

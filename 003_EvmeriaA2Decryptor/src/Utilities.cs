@@ -17,7 +17,7 @@ namespace Evmeria.A2.Decryptor
             {
                 string ret = Configuration.GetAppSettingAsString("PrivateKey", string.Empty);
                 // Returns a path under the application's App_Data folder, not the key text itself.
-                return AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "App_Data\\" + ret;
+                return Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "App_Data\\" + ret);
             }
         }
 

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using Evmeria.Framework.Diagnostics;
 using Evmeria.Tests;
+using Evmeria.Tests.CodeSiteLogging;
+using Ralrevex.CodeSiteLogging;
 using Xunit;
 
 namespace Evmeria.Tests.Framework
@@ -36,6 +38,42 @@ namespace Evmeria.Tests.Framework
             string[] lines = File.ReadAllLines(Path.Combine(folder, appName + ".log"));
             Assert.Single(lines);
             Assert.EndsWith("\tWarning\tdisk nearly full", lines[0]);
+        }
+
+        [Fact]
+        public void InitialiseForExe_WithDispatcher_SendsThroughCodeSiteToNumberedLogFile()
+        {
+            string folder = TempFolder.Create();
+            AppSettings.Set("logging.Folder", folder);
+            AppSettings.Set("logging.Level", "2");
+            bool enabled = CodeSite.Enabled;
+            using (var dispatcher = new FrameListener())
+            {
+                CodeSite.ConnectUsingTcp("127.0.0.1", dispatcher.Port);
+                CodeSite.Enabled = true;
+                try
+                {
+                    Logging.InitialiseForExe();
+                    Logging.LogWarning(this, "disk nearly full");
+                    Logging.LogInformation(this, "not at Warning");
+                }
+                finally
+                {
+                    CodeSite.UseCodeSiteManagerConnection();
+                    CodeSite.Destination = null;
+                    CodeSite.Enabled = enabled;
+                    Logging.LogWriterList.Clear();
+                    AppSettings.Set("logging.Folder", null);
+                    AppSettings.Set("logging.Level", null);
+                }
+
+                string appName = Path.GetFileNameWithoutExtension(Environment.GetCommandLineArgs()[0]);
+                var frames = dispatcher.Frames;
+                Assert.Contains(appName + ".0.csl", frames.Single(f => f["MsgType"] == "91")["MsgText"]);
+                var message = frames.Single(f => f["MsgType"] != "91" && f["MsgType"] != "92");
+                Assert.Equal("1", message["MsgType"]);
+                Assert.Equal("disk nearly full", message["MsgText"]);
+            }
         }
 
         [Fact]

@@ -165,9 +165,8 @@ namespace Evmeria.Tests.A2Server
 
             string storeFile = Post(Send(service, Data(10), 10), "report.csv");
 
-            for (int i = 0; i < 100 && !File.Exists(output); i++)
+            for (int i = 0; i < 100 && !(File.Exists(output) && File.ReadAllText(output).EndsWith("\n")); i++)
                 Thread.Sleep(100);
-            Thread.Sleep(100);
             Assert.Equal(storeFile + ",10,P01", File.ReadAllText(output).Trim());
         }
 
@@ -217,9 +216,7 @@ namespace Evmeria.Tests.A2Server
         [Fact]
         public void Logging_FileAndEventLogFollowTheirLevels()
         {
-            // As the start steps do: the event log's folder in Mono's local store.
-            string store = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE").Substring("local:".Length);
-            Directory.CreateDirectory(Path.Combine(store, "Evmeria.A2.Service"));
+            EventLogStore.CreateLog("Evmeria.A2.Service");
             Set("FileLogLevel", "3");
             Set("CodeSiteLogLevel", "1");
             string wrongToken = Guid.NewGuid().ToString("B");

@@ -80,6 +80,25 @@ namespace Evmeria.Tests.CodeSiteLogging
         }
 
         [Fact]
+        public void CopyDataConnection_ReachesTheDispatcherThroughItsWindow()
+        {
+            string port = Environment.GetEnvironmentVariable("CODESITE_DISPATCHER_PORT");
+            Environment.SetEnvironmentVariable("CODESITE_DISPATCHER_PORT", dispatcher.Port.ToString());
+            try
+            {
+                CodeSite.ConnectUsingCopyData();
+                CodeSite.Send("through the window");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CODESITE_DISPATCHER_PORT", port);
+            }
+
+            Assert.Equal("91", dispatcher.Frames[0]["MsgType"]);
+            Assert.Equal("through the window", Last()["MsgText"]);
+        }
+
+        [Fact]
         public void SendError_SendsTypeError()
         {
             CodeSite.SendError("failed {0}", 3);

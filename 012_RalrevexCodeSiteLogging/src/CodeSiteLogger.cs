@@ -244,7 +244,7 @@ namespace Ralrevex.CodeSiteLogging {
         }
 
         public void Send(int msgType, string msg, uint value, bool asHex) {
-            SendValue(msgType, msg, asHex ? "$" + value.ToString("X") : value.ToString());
+            SendValue(msgType, msg, NumberText(value, asHex));
         }
 
         public void Send(int msgType, string msg, long value) {
@@ -256,7 +256,7 @@ namespace Ralrevex.CodeSiteLogging {
         }
 
         public void Send(int msgType, string msg, ulong value, bool asHex) {
-            SendValue(msgType, msg, asHex ? "$" + value.ToString("X") : value.ToString());
+            SendValue(msgType, msg, NumberText(value, asHex));
         }
 
         public void Send(int msgType, string msg, float value) {
@@ -290,6 +290,11 @@ namespace Ralrevex.CodeSiteLogging {
         }
 
         /// <summary>"Msg = True"; no " =" is added when Msg already ends in '=' or ':'.</summary>
+        /// <summary>Decimal, or hexadecimal with a leading $.</summary>
+        private static string NumberText(ulong value, bool asHex) {
+            return asHex ? "$" + value.ToString("X") : value.ToString();
+        }
+
         private static string BoolText(string msg, bool value) {
             string delim = "";
             if (!string.IsNullOrEmpty(msg) && !msg.EndsWith("=") && !msg.EndsWith(":"))
@@ -1035,11 +1040,11 @@ namespace Ralrevex.CodeSiteLogging {
         }
 
         public void Write(string lineID, string msg, uint value, bool asHex) {
-            WriteLine(lineID, msg + " = " + (asHex ? "$" + value.ToString("X") : value.ToString()));
+            WriteLine(lineID, msg + " = " + NumberText(value, asHex));
         }
 
         public void Write(string lineID, uint value, bool asHex) {
-            WriteLine(lineID, asHex ? "$" + value.ToString("X") : value.ToString());
+            WriteLine(lineID, NumberText(value, asHex));
         }
 
         public void Write(string lineID, string msg, long value) {
@@ -1059,11 +1064,11 @@ namespace Ralrevex.CodeSiteLogging {
         }
 
         public void Write(string lineID, string msg, ulong value, bool asHex) {
-            WriteLine(lineID, msg + " = " + (asHex ? "$" + value.ToString("X") : value.ToString()));
+            WriteLine(lineID, msg + " = " + NumberText(value, asHex));
         }
 
         public void Write(string lineID, ulong value, bool asHex) {
-            WriteLine(lineID, asHex ? "$" + value.ToString("X") : value.ToString());
+            WriteLine(lineID, NumberText(value, asHex));
         }
 
         public void Write(string lineID, string msg, double value) {

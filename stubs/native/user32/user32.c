@@ -9,8 +9,8 @@
  *   SendMessage WM_COPYDATA sends the COPYDATASTRUCT's bytes as one frame (dwData big-endian,
  *               cbData big-endian, the cbData bytes of lpData) and returns the dispatcher's 4-byte
  *               big-endian reply, 0 on failure; any other message returns 0.
- * As in user32, the names are exported with A (char*, UTF-8 under Mono) and W (UTF-16) suffixes;
- * Mono picks one by the DllImport's CharSet.
+ * As in user32, the names are exported with the A suffix (char*, UTF-8 under Mono), which Mono
+ * picks for Win32.cs's DllImports (no CharSet, so Ansi).
  */
 #include <arpa/inet.h>
 #include <errno.h>
@@ -118,27 +118,10 @@ static intptr_t send_copydata(const COPYDATASTRUCT *cds)
     return ok ? (int32_t)ntohl(reply) : 0;
 }
 
-static int wide_equals(const uint16_t *wide, const char *ascii)
-{
-    while (*ascii && *wide == (unsigned char)*ascii) {
-        wide++;
-        ascii++;
-    }
-    return *wide == 0 && *ascii == 0;
-}
-
 void *FindWindowA(const char *className, const char *windowName)
 {
     if ((className && strcmp(className, DISPATCHER_CLASS) != 0)
         || (windowName && strcmp(windowName, DISPATCHER_CAPTION) != 0))
-        return NULL;
-    return dispatcher_listening() ? DISPATCHER_WND : NULL;
-}
-
-void *FindWindowW(const uint16_t *className, const uint16_t *windowName)
-{
-    if ((className && !wide_equals(className, DISPATCHER_CLASS))
-        || (windowName && !wide_equals(windowName, DISPATCHER_CAPTION)))
         return NULL;
     return dispatcher_listening() ? DISPATCHER_WND : NULL;
 }
@@ -153,9 +136,4 @@ intptr_t SendMessageA(void *hWnd, uint32_t msg, uintptr_t wParam, intptr_t lPara
     if (hWnd != DISPATCHER_WND || msg != WM_COPYDATA)
         return 0;
     return send_copydata((const COPYDATASTRUCT *)lParam);
-}
-
-intptr_t SendMessageW(void *hWnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
-{
-    return SendMessageA(hWnd, msg, wParam, lParam);
 }

@@ -60,6 +60,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination NewDest = new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination(TComponentHelper.get_Owner(this));
 			NewDest.Name = Units.CodeSiteLogging.GetNewComponentName(TComponentHelper.get_Owner(this), "CSDestination", false);
 			NewDest.AsString = Reader.ReadString();
+			Destination = NewDest;
 		}
 #pragma warning restore
 

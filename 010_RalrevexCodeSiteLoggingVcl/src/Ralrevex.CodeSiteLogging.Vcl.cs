@@ -65,7 +65,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
   {
    p = 1;
    depth = 0;
-   while ( (s[p-1] != ';' || depth > 0) && p <= (s == null?0:s.Length) )
+   while ( p < (s == null?0:s.Length) && (s[p-1] != ';' || depth > 0) )
    {
     p++;
     if ( s[p-1] == '[' ) 

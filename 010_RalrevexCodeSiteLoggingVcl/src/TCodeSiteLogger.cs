@@ -264,7 +264,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             {
                 Result = 0;
                 TimeStamp = CodeSiteManager.GetTimeStamp();
-                Handled = true;
+                Handled = false;
                 if (DoOnSendMsg(MsgType, Msg, Details, TypeName, TimeStamp, ref Handled))
                 {
                     Result = 0;
@@ -700,7 +700,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                                                         if (Data is System.Drawing.Font)
                                                         {
                                                             DF = Data as System.Drawing.Font;
-                                                            LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %d, %s", DF.Name, DF.Size, DF.Style));
+                                                            LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %g, %s", DF.Name, DF.Size, DF.Style));
                                                             NewPropertyDescs = true;
                                                         }
                                                         else
@@ -1138,17 +1138,21 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 {
                     Details = new TStringList();
                     Props = new TStringList(); Props.Delimiter = ';';
-                    Enumerator = Collection.GetEnumerator();
-                    i = -1;
-                    while (Enumerator.MoveNext())
+                    try
                     {
-                        i++;
-                        Props.Clear();
-                        GetPropertyValues(Enumerator.Current, Props);
-                        Details.Add(Borland.Vcl.Units.SysUtils.Format("%d - %s|%s", i, Enumerator.Current.ToString(), Props.DelimitedText));
-                    }
+                        Enumerator = Collection.GetEnumerator();
+                        i = -1;
+                        while (Enumerator.MoveNext())
+                        {
+                            i++;
+                            Props.Clear();
+                            GetPropertyValues(Enumerator.Current, Props);
+                            Details.Add(Borland.Vcl.Units.SysUtils.Format("%d - %s|%s", i, Enumerator.Current.ToString(), Props.DelimitedText));
+                        }
 
-                    SendMsgDetails(MsgTypeCollection, Msg, Details, "Collection");
+                        SendMsgDetails(MsgTypeCollection, Msg, Details, "Collection");
+                    }
+                    finally { Details.Free(); Props.Free(); }
                 }
             }
         }
@@ -2475,7 +2479,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 
                             case varDate:
-                                Send(MsgType, Msg, (double)VariantHelper.op_Implicit(Value), 2);
+                                SendDateTime(MsgType, Msg, (TDateTime)VariantHelper.op_Implicit(Value));
                                 break;
 
 
@@ -4181,7 +4185,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         StrBuf = new byte[Math.Max(DataSize << 1, 0)];
                         b.Reg.ReadBinaryData(ValueName, Buffer, DataSize);
                         BinToHex(Buffer, 0, ref StrBuf, 0, DataSize);
-                        Msg = Borland.Delphi.Units.System.StringOf(StrBuf);
+                        Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, Borland.Delphi.Units.System.StringOf(StrBuf));
                         break;
 
                     }

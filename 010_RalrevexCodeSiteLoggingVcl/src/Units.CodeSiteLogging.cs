@@ -234,10 +234,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             try {
                 int Result = 0;
                 TTimeStamp TimeStamp = CodeSiteManager.GetTimeStamp();
-                // Starts as true, so a handler that leaves Handled alone swallows the message; the
-                // handler must set it false for the message to still reach the viewer. When no
+                // Starts as false, so a handler that leaves Handled alone lets the message reach the
+                // viewer; the handler must set it true to swallow the message. When no
                 // handler runs, this value is never consulted.
-                bool Handled = true;
+                bool Handled = false;
                 if (DoOnSendMsg(MsgType, Msg, Details, TypeName, TimeStamp, ref Handled)) {
                     Result = 0;
                     if (Handled) {
@@ -729,7 +729,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                             System.Drawing.Font DrawingFont = V as System.Drawing.Font;
                             // The System.Drawing font puts a comma before its style and prints
                             // Style through that type's own text form.
-                            Values.Add(PropDesc.Name, SysUtils.Format("%s, %d, %s", new object[] { DrawingFont.Name, DrawingFont.Size, DrawingFont.Style }));
+                            Values.Add(PropDesc.Name, SysUtils.Format("%s, %g, %s", new object[] { DrawingFont.Name, DrawingFont.Size, DrawingFont.Style }));
                             IsNested = true;
                         }
                         else if (V is System.Drawing.Color) {
@@ -1176,17 +1176,23 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             TStringList Buffer = new TStringList();
             TStringList Delta = new TStringList();
-            Delta.Delimiter = ';';
-            System.Collections.IEnumerator item = Collection.GetEnumerator();
-            int count = -1;
-            while (item.MoveNext()) {
-                count++;
-                Delta.Clear();
-                GetPropertyValues(item.Current, Delta);
-                string Values = Delta.DelimitedText;
-                Buffer.Add(SysUtils.Format("%d - %s|%s", new object[] { count, item.Current.ToString(), Values }));
+            try {
+                Delta.Delimiter = ';';
+                System.Collections.IEnumerator item = Collection.GetEnumerator();
+                int count = -1;
+                while (item.MoveNext()) {
+                    count++;
+                    Delta.Clear();
+                    GetPropertyValues(item.Current, Delta);
+                    string Values = Delta.DelimitedText;
+                    Buffer.Add(SysUtils.Format("%d - %s|%s", new object[] { count, item.Current.ToString(), Values }));
+                }
+                SendMsgDetails(41, Msg, Buffer, "Collection");
             }
-            SendMsgDetails(41, Msg, Buffer, "Collection");
+            finally {
+                Buffer.Free();
+                Delta.Free();
+            }
         }
         
         /// <summary>
@@ -4032,7 +4038,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                         Text = new byte[Len < 0 ? 0 : Len * 2];
                         Scan.Reg.ReadBinaryData(ValueName, Data, Len);
                         Borland.Vcl.Units.Classes.BinToHex(Data, 0, ref Text, 0, Len);
-                        Value = Borland.Delphi.Units.System.StringOf(Text);
+                        Value = SysUtils.Format(FmtStr, new object[] { ValueName, Borland.Delphi.Units.System.StringOf(Text) });
                     }
                     break;
                 }

@@ -83,6 +83,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
             if (SysUtils.Trim(URL) != "")
             {
                 Process SystemProcess = Process.Start(URL);
+                SystemProcess?.Dispose();
             }
         }
 

@@ -477,7 +477,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
                         {
                             CommaPos = 1;
                             RightBracketPos = 0;
-                            while ((Options[CommaPos - 1] != ';' || RightBracketPos > 0) && CommaPos <= Options.Length) {
+                            while (CommaPos < Options.Length && (Options[CommaPos - 1] != ';' || RightBracketPos > 0)) {
                                 CommaPos++;
                                 if (Options[CommaPos - 1] == '[') RightBracketPos++; else if (Options[CommaPos - 1] == ']') RightBracketPos--;
                             }

@@ -88,7 +88,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Units
     {
       string result;
       result = "";
-      if ((SysUtils.Win32Platform == 2) && (SysUtils.Win32MajorVersion == 5))
+      if ((SysUtils.Win32Platform == 2) && (SysUtils.Win32MajorVersion >= 5))
       {
         result = GetSpecialFolderPath(CSIDL);
         if (SysUtils.CompareStr(result, "") != 0)

@@ -110,9 +110,10 @@ namespace Evmeria.A2.Information
 				}
         
 				// Create an EventLog instance and assign its source to our event log.
-				EventLog evLog = new EventLog( eventLog, ".", src );
-
-				evLog.WriteEntry( msg, level );	
+				using( EventLog evLog = new EventLog( eventLog, ".", src ) )
+				{
+					evLog.WriteEntry( msg, level );	
+				}
 			}
 				// Security problems may cause this to fail, but not to get a fatal 
 				// error, but just use the other form of logging.

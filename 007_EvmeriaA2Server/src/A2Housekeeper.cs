@@ -46,8 +46,16 @@ namespace Evmeria.A2.Server
     {
       while (true)
       {
-        ClearUploadFolder();
-        ClearStoreFolder();
+        // A failed pass (a missing folder, a locked file) is logged, and the next pass tries again.
+        try
+        {
+          ClearUploadFolder();
+          ClearStoreFolder();
+        }
+        catch (Exception X)
+        {
+          Logging.LogError(X, ToString());
+        }
         Thread.Sleep(SleepDuration);
       }
     }

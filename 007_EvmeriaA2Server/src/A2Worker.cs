@@ -278,10 +278,14 @@ namespace Evmeria.A2.Server
 							Logging.LogWarning(msg, ToString());
 							A2Decryptor decryptor = new A2Decryptor(uploadFile, storeFile, utilities.PrivateKey, practiceCode, UseDailyLog);
 							// Success is returned as soon as the thread starts, so later
-							// decryption errors are not seen here; errMsg carries the warning, and
-							// a success with a non-empty message means decryption was still
-							// running.
-							System.Threading.Thread thread = new System.Threading.Thread(decryptor.Decrypt);
+							// decryption errors are not seen here but logged on that thread; errMsg
+							// carries the warning, and a success with a non-empty message means
+							// decryption was still running.
+							System.Threading.Thread thread = new System.Threading.Thread(() =>
+							{
+								try { decryptor.Decrypt(); }
+								catch (Exception dX) { Logging.LogError(dX, ToString()); }
+							});
 							thread.Start();
 							result = Result_PostFile.res_pfSuccess;
 							errMsg = msg;

@@ -16,14 +16,14 @@ namespace Evmeria.A2.Server
 	{
 		/// <summary>
 		/// Token:
-		/// Note that by default we set the expected token to a GUID
+		/// Note that there is no default: without a Token setting no token is valid
 		/// You can configure this value in the App.config file
 		/// </summary>
 		static string Token
 		{
 			get
 			{
-				return Configuration.GetAppSettingAsString("Token", "{00000000-0000-0000-0000-000000000000}");
+				return Configuration.GetAppSettingAsString("Token", null);
 			}
 		}
 

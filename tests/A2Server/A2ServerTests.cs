@@ -184,33 +184,56 @@ namespace Evmeria.Tests.A2Server
             Assert.Equal(Result_SendFileBlock.res_sfbFailure, notGuid);
             Assert.Equal(Result_SendFileBlock.res_sfbInvalidBlock, pastEnd);
             Assert.Equal(Result_PostFile.res_pfFailure, postWrongToken);
+
+            Set("Token", null);  // no Token setting: no token is valid
+            service.SendFileBlock("{00000000-0000-0000-0000-000000000000}", fileId, 3, 3, Block(Data(3), 0, 3), out Result_SendFileBlock noTokenSetting, out errMsg);
+            Assert.Equal(Result_SendFileBlock.res_sfbFailure, noTokenSetting);
             Assert.Equal(3, new FileInfo(Path.Combine(folder, "Upload", fileId)).Length);
         }
 
         [Fact]
-        public void Housekeeper_DeletesExpiredUploadOnly()
+        public void LargeUploadFailingOnItsThread_IsLogged()
         {
-            string upload = Directory.CreateDirectory(Path.Combine(folder, "Upload")).FullName;
-            Directory.CreateDirectory(Path.Combine(folder, "Store"));
-            string expired = Path.Combine(upload, "expired"), fresh = Path.Combine(upload, "fresh");
-            File.WriteAllText(expired, "x");
-            File.WriteAllText(fresh, "x");
-            File.SetLastWriteTime(expired, DateTime.Now.AddMinutes(-1441));
+            Set("Decrypt", "false");
+            Set("DecryptSizeThreshold", "1");
+            Set("UseDailyLog", "true");
+            Set("DailyLogImplementationClass", "Evmeria.A2.Missing.UploadLog, Evmeria.A2.Missing");
+            Set("FileLogLevel", "1");
+
+            string storeFile = Post(Send(service, Data(10), 10), "report.csv");
+
+            string log = Path.Combine(folder, "Logs", "A2.log");
+            for (int i = 0; i < 100 && !(File.Exists(log) && File.ReadAllText(log).Contains("Evmeria.A2.Missing")); i++)
+                Thread.Sleep(100);
+            Assert.Contains("Evmeria.A2.Missing", File.ReadAllText(log));
+            Assert.True(File.Exists(storeFile));
+        }
+
+        [Fact]
+        public void Housekeeper_StartedBeforeTheFolders_DeletesExpiredUploadOnly()
+        {
             Set("ExpiryDuration", "1440");
+            Set("SleepDuration", "0");
 
             A2Housekeeper.StartWork();
             try
             {
+                Thread.Sleep(500);  // passes fail while the folders are missing
+                string upload = Directory.CreateDirectory(Path.Combine(folder, "Upload")).FullName;
+                Directory.CreateDirectory(Path.Combine(folder, "Store"));
+                string expired = Path.Combine(upload, "expired"), fresh = Path.Combine(upload, "fresh");
+                File.WriteAllText(fresh, "x");
+                File.WriteAllText(expired, "x");
+                File.SetLastWriteTime(expired, DateTime.Now.AddMinutes(-1441));
                 for (int i = 0; i < 100 && File.Exists(expired); i++)
                     Thread.Sleep(100);
+                Assert.False(File.Exists(expired));
+                Assert.True(File.Exists(fresh));
             }
             finally
             {
                 A2Housekeeper.StopWork();
             }
-
-            Assert.False(File.Exists(expired));
-            Assert.True(File.Exists(fresh));
         }
 
         [Fact]

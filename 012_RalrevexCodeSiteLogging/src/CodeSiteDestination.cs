@@ -308,6 +308,7 @@ namespace Ralrevex.CodeSiteLogging
 	        dest.fHttp = (HttpDestination) fHttp.Clone(dest);
 	        dest.fAlias = (AliasDestination) fAlias.Clone(dest);
 	        dest.fAdditional = fAdditional;
+	        dest.Changed();
 	        return dest; 
         }
 
@@ -484,7 +485,8 @@ namespace Ralrevex.CodeSiteLogging
                 return;
 	        if (fURL.Length == 0)
                 InvalidDestination("URL");
-	        fAlias = "Default"; 
+	        if (fAlias.Length == 0)
+                fAlias = "Default";
 	        // A proxy server needs a nonzero port; a port with no server is never checked or
 	        // written.
 	        if ((fProxyServer.Length > 0) && (fProxyPort == 0))
@@ -994,6 +996,7 @@ namespace Ralrevex.CodeSiteLogging
 	        tcp.Active = Active;
 	        tcp.Host = Host;
 	        tcp.Port = Port;
+	        tcp.RemoteDestinationString = RemoteDestinationString;
 	        tcp.Compressed = Compressed;
 	        return tcp;
         }
@@ -1021,6 +1024,7 @@ namespace Ralrevex.CodeSiteLogging
 	        udp.Active = Active;
 	        udp.Host = Host;
 	        udp.Port = Port;
+	        udp.RemoteDestinationString = RemoteDestinationString;
 	        udp.Compressed = Compressed;
 	        return udp;
         }

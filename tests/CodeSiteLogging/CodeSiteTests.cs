@@ -271,6 +271,36 @@ namespace Evmeria.Tests.CodeSiteLogging
         }
 
         [Fact]
+        public void HttpDestination_RegistersTheAliasTheUserSet()
+        {
+            destination.HTTP.Active = true;
+            destination.HTTP.URL = "http://logs.example/codesite";
+            destination.HTTP.Alias = "Uploads";
+
+            CodeSite.Send("x");
+
+            Assert.EndsWith(",HTTP[URL=http://logs.example/codesite;Alias=Uploads]", dispatcher.Frames[0]["MsgText"]);
+            Assert.Equal("Uploads", destination.HTTP.Alias);
+        }
+
+        [Fact]
+        public void Clone_KeepsEveryClauseAndTheCode()
+        {
+            destination.TCP.Active = true;
+            destination.TCP.RemoteDestinationString = "LogFile";
+            destination.UDP.Active = true;
+            destination.UDP.RemoteDestinationString = "";
+            destination.Alias.Active = true;
+            destination.Alias.Name = "Main";
+            destination.Additional = "Extra";
+
+            var copy = (CodeSiteDestination)destination.Clone();
+
+            Assert.Equal(destination.ToString(), copy.ToString());
+            Assert.Equal(destination.DestinationCode, copy.DestinationCode);
+        }
+
+        [Fact]
         public void RefusedRegistration_SendsNoMessageAndSwitchesCodeSiteOff()
         {
             dispatcher.Reply = 0;

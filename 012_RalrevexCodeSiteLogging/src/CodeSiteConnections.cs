@@ -193,6 +193,7 @@ public class CodeSiteConnection : IDisposable
       if (existingDestCode != -1)
       {
         UnregisterDestination(dispatchID, logger.Category);
+        fDestinationCodes.Remove(dispatchID);
         AddNewDispatchID(ref dispatchID, ref dispatchIDDate);
       }
       if (RegisterDestination(dispatchID, dest, logger.Category))
@@ -264,7 +265,8 @@ public class CodeSiteCopyDataConnection : CodeSiteConnection
         {
           // Returns once the new process reaches its message loop, giving it time to create its
           // window before DispatcherIsRunning retries FindWindow.
-          proc.WaitForInputIdle();
+          using (proc)
+            proc.WaitForInputIdle();
           result = true;
         }
         catch
@@ -393,6 +395,8 @@ public class CodeSiteTcpConnection : CodeSiteConnection
 
   protected void ConnectToDispatcher()
   {
+    if (fTcpClient != null)
+      fTcpClient.Close();
     fTcpClient = new TcpClient(fHost, fPort);
     fNetStream = fTcpClient.GetStream();    
   }
@@ -439,7 +443,9 @@ public class CodeSiteTcpConnection : CodeSiteConnection
       iLen = Encoding.UTF8.GetByteCount(strPacket); 
       WriteInteger(iLen);
       WriteString(strPacket, iLen);
-      fNetStream.Read(buffer, 0, 4);
+      int read = 0, n;
+      while ((read < 4) && ((n = fNetStream.Read(buffer, read, 4 - read)) > 0))
+        read += n;
     }
     // Reassembles the big-endian reply, the reverse of WriteInteger.
     result = ((int)buffer[0] << 24) + ((int)buffer[1] << 16) + ((int)buffer[2] << 8) + (int)buffer[3]; 

@@ -98,7 +98,8 @@ namespace Ralrevex.CodeSiteLogging
                 {
                     // Blocks until the new process's message loop is idle, so the FindWindow call
                     // that CheckDispatcher makes next can see its window.
-                    proc.WaitForInputIdle();
+                    using (proc)
+                        proc.WaitForInputIdle();
                     retVal = true;
                 }// if
 			}// if
@@ -246,9 +247,9 @@ namespace Ralrevex.CodeSiteLogging
             CopyDataStruct cds = new CopyDataStruct();
 			// Serialize the message
             string Data = CodeSiteSerializer.Serialize(csMsg);
-            // The byte count includes the appended terminator: a 10-character string with a
-            // two-byte system character size gives (10 + 1) * 2 = 22.
-            cds.cbData = (Data.Length + 1) * Marshal.SystemDefaultCharSize;
+            // The byte count is that of the ANSI (system default) text lpData is marshalled to,
+            // with the appended terminator: a 10-character ASCII string gives 10 + 1 = 11.
+            cds.cbData = Encoding.Default.GetByteCount(Data) + 1;
             // Fixed tag sent with every message; the TCP header writes the same number.
             cds.dwData = 2130706433;
 			// Add \x0
@@ -321,9 +322,10 @@ namespace Ralrevex.CodeSiteLogging
             {
                 return;
             }
-            // Shuts down both directions before closing, and returns early when no socket was ever
-            // opened.
-            this._Socket.Shutdown(SocketShutdown.Both);
+            // Shuts down both directions of a connected socket before closing, and returns early
+            // when no socket was ever opened.
+            if (this._Socket.Connected)
+                this._Socket.Shutdown(SocketShutdown.Both);
             this._Socket.Close();
 		}
 
@@ -337,7 +339,9 @@ namespace Ralrevex.CodeSiteLogging
             // Only the first resolved address is used.
             IPEndPoint remoteEP = new IPEndPoint(host.AddressList[0], _Port);
 
-            // Create TCP/IP stream socket
+            // Create TCP/IP stream socket, closing the one it replaces
+            if (_Socket != null)
+                _Socket.Close();
             _Socket = new Socket(remoteEP.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
             // Connect to CodeSite Dispatcher
             _Socket.Blocking = true;
@@ -360,7 +364,7 @@ namespace Ralrevex.CodeSiteLogging
             _IntegerBytes[1] = (byte)(Value >> 16);
             _IntegerBytes[2] = (byte)(Value >> 8);
             _IntegerBytes[3] = (byte)(Value);
-            _Socket.Send(_IntegerBytes, 0, 4, SocketFlags.Partial);
+            _Socket.Send(_IntegerBytes, 0, 4, SocketFlags.None);
         }
 
 
@@ -368,7 +372,7 @@ namespace Ralrevex.CodeSiteLogging
         {
             // Length is a byte count, not a character count: the string is encoded again here and
             // only the first length bytes are sent.
-            _Socket.Send(Encoding.UTF8.GetBytes(s), 0, length, SocketFlags.Partial);
+            _Socket.Send(Encoding.UTF8.GetBytes(s), 0, length, SocketFlags.None);
         }
 
 
@@ -405,7 +409,9 @@ namespace Ralrevex.CodeSiteLogging
 			// Write data
             WriteString(Data, Length);
             // Waits for the dispatcher's four-byte reply, reusing the integer buffer.
-            _Socket.Receive(_IntegerBytes, 0, 4, SocketFlags.None);
+            Int32 Received = 0, Count;
+            while (Received < 4 && (Count = _Socket.Receive(_IntegerBytes, Received, 4 - Received, SocketFlags.None)) > 0)
+                Received += Count;
             // Reassembles the reply big-endian, the reverse of WriteInteger: bytes 00 00 01 2C
             // give 300.
             Int32 iRes = (this._IntegerBytes[0] << 24) + (this._IntegerBytes[1] << 16) + (this._IntegerBytes[2] << 8) + this._IntegerBytes[3];

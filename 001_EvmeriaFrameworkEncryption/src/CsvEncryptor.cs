@@ -38,7 +38,9 @@ namespace Evmeria.Framework.Encryption
                 using (TextWriter twr = File.CreateText(ciphertextFilename))
                 {
                     string ln = trdr.ReadLine();
-                    Logging.LogInformation(this, String.Format("ReadLine; '{0}'", ln));
+                    // The first line is logged only when it isn't data to encrypt.
+                    if (isNamedFields || firstRow > 0)
+                        Logging.LogInformation(this, String.Format("ReadLine; '{0}'", ln));
                     int i = 0;
                     List<int> idx = null;
 

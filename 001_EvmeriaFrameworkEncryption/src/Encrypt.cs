@@ -241,45 +241,40 @@ namespace Evmeria.Framework.Encryption
 
             XmlDocument doc = new XmlDocument();
 
-            try
+            string configXml = XmlSerializer.Serialize(encConfig);
+            // Drops anything before the first '<' so that LoadXml sees the root element first.
+            configXml = configXml.Remove(0, configXml.IndexOf("<"));
+
+            XmlNamespaceManager nsMgr = new XmlNamespaceManager(doc.NameTable);
+            nsMgr.AddNamespace("apf", "http://schemas.example/services");
+            doc.LoadXml(configXml);
+
+            XmlNodeList nodes = doc.SelectNodes("//apf:key", nsMgr);
+            foreach (XmlNode node in nodes)
             {
-                string configXml = XmlSerializer.Serialize(encConfig);
-                // Drops anything before the first '<' so that LoadXml sees the root element first.
-                configXml = configXml.Remove(0, configXml.IndexOf("<"));
-
-                XmlNamespaceManager nsMgr = new XmlNamespaceManager(doc.NameTable);
-                nsMgr.AddNamespace("apf", "http://schemas.example/services");
-                doc.LoadXml(configXml);
-
-                XmlNodeList nodes = doc.SelectNodes("//apf:key", nsMgr);
-                foreach (XmlNode node in nodes)
-                {
-                    node.ParentNode.RemoveChild(node);
-                }
-
-                nodes = doc.SelectNodes("//apf:salt", nsMgr);
-                foreach (XmlNode node in nodes)
-                {
-                    node.ParentNode.RemoveChild(node);
-                }
+                node.ParentNode.RemoveChild(node);
             }
-            finally
+
+            nodes = doc.SelectNodes("//apf:salt", nsMgr);
+            foreach (XmlNode node in nodes)
             {
-                // This runs whether or not the steps above threw, so a write is attempted either
-                // way and any exception still propagates afterwards. It writes only when the
-                // unprefixed key and salt queries find nothing.
-                if(doc.SelectNodes("//key").Count == 0 &&
-                    doc.SelectNodes("//salt").Count == 0)
-                {
-                    encryptConfigXml = XmlSerializer.Serialize(doc);
-                    System.IO.File.WriteAllText(configFilename, encryptConfigXml);
-                }
+                node.ParentNode.RemoveChild(node);
+            }
+            // This runs only when the steps above succeeded, so an exception there leaves the
+            // file as it was. It writes only when the unprefixed key and salt queries find
+            // nothing.
+            if(doc.SelectNodes("//key").Count == 0 &&
+                doc.SelectNodes("//salt").Count == 0)
+            {
+                encryptConfigXml = XmlSerializer.Serialize(doc);
+                System.IO.File.WriteAllText(configFilename, encryptConfigXml);
             }
         }
 
         /// <summary>
-        /// Like SaveConfig, but it keeps the key and removes a salt element only when its text
-        /// equals the fixed marker string. The write in finally always happens.
+        /// Writes the whole settings, every entry with its key and the used entry with its check
+        /// string, removing a salt element only when its text equals the fixed marker string. An
+        /// exception while building the document leaves the config file as it was.
         /// </summary>
         private void SaveConfigWithKey(string configFilename, encryptType encConfig)
         {
@@ -287,29 +282,23 @@ namespace Evmeria.Framework.Encryption
 
             XmlDocument doc = new XmlDocument();
 
-            try
+            string configXml = XmlSerializer.Serialize(mConfig);
+            configXml = configXml.Remove(0, configXml.IndexOf("<"));
+
+            XmlNamespaceManager nsMgr = new XmlNamespaceManager(doc.NameTable);
+            nsMgr.AddNamespace("apf", "http://schemas.example/services");
+            doc.LoadXml(configXml);
+
+            XmlNodeList nodes = doc.SelectNodes("//apf:salt", nsMgr);
+            foreach (XmlNode node in nodes)
             {
-                string configXml = XmlSerializer.Serialize(encConfig);
-                configXml = configXml.Remove(0, configXml.IndexOf("<"));
-
-                XmlNamespaceManager nsMgr = new XmlNamespaceManager(doc.NameTable);
-                nsMgr.AddNamespace("apf", "http://schemas.example/services");
-                doc.LoadXml(configXml);
-
-                XmlNodeList nodes = doc.SelectNodes("//apf:salt", nsMgr);
-                foreach (XmlNode node in nodes)
+                if (node.InnerText == "DEFAULT_SALT_PLACEHOLDER")
                 {
-                    if (node.InnerText == "DEFAULT_SALT_PLACEHOLDER")
-                    {
-                        node.ParentNode.RemoveChild(node);
-                    }
+                    node.ParentNode.RemoveChild(node);
                 }
             }
-            finally
-            {
-                encryptConfigXml = XmlSerializer.Serialize(doc);
-                System.IO.File.WriteAllText(configFilename, encryptConfigXml);
-            }
+            encryptConfigXml = XmlSerializer.Serialize(doc);
+            System.IO.File.WriteAllText(configFilename, encryptConfigXml);
         }
 
         /// <summary>
@@ -353,7 +342,7 @@ namespace Evmeria.Framework.Encryption
             }
             else
             {
-                throw new ArgumentOutOfRangeException(String.Format("Configuration error. Unknown encryptType", encPrm.GetType().Name));
+                throw new ArgumentOutOfRangeException("encPrm", String.Format("Configuration error. Unknown encryptType {0}", encPrm.GetType().Name));
             }
         }
     }

@@ -210,9 +210,9 @@ namespace Evmeria.Framework.Encryption
             {
                 CreateFolder(mEncPrm.MapFilename);
 
-                // Overwrites any existing map. Each line is ciphertext then plaintext, written as
-                // they are with no quoting. A value seen many times appears once, because the
-                // cache is keyed by plaintext.
+                // Overwrites any existing map. Each line is ciphertext then plaintext, the
+                // plaintext in CSV quotes when it holds a comma, quote or line break. A value seen
+                // many times appears once, because the cache is keyed by plaintext.
                 using (TextWriter twr = File.CreateText(mEncPrm.MapFilename))
                 {
                     twr.WriteLine("ciphertext,plaintext");
@@ -221,6 +221,8 @@ namespace Evmeria.Framework.Encryption
                     {
                         string plaintext = pair.Key;
                         string ciphertext = pair.Value;
+                        if (plaintext.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
+                            plaintext = "\"" + plaintext.Replace("\"", "\"\"") + "\"";
 
                         twr.WriteLine(String.Format("{0},{1}", ciphertext, plaintext));
                     }

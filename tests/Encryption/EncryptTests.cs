@@ -71,6 +71,29 @@ namespace Evmeria.Tests.Encryption
         }
 
         [Fact]
+        public void File_CsvByFieldIndexesFromRowZero_LogsNoPlaintext()
+        {
+            string logs = TempFolder.Create();
+            AppSettings.Set("logging.Folder", logs);
+            AppSettings.Set("logging.Level", "4");
+            try
+            {
+                Evmeria.Framework.Diagnostics.Logging.InitialiseForWebService("Encrypt");
+                new Encrypt().File(Plain("ids.csv", "1,Smith\n"), Path.Combine(folder, "ids.enc"),
+                    Config(Csv("ids.csv", "<firstRow>0</firstRow><encryptFieldsByIndex><field>1</field></encryptFieldsByIndex>")));
+            }
+            finally
+            {
+                AppSettings.Set("logging.Folder", null);
+                AppSettings.Set("logging.Level", null);
+            }
+
+            string log = File.ReadAllText(Path.Combine(logs, "Encrypt.log"));
+            Assert.Contains("Writing Encrypted Data Row", log);
+            Assert.DoesNotContain("Smith", log);
+        }
+
+        [Fact]
         public void File_CsvByFieldIndexes_CopiesRowsBeforeFirstRowAndEncryptsFromIt()
         {
             string plain = Plain("ids.csv", "extract of 2 rows\n1,Smith\n2,Jones\n");
@@ -125,7 +148,7 @@ namespace Evmeria.Tests.Encryption
             string plain = Plain("people.csv", "Surname\nSmith\n");
             string cipher = Path.Combine(folder, "people.enc");
             string fields = "<encryptFieldsByName><field>Surname</field></encryptFieldsByName>";
-            string config = Config(Csv("people.csv", fields));
+            string config = Config(Csv("people.csv", fields), Csv("visits.csv", fields));
 
             new Encrypt().File(plain, cipher, config);
 
@@ -134,7 +157,10 @@ namespace Evmeria.Tests.Encryption
             Assert.NotEqual("", check);
             Assert.Contains("<key>" + Key + "</key>", written);
 
-            // The same settings with that check string pass; another key with it is refused.
+            // The written settings keep every entry for later runs; the same settings with that
+            // check string pass, another key with it is refused.
+            new Encrypt().File(Plain("visits.csv", "Surname\nJones\n"), Path.Combine(folder, "visits.enc"), config);
+            new Encrypt().File(plain, cipher, config);
             new Encrypt().File(plain, cipher, Config(Csv("people.csv", fields, "<checkString>" + check + "</checkString>")));
             string otherKey = Config(Csv("people.csv", fields, "<checkString>" + check + "</checkString>", "ffffffffffffffffffffffffffffffff"));
             Assert.Throws<InvalidOperationException>(() => new Encrypt().File(plain, cipher, otherKey));

@@ -50,9 +50,10 @@ namespace Evmeria.Framework.Encryption.A2Preprocessor
 				}
 				catch (ArgumentNullException)
 				{
-					// An ArgumentNullException from building the settings or encrypting is only
-					// logged as a warning, and ProcessFile then returns normally to the host.
+					// An ArgumentNullException from building the settings or encrypting is logged
+					// as a warning and passed on, so the host sees that nothing was encrypted.
 					Logging.LogWarning(this, "Resource File not found, or failed to load.");
+					throw;
 				}
 				catch (System.Exception ex)
 				{

@@ -53,6 +53,7 @@ namespace Evmeria.Tests.Encryption
                 Assert.Equal(0, symlink(iniTree, iniName));
                 IReportEventPreprocessor preprocessor = new rePPapfEncryption();
                 preprocessor.ProcessFile(input, output, Guid.NewGuid().ToString());
+                Assert.Throws<ArgumentNullException>(() => preprocessor.ProcessFile(input, null, Guid.NewGuid().ToString()));
             }
             finally
             {

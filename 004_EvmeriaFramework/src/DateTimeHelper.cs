@@ -44,9 +44,9 @@ namespace Evmeria.Framework
 
 		public static int TimeSpanAsMilliseconds(TimeSpan ts)
 		{
-			// Days are not added, since TimeSpan.Hours runs only from 0 to 23, so a span of 1 day
-			// 2 hours gives 7,200,000.
-			return ts.Milliseconds + SecondsAsMilliseconds(ts.Seconds) + MinutesAsMilliseconds(ts.Minutes) + HoursAsMilliseconds(ts.Hours);
+			// Days are added as 24 hours each, since TimeSpan.Hours runs only from 0 to 23, so a span
+			// of 1 day 2 hours gives 93,600,000.
+			return ts.Milliseconds + SecondsAsMilliseconds(ts.Seconds) + MinutesAsMilliseconds(ts.Minutes) + HoursAsMilliseconds(ts.Hours + 24 * ts.Days);
 		}
 
 		public static string GetApproximateTime(int ms)
@@ -110,8 +110,8 @@ namespace Evmeria.Framework
                  nDay - 2415019 - 32075);
 
             // Dates before the spreadsheet's 29 February 1900 are shifted down by one, so 1
-            // January 1900 returns "1".
-            if (lJulian < 60)
+            // January 1900 returns "1" and 28 February 1900 returns "59".
+            if (lJulian <= 60)
                 lJulian = lJulian - 1;
             strReturn = lJulian.ToString();
             return strReturn;

@@ -31,7 +31,7 @@ namespace Evmeria.Tests.Framework
             Assert.Equal("2 min", DateTimeHelper.GetApproximateTime(90000));
             Assert.Equal("2 min", DateTimeHelper.GetApproximateTime(150000));
             Assert.Equal("2 h", DateTimeHelper.GetApproximateTime(7200000));
-            Assert.Equal(7200000, DateTimeHelper.TimeSpanAsMilliseconds(new TimeSpan(1, 2, 0, 0)));
+            Assert.Equal(93600000, DateTimeHelper.TimeSpanAsMilliseconds(new TimeSpan(1, 2, 0, 0)));
             Assert.Equal("1", DateTimeHelper.GetExcelSerialDate(new DateTime(1900, 1, 1)));
             Assert.Equal("61", DateTimeHelper.GetExcelSerialDate(new DateTime(1900, 3, 1)));
             Assert.Equal("39448", DateTimeHelper.GetExcelSerialDate(new DateTime(2008, 1, 1)));

@@ -1,7 +1,7 @@
 /*
  * Turns a custom configuration section into an object of the type named in its type attribute, by
  * running XmlSerializer over the section node. If the name alone does not resolve, the type lookup
- * retries with the calling assembly's name appended. Every failure is reported through
+ * retries with the application assembly's name appended. Every failure is reported through
  * Logging.LogDebug and returns null rather than throwing.
  */
 using System;
@@ -38,12 +38,14 @@ namespace Evmeria.Framework.Configuration
 			Logging.LogDebug(this, string.Format("  got typename= <{0}>\n", typename));
 			
 			Type type = Type.GetType(typename, false);
-			if ( type == null )
+			Assembly application = Assembly.GetEntryAssembly();
+			if ( type == null && application != null )
 			{
-				Logging.LogDebug(this, string.Format("  GetCallingAssembly(): ({0})", Assembly.GetCallingAssembly().FullName));
-				// Retries with the full name of the assembly that called Create appended, which
-				// helps only when the type lives in that assembly.
-				type = Type.GetType(typename + "," + Assembly.GetCallingAssembly().FullName, false);
+				Logging.LogDebug(this, string.Format("  GetEntryAssembly(): ({0})", application.FullName));
+				// Retries with the full name of the application's assembly appended (the config
+				// system, not the application, calls Create), which helps only when the type
+				// lives in that assembly.
+				type = Type.GetType(typename + "," + application.FullName, false);
 			}
 			if ( type != null )
 			{ // deserialize

@@ -42,7 +42,9 @@ namespace Evmeria.Framework.Configuration
         /// <param name="iniPath">Path to INI file. A FileNotFoundException is thrown if it does not exist.</param>
 		public IniFile(string iniPath)
 		{
-            mPath = iniPath;
+            // The full path, so that the profile functions read the file checked here: they look
+            // for a relative name in the Windows folder, not the current one.
+            mPath = Path.GetFullPath(iniPath);
             if (!File.Exists(mPath))
                 throw new FileNotFoundException(mPath);
 		}
@@ -84,9 +86,10 @@ namespace Evmeria.Framework.Configuration
         public RedirectableIniFile(string iniPath, string redirectSection, string redirectKey)
         {
             IniFile redirecter = new IniFile(iniPath);
-            // Using iniPath as the default means that, with no redirect entry, the object keeps
-            // using the original file. A redirect target is not checked for existence.
-            mPath = redirecter.IniReadValue(redirectSection, redirectKey, iniPath);
+            // Using the original file's full path as the default means that, with no redirect
+            // entry, the object keeps using that file. A redirect target is not checked for
+            // existence.
+            mPath = redirecter.IniReadValue(redirectSection, redirectKey, Path.GetFullPath(iniPath));
         }
     }
 

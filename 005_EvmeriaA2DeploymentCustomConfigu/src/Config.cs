@@ -196,6 +196,7 @@ namespace Evmeria.A2.Deployment.Custom.Configuration
 			// ServerComment holds the site's display name, which OpenWebConfiguration needs in
 			// order to pick the site.
 			string name = ssd.Properties["ServerComment"].Value.ToString();
+			ssd.Dispose();
 
 			// this will open the web config of the virtual directory on the site
 			System.Configuration.Configuration config = WebConfigurationManager.OpenWebConfiguration("/"+virtualDir, name);
@@ -222,9 +223,11 @@ namespace Evmeria.A2.Deployment.Custom.Configuration
 						if (connectionString != string.Empty)
 						{
 							config.AppSettings.Settings["UseDailyLog"].Value = "True";
-							// Mode 2 adds the class and connection keys rather than replacing
-							// them, while UseDailyLog is expected to exist already.
+							// Mode 2 replaces the class and connection keys (removing any already
+							// there), while UseDailyLog is expected to exist already.
+							config.AppSettings.Settings.Remove("DailyLogImplementationClass");
 							config.AppSettings.Settings.Add("DailyLogImplementationClass", "Evmeria.A2.IonIntegration.UploadLog, Evmeria.A2.IonIntegration");
+							config.AppSettings.Settings.Remove("DailyLogConnectionString");
 							config.AppSettings.Settings.Add("DailyLogConnectionString", connectionString); 
 						}
 						break;

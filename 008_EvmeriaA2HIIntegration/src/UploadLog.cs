@@ -93,7 +93,7 @@ string args = string.Format(CommandLineArguments, Guid.NewGuid().ToString("N"), 
             Logging.LogVariable("commandLine", CommandLine);
             Logging.LogVariable("args", args);
 
-            Process.Start(CommandLine, args);
+            Process.Start(CommandLine, args)?.Dispose();
 
             Logging.LogInformation("Completed command line", ToString());
         

@@ -82,7 +82,7 @@ namespace Evmeria.Framework.Encryption
                     encryptor.Encrypt(plaintextFilename, ciphertextFilename);
                     // Saved only after a full run. An abort skips this, so a newly computed check
                     // string is not stored.
-                    SaveConfigWithKey(configFilename, encConfig);
+                    SaveConfigWithKey(configFilename);
 
                     if (!System.IO.File.Exists(ciphertextFilename))
                     {
@@ -276,7 +276,7 @@ namespace Evmeria.Framework.Encryption
         /// string, removing a salt element only when its text equals the fixed marker string. An
         /// exception while building the document leaves the config file as it was.
         /// </summary>
-        private void SaveConfigWithKey(string configFilename, encryptType encConfig)
+        private void SaveConfigWithKey(string configFilename)
         {
             string encryptConfigXml = String.Empty;
 

@@ -10,30 +10,30 @@ namespace Evmeria.Framework.Encryption
     internal class EncryptionEngine
     {
         private const int cMinLength = 1;
-        private const int cMinLengthToEncrypt = 32;
+        private const int cKeyLength = 32;
         private Rijndael mAES;
         private Encoding mEncoding;
         private ICryptoTransform mEncryptor;
-        private string sFormat = "X";
+        private string mFormat = "X";
 
-        public EncryptionEngine(string key, string cIV, string format)
+        public EncryptionEngine(string key, string iv, string format)
         {
             //  retrieve the Initialization Vector value, if none was passed in
-            if (cIV == String.Empty)
+            if (iv == String.Empty)
             {
-                Assembly verAssembly = Assembly.Load("Evmeria.Framework.Encryption.Resource");
-                ResourceManager verManager = new ResourceManager("Evmeria.Framework.Encryption.Resource.ResourceEnc", verAssembly);
-                cIV = verManager.GetString("IV");
+                Assembly resourceAssembly = Assembly.Load("Evmeria.Framework.Encryption.Resource");
+                ResourceManager resourceManager = new ResourceManager("Evmeria.Framework.Encryption.Resource.ResourceEnc", resourceAssembly);
+                iv = resourceManager.GetString("IV");
             }
 
-            sFormat = format;
+            mFormat = format;
             
-            if (cIV == String.Empty)
+            if (iv == String.Empty)
             {
                 throw new ArgumentException("Required resource assembly not found or incorrect value provided", "Initialization Vector");
             }
             
-            if (key.Length != cMinLengthToEncrypt)
+            if (key.Length != cKeyLength)
             {
                 throw new ArgumentException("Invalid key length", "key");
             }
@@ -42,7 +42,7 @@ namespace Evmeria.Framework.Encryption
 
             //  create the AES encryptor
             mAES = new RijndaelManaged();
-            mAES.IV = mEncoding.GetBytes(cIV);
+            mAES.IV = mEncoding.GetBytes(iv);
             mAES.Key = mEncoding.GetBytes(key);
             mEncryptor = mAES.CreateEncryptor(mAES.Key, mAES.IV);
         }
@@ -54,17 +54,17 @@ namespace Evmeria.Framework.Encryption
                 return String.Empty;
             }
 
-            MemoryStream verMemStream = null;
+            MemoryStream memoryStream = null;
 
             try
             {
-                verMemStream = new MemoryStream();
+                memoryStream = new MemoryStream();
 
-                using (CryptoStream verCrypto = new CryptoStream(verMemStream, mEncryptor, CryptoStreamMode.Write))
+                using (CryptoStream cryptoStream = new CryptoStream(memoryStream, mEncryptor, CryptoStreamMode.Write))
                 {
-                    using (StreamWriter verWriter = new StreamWriter(verCrypto))
+                    using (StreamWriter writer = new StreamWriter(cryptoStream))
                     {
-                        verWriter.Write(value);
+                        writer.Write(value);
                     }
                 }
             }
@@ -76,15 +76,15 @@ namespace Evmeria.Framework.Encryption
                 }
             }
 
-            byte[] verBuffer = verMemStream.ToArray();
-            string verValue = String.Empty;
+            byte[] buffer = memoryStream.ToArray();
+            string encrypted = String.Empty;
 
-            for (int verIndex = 0; verIndex < verBuffer.Length; verIndex++)
+            for (int i = 0; i < buffer.Length; i++)
             {
-                verValue += verBuffer[verIndex].ToString(sFormat);
+                encrypted += buffer[i].ToString(mFormat);
             }
 
-            return verValue;
+            return encrypted;
         }
     }
 }

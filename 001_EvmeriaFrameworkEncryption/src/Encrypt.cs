@@ -27,11 +27,8 @@ namespace Evmeria.Framework.Encryption
         /// </summary>
         public string EncryptString(string value, string key, string iv, string format)
         {
-            string encrypted = null;
-
             EncryptionEngine engine = new EncryptionEngine(key, iv, format);
-            encrypted = engine.Encrypt(value);
-            return encrypted;
+            return engine.Encrypt(value);
         }
 
         /// <summary>
@@ -218,10 +215,10 @@ namespace Evmeria.Framework.Encryption
             mConfig = XmlSerializer.Deserialize(configXml, typeof(apfEncryption)) as apfEncryption;
         }
 
-        private void InitConfig(object configFilename)
+        private void InitConfig(object config)
         {
             // Serializes the given object to XML and reads that XML back as apfEncryption.
-            string configXml = XmlSerializer.Serialize(configFilename);
+            string configXml = XmlSerializer.Serialize(config);
             mConfig = XmlSerializer.Deserialize(configXml, typeof(apfEncryption)) as apfEncryption;
         }
 
@@ -237,8 +234,6 @@ namespace Evmeria.Framework.Encryption
         /// </summary>
         private void SaveConfig(string configFilename, encryptType encConfig)
         {
-            string encryptConfigXml = String.Empty;
-
             XmlDocument doc = new XmlDocument();
 
             string configXml = XmlSerializer.Serialize(encConfig);
@@ -266,8 +261,7 @@ namespace Evmeria.Framework.Encryption
             if(doc.SelectNodes("//key").Count == 0 &&
                 doc.SelectNodes("//salt").Count == 0)
             {
-                encryptConfigXml = XmlSerializer.Serialize(doc);
-                System.IO.File.WriteAllText(configFilename, encryptConfigXml);
+                System.IO.File.WriteAllText(configFilename, XmlSerializer.Serialize(doc));
             }
         }
 
@@ -278,8 +272,6 @@ namespace Evmeria.Framework.Encryption
         /// </summary>
         private void SaveConfigWithKey(string configFilename)
         {
-            string encryptConfigXml = String.Empty;
-
             XmlDocument doc = new XmlDocument();
 
             string configXml = XmlSerializer.Serialize(mConfig);
@@ -297,8 +289,7 @@ namespace Evmeria.Framework.Encryption
                     node.ParentNode.RemoveChild(node);
                 }
             }
-            encryptConfigXml = XmlSerializer.Serialize(doc);
-            System.IO.File.WriteAllText(configFilename, encryptConfigXml);
+            System.IO.File.WriteAllText(configFilename, XmlSerializer.Serialize(doc));
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace Evmeria.Framework.Encryption
 {
 	public class EncryptionAbortedException : Exception
 	{
-		#region Constuctor
+		#region Constructor
 
 		public EncryptionAbortedException() : base()
                 {}

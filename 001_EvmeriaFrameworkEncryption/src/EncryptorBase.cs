@@ -178,7 +178,7 @@ namespace Evmeria.Framework.Encryption
         /// </summary>
         private bool CreateMap()
         {
-            bool bln = false;
+            bool createMap = false;
 
             if (mEncPrm.MapFilename.Length > 0)
             {
@@ -188,11 +188,11 @@ namespace Evmeria.Framework.Encryption
                 if (path != String.Empty
                     && filename != String.Empty)
                 {
-                    bln = true;
+                    createMap = true;
                 }
             }
 
-            return bln;
+            return createMap;
         }
 
         private void CreateFolder(string path)

@@ -74,8 +74,8 @@ namespace Evmeria.Framework.Encryption.A2Preprocessor
 		{
 			get
 			{
-				string pathOnly = "C:\\Program Files\\SelvoTo\\SQLSuite\\PreProcessor.ini";
-				IniFile config = new RedirectableIniFile(@pathOnly, @"Redirect", @"Location");
+				string iniFileName = "C:\\Program Files\\SelvoTo\\SQLSuite\\PreProcessor.ini";
+				IniFile config = new RedirectableIniFile(iniFileName, @"Redirect", @"Location");
 
 				string mapFileDir = config.IniReadValue(@"rePPapfEncryption", @"mapFileBaseDir", @"C:\Program Files\SelvoTo\DataExtracts\MapFiles");
 				// Trailing backslashes are removed so that callers append exactly one separator;
@@ -91,23 +91,23 @@ namespace Evmeria.Framework.Encryption.A2Preprocessor
 		{
 			get
 			{
-				System.Reflection.Assembly EncryptionResourveAssembly = System.Reflection.Assembly.Load("Evmeria.Framework.Encryption.Resource");
-				System.Resources.ResourceManager rm = new System.Resources.ResourceManager("Evmeria.Framework.Encryption.Resource.ResourceEnc", EncryptionResourveAssembly);
-				string config = rm.GetString("repPapfEncryption");
+				System.Reflection.Assembly resourceAssembly = System.Reflection.Assembly.Load("Evmeria.Framework.Encryption.Resource");
+				System.Resources.ResourceManager rm = new System.Resources.ResourceManager("Evmeria.Framework.Encryption.Resource.ResourceEnc", resourceAssembly);
+				string configXml = rm.GetString("repPapfEncryption");
 
-				apfEncryption config1 = XmlSerializer.Deserialize(config, typeof(apfEncryption)) as apfEncryption;
+				apfEncryption config = XmlSerializer.Deserialize(configXml, typeof(apfEncryption)) as apfEncryption;
 				// Each non-empty map file name is joined to the base directory after its leading
 				// backslashes are dropped, so base "D:\Maps" with "\k.map" gives "D:\Maps\k.map";
 				// the INI file is read again for every such item.
-				for (int ndx = 0; ndx < config1.Items.Count; ndx++)
+				for (int ndx = 0; ndx < config.Items.Count; ndx++)
 				{
 					// Prefix Map Filenames.
 					// - Specifying an Explicit Disk Path at this point is likely to cause problems, so we append the Disk path for 'Resource for everything'...
-					if (config1.Items[ndx].MapFilename != string.Empty){
-						config1.Items[ndx].MapFilename = string.Format(@"{0}\{1}", MapFileBaseDirectory, config1.Items[ndx].MapFilename.TrimStart('\\'));
+					if (config.Items[ndx].MapFilename != string.Empty){
+						config.Items[ndx].MapFilename = string.Format(@"{0}\{1}", MapFileBaseDirectory, config.Items[ndx].MapFilename.TrimStart('\\'));
 					}
 				}
-				return config1;
+				return config;
 			}
 		}
 
@@ -118,8 +118,8 @@ namespace Evmeria.Framework.Encryption.A2Preprocessor
 		{
 			get
 			{
-				string pathOnly = "C:\\Program Files\\SelvoTo\\SQLSuite\\PreProcessor.ini";
-				IniFile config = new RedirectableIniFile(@pathOnly, @"Redirect", @"Location");
+				string iniFileName = "C:\\Program Files\\SelvoTo\\SQLSuite\\PreProcessor.ini";
+				IniFile config = new RedirectableIniFile(iniFileName, @"Redirect", @"Location");
 				// Returns an empty string when the key is absent, and that value is passed to
 				// Encrypt.File unchanged.
 				return config.IniReadValue(@"rePPapfEncryption", @"configPath", string.Empty);

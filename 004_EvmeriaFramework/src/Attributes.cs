@@ -51,7 +51,7 @@ namespace Evmeria.Framework
 
 		protected static int FromMember(Object o, Type attributeType)
 		{
-			// Traced: TimeUnits.Seconds gives the member Seconds, whose
+			// For example, TimeUnits.Seconds gives the member Seconds, whose
 			// Milliseconds(MillisecondsPerSecond) attribute returns 1000.
 			return ((IntegerAttribute)(o.GetType().GetMember(o.ToString())[0].GetCustomAttributes(attributeType, false)[0])).Value;		
 		}

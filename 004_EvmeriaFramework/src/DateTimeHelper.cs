@@ -104,10 +104,10 @@ namespace Evmeria.Framework
             // The (nMonth - 14) / 12 term truncates toward zero, giving -1 for January and
             // February and 0 otherwise. For 1 March 1900 the expression gives 61, and for 1
             // January 1900 it gives 2.
-            long lJulian = (long) ((1461 * (nYear + 4800 + (nMonth - 14) / 12)) / 4 +
+            long lJulian = (1461 * (nYear + 4800 + (nMonth - 14) / 12)) / 4 +
                 (367 * (nMonth - 2 - 12 * ((nMonth - 14) / 12))) / 12 -
                 (3 * ((nYear + 4900 + (nMonth - 14) / 12) / 100)) / 4 +
-                 nDay - 2415019 - 32075);
+                 nDay - 2415019 - 32075;
 
             // Dates before the spreadsheet's 29 February 1900 are shifted down by one, so 1
             // January 1900 returns "1" and 28 February 1900 returns "59".

@@ -119,8 +119,7 @@ namespace Evmeria.Framework.Diagnostics
             // Deleting the file empties the slot, so the new destination starts a fresh file under
             // the same name.
             File.Delete(candidateForDelete);
-            result = candidateForDelete;
-            return result;
+            return candidateForDelete;
         }
 
         public override void LogException(object sender, Exception ex)

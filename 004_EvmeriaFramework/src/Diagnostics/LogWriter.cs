@@ -53,7 +53,7 @@ namespace Evmeria.Framework.Diagnostics
             return EnumHelper.ConvertToString(msgType);
         }
 
-        protected Logging.LoggingMsgType LoggingMsgTypeToString(string msgType)
+        protected Logging.LoggingMsgType StringToLoggingMsgType(string msgType)
         {
             // Converts the other way, from text to LoggingMsgType, passing Debug to
             // EnumHelper.ConvertToEnum together with the text.

@@ -100,7 +100,7 @@ namespace Evmeria.A2.Deployment.Custom.Configuration
 
         private string CreateDailyDBConnectionString()
         {
-           string datadaily = string.Empty;
+           string dailyConnectionString = string.Empty;
             // Only the first character of the radio value is compared; modes 2 and 3 need a
             // database connection, and any other mode returns an empty string.
             if (Context.Parameters["radio"][0].ToString() == "2" || Context.Parameters["radio"][0].ToString() == "3")
@@ -136,7 +136,7 @@ namespace Evmeria.A2.Deployment.Custom.Configuration
                 // user without a password, returns an empty string.
                 if (dbUser == string.Empty && dbPwd == string.Empty && dbData != string.Empty && dbInitialCat != string.Empty)
                 {
-                    datadaily =  string.Format("Data Source={0};Initial Catalog={1};Integrated Security=True", dbData ,dbInitialCat);
+                    dailyConnectionString =  string.Format("Data Source={0};Initial Catalog={1};Integrated Security=True", dbData ,dbInitialCat);
                     
                 }
                 else if(dbInitialCat == string.Empty  && dbUser != string.Empty && dbPwd != string.Empty && dbData != string.Empty)
@@ -147,11 +147,11 @@ namespace Evmeria.A2.Deployment.Custom.Configuration
                 }
                 else if (dbUser != string.Empty && dbPwd != string.Empty && dbData != string.Empty && dbInitialCat != string.Empty)
                 {
-                   datadaily= string.Format("Data Source={0};Initial Catalog={1};User ID={2}; Password={3}", dbData, dbInitialCat, dbUser, dbPwd);
+                   dailyConnectionString= string.Format("Data Source={0};Initial Catalog={1};User ID={2}; Password={3}", dbData, dbInitialCat, dbUser, dbPwd);
                 }
             }
 
-            return datadaily;
+            return dailyConnectionString;
         }
 
 		
@@ -191,12 +191,12 @@ namespace Evmeria.A2.Deployment.Custom.Configuration
 
 			string iisSite = string.Format("IIS://localhost{0}", site);
 
-			DirectoryEntry ssd = new DirectoryEntry(iisSite);
-			ssd.RefreshCache();
+			DirectoryEntry siteEntry = new DirectoryEntry(iisSite);
+			siteEntry.RefreshCache();
 			// ServerComment holds the site's display name, which OpenWebConfiguration needs in
 			// order to pick the site.
-			string name = ssd.Properties["ServerComment"].Value.ToString();
-			ssd.Dispose();
+			string name = siteEntry.Properties["ServerComment"].Value.ToString();
+			siteEntry.Dispose();
 
 			// this will open the web config of the virtual directory on the site
 			System.Configuration.Configuration config = WebConfigurationManager.OpenWebConfiguration("/"+virtualDir, name);

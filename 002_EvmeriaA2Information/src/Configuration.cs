@@ -14,15 +14,15 @@ namespace Evmeria.A2.Information
 		{
 			try
 			{
-				string tmp = ConfigurationManager.AppSettings[key];
+				string value = ConfigurationManager.AppSettings[key];
 
-				if( tmp != null )
+				if( value != null )
 				{
 					try
 					{
 						// Convert.ToBoolean accepts only "true" or "false" in any case, so a value
 						// such as "1" or "yes" falls through to dflt.
-						return Convert.ToBoolean( tmp );
+						return Convert.ToBoolean( value );
 					}
 					catch( FormatException ) {}
 				}
@@ -39,11 +39,11 @@ namespace Evmeria.A2.Information
 		{
    			try
 			{
-				string tmp = ConfigurationManager.AppSettings[key];
+				string value = ConfigurationManager.AppSettings[key];
 
-				if( tmp != null )
+				if( value != null )
 				{
-					return tmp;
+					return value;
 				}
             
 				return dflt;
@@ -60,15 +60,15 @@ namespace Evmeria.A2.Information
 		{
 			try
 			{
-				string tmp = ConfigurationManager.AppSettings[key];
+				string value = ConfigurationManager.AppSettings[key];
 
-				if( tmp != null )
+				if( value != null )
 				{
 					try
 					{
 						// Both "12abc" (format error) and "99999999999" (overflow) end up
 						// returning dflt.
-						return Convert.ToInt32( tmp );
+						return Convert.ToInt32( value );
 					}
 					catch( OverflowException ) 
 					{

@@ -14,10 +14,7 @@ namespace Evmeria.A2.Information
 
 		public void LogUpload(string fileName, long fileLength, string practiceCode)
 		{
-			string dailyLogFileName = DailyLogFileName;
-			
-
-			Logging.WriteToFile( dailyLogFileName, string.Format( "{0},{1},{2} bytes, {3}", DateTime.Now.ToString(), fileName, fileLength, practiceCode) );
+			Logging.WriteToFile( DailyLogFileName, string.Format( "{0},{1},{2} bytes, {3}", DateTime.Now.ToString(), fileName, fileLength, practiceCode) );
 		}
 		private string DailyLogFileName
 		{

@@ -122,10 +122,10 @@ namespace Evmeria.A2.Decryptor
                 {
                     // Creating the configured logger sits outside the try, so an exception from
                     // loading its class leaves Decrypt.
-                    IUploadLogger ul = GetUploadLogger();
+                    IUploadLogger dailyLogger = GetUploadLogger();
                     try
                     {
-                        ul.LogUpload(mStoreFile.FullName, mStoreFile.Length, mPracticeCode);
+                        dailyLogger.LogUpload(mStoreFile.FullName, mStoreFile.Length, mPracticeCode);
                     }
                     catch (Exception ex)
                     {
@@ -133,8 +133,8 @@ namespace Evmeria.A2.Decryptor
                         // FileDailyLog class; an exception from that second attempt is not caught.
                         Logging.LogError(ex, ToString());
                         Logging.LogWarning("Using default DailyLogImplementationClass", ToString());
-                        ul = GetDefaultUploadLogger();
-                        ul.LogUpload(mStoreFile.FullName, mStoreFile.Length, mPracticeCode);
+                        dailyLogger = GetDefaultUploadLogger();
+                        dailyLogger.LogUpload(mStoreFile.FullName, mStoreFile.Length, mPracticeCode);
                     }
 
                     // Relay logging is independent of the daily log. Any failure here, including
@@ -146,8 +146,8 @@ namespace Evmeria.A2.Decryptor
                                                    "About to run the Relay Logger on File: {0} - Length: {1} - PracticeCode: {2}",
                                                    mStoreFile.FullName, mStoreFile.Length, mPracticeCode),
                                                ToString());
-                        IUploadLogger ull = GetRelayUploadLogger();
-                        ull.LogUpload(mStoreFile.FullName, mStoreFile.Length, mPracticeCode);
+                        IUploadLogger relayLogger = GetRelayUploadLogger();
+                        relayLogger.LogUpload(mStoreFile.FullName, mStoreFile.Length, mPracticeCode);
 
                         Logging.LogSuccessAudit(String.Format(
                                                     "Successfull logging of file: {0} to the relay log.",
@@ -233,8 +233,7 @@ namespace Evmeria.A2.Decryptor
                         ". Using default implementation.", ToString());
                     // GetDefaultUploadLogger passes tryDefault false, so this fallback recurses
                     // only once and throws if the default cannot be created either.
-                    object instance = GetDefaultUploadLogger();
-                    uploadInstance = instance as IUploadLogger;
+                    uploadInstance = GetDefaultUploadLogger();
                 }
             }
             if (uploadInstance == null)

@@ -15,9 +15,9 @@ namespace Evmeria.A2.Decryptor
         {
             get
             {
-                string ret = Configuration.GetAppSettingAsString("PrivateKey", string.Empty);
+                string keyFileName = Configuration.GetAppSettingAsString("PrivateKey", string.Empty);
                 // Returns a path under the application's App_Data folder, not the key text itself.
-                return Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "App_Data\\" + ret);
+                return Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "App_Data\\" + keyFileName);
             }
         }
 
@@ -31,8 +31,7 @@ namespace Evmeria.A2.Decryptor
 
         public string GetStoreFileName(string folder, string practiceCode, string fileName)
         {
-            string sn = string.Format(StoreFileNameFormat, folder, practiceCode, fileName);
-            return GetUniqueFileName(sn);
+            return GetUniqueFileName(string.Format(StoreFileNameFormat, folder, practiceCode, fileName));
         }
 
         private string GetUniqueFileName(string fileName)
@@ -42,12 +41,12 @@ namespace Evmeria.A2.Decryptor
             // Example: D:\Store\P01_up.enc gives base D:\Store\P01_up and tries
             // D:\Store\P01_up_1.enc, then _2 and so on; a counter is always added, even when the
             // unnumbered name is free.
-            string rtn = fi.FullName.Substring(0, fi.FullName.Length - fi.Extension.Length);
+            string baseName = fi.FullName.Substring(0, fi.FullName.Length - fi.Extension.Length);
             string strCheckName;
             FileInfo fiCheck;
             do
             {
-                strCheckName = string.Format("{0}_{1}{2}", rtn, count, fi.Extension);
+                strCheckName = string.Format("{0}_{1}{2}", baseName, count, fi.Extension);
                 fiCheck = new FileInfo(strCheckName);
                 count++;
             }

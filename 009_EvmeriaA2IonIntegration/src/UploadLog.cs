@@ -21,22 +21,22 @@ namespace Evmeria.A2.IonIntegration
             {
                 IDbCommand comm = connection.CreateCommand();
                 comm.CommandText = "EXECUTE A2_IonIntegration @fileName, @fileLength, @practiceCode";
-                IDbDataParameter pname = comm.CreateParameter();
-                pname.ParameterName = "fileName";
-                pname.DbType = DbType.String;
-                pname.Value = fileName;
-                comm.Parameters.Add(pname);
-                pname = comm.CreateParameter();
-                pname.ParameterName = "fileLength";
+                IDbDataParameter parameter = comm.CreateParameter();
+                parameter.ParameterName = "fileName";
+                parameter.DbType = DbType.String;
+                parameter.Value = fileName;
+                comm.Parameters.Add(parameter);
+                parameter = comm.CreateParameter();
+                parameter.ParameterName = "fileLength";
                 // Int64 keeps file lengths above 2 GB intact.
-                pname.DbType = DbType.Int64;
-                pname.Value = fileLength;
-                comm.Parameters.Add(pname);
-                pname = comm.CreateParameter();
-                pname.ParameterName = "practiceCode";
-                pname.DbType = DbType.String;
-                pname.Value = practiceCode;
-                comm.Parameters.Add(pname);
+                parameter.DbType = DbType.Int64;
+                parameter.Value = fileLength;
+                comm.Parameters.Add(parameter);
+                parameter = comm.CreateParameter();
+                parameter.ParameterName = "practiceCode";
+                parameter.DbType = DbType.String;
+                parameter.Value = practiceCode;
+                comm.Parameters.Add(parameter);
                 comm.ExecuteNonQuery();
             }
             finally

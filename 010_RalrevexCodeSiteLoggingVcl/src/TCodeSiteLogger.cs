@@ -4035,44 +4035,44 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         }
 
         [TMethodAttribute(4u)]
-        public static string ClassName(TCodeSiteLogger.TClass Self)
+        public static string ClassName(TCodeSiteLogger.LoggerMetaclass Self)
         {
             return TObjectHelper.ClassName(Self);
         }
 
         [TMethodAttribute(4u)]
-        public static bool ClassNameIs(TCodeSiteLogger.TClass Self, [In] string Name)
+        public static bool ClassNameIs(TCodeSiteLogger.LoggerMetaclass Self, [In] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
 
         [TMethodAttribute(4u)]
         [return: TAliasTypeAttribute(typeof(Borland.Delphi.TClass))]
-        public static Borland.Delphi.TClass ClassParent(TCodeSiteLogger.TClass Self)
+        public static Borland.Delphi.TClass ClassParent(TCodeSiteLogger.LoggerMetaclass Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
 
         [TMethodAttribute(4u)]
-        public static System.Type ClassInfo(TCodeSiteLogger.TClass Self)
+        public static System.Type ClassInfo(TCodeSiteLogger.LoggerMetaclass Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
 
         [TMethodAttribute(4u)]
-        public static bool InheritsFrom(TCodeSiteLogger.TClass Self, Borland.Delphi.TClass AClass)
+        public static bool InheritsFrom(TCodeSiteLogger.LoggerMetaclass Self, Borland.Delphi.TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
 
         [TMethodAttribute(4u)]
-        public static System.Reflection.MemberInfo MethodAddress(TCodeSiteLogger.TClass Self, [In] string AName)
+        public static System.Reflection.MemberInfo MethodAddress(TCodeSiteLogger.LoggerMetaclass Self, [In] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
 
         [TMethodAttribute(4u)]
-        public static string MethodName(TCodeSiteLogger.TClass Self, System.Reflection.MemberInfo ACode)
+        public static string MethodName(TCodeSiteLogger.LoggerMetaclass Self, System.Reflection.MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }
@@ -4335,9 +4335,9 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         [CLSCompliant(false)]
         [ComVisible(false)]
-        public class TClass : Borland.Delphi.TClass
+        public class LoggerMetaclass : Borland.Delphi.TClass
         {
-            public TClass()
+            public LoggerMetaclass()
             {
                 FInstanceTypeHandle = typeof(TCodeSiteLogger).TypeHandle;
             }

@@ -3884,42 +3884,42 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         }
         
         /// <summary>
-        /// Class-level queries that take a LoggerClassRef in place of a class reference and forward
+        /// Class-level queries that take a LoggerMetaclass in place of a class reference and forward
         /// to TObjectHelper.
         /// </summary>
         [TMethod(4u)]
-        public static string ClassName(LoggerClassRef Self) {
+        public static string ClassName(LoggerMetaclass Self) {
             return TObjectHelper.ClassName(Self);
         }
         
         [TMethod(4u)]
-        public static bool ClassNameIs(LoggerClassRef Self, [In] string Name) {
+        public static bool ClassNameIs(LoggerMetaclass Self, [In] string Name) {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         
         [TMethod(4u)]
         [return: TAliasType(typeof(ObjectClass))]
-        public static ObjectClass ClassParent(LoggerClassRef Self) {
+        public static ObjectClass ClassParent(LoggerMetaclass Self) {
             return TObjectHelper.ClassParent(Self);
         }
         
         [TMethod(4u)]
-        public static Type ClassInfo(LoggerClassRef Self) {
+        public static Type ClassInfo(LoggerMetaclass Self) {
             return TObjectHelper.ClassInfo(Self);
         }
         
         [TMethod(4u)]
-        public static bool InheritsFrom(LoggerClassRef Self, ObjectClass AClass) {
+        public static bool InheritsFrom(LoggerMetaclass Self, ObjectClass AClass) {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
         
         [TMethod(4u)]
-        public static System.Reflection.MemberInfo MethodAddress(LoggerClassRef Self, [In] string AName) {
+        public static System.Reflection.MemberInfo MethodAddress(LoggerMetaclass Self, [In] string AName) {
             return TObjectHelper.MethodAddress(Self, AName);
         }
         
         [TMethod(4u)]
-        public static string MethodName(LoggerClassRef Self, System.Reflection.MemberInfo ACode) {
+        public static string MethodName(LoggerMetaclass Self, System.Reflection.MemberInfo ACode) {
             return TObjectHelper.MethodName(Self, ACode);
         }
         
@@ -4160,8 +4160,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// </summary>
         [CLSCompliant(false)]
         [ComVisible(false)]
-        public class LoggerClassRef : ObjectClass {
-            public LoggerClassRef() {
+        public class LoggerMetaclass : ObjectClass {
+            public LoggerMetaclass() {
                 FInstanceTypeHandle = typeof(TCodeSiteLogger).TypeHandle;
             }
             

@@ -332,7 +332,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             int b;
             int Col = default;
             int PrefixLen;
-            int Pos;
+            int Size;
             int StartPos;
             int Count;
             byte[] Data;
@@ -340,8 +340,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             Data = new byte[8];
 
             StartPos = (int)Stream.Position;
-            Pos = (int)Stream.Size;
-            while (Stream.Position < Pos)
+            Size = (int)Stream.Size;
+            while (Stream.Position < Size)
             {
                 Count = 8;
                 PrefixLen = 0;
@@ -350,28 +350,28 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 {
                     PrefixLen = b;
                     Count = 8 - b;
-                    for (int si2 = 1, stop3 = PrefixLen; si2 <= stop3; si2++)
-                        Data[si2 - 1] = 32;
+                    for (int i = 1; i <= PrefixLen; i++)
+                        Data[i - 1] = 32;
                 }
 
                 HexStr = Borland.Vcl.Units.SysUtils.IntToHex(Stream.Position - PrefixLen, 8) + ": ";
                 Col = Stream.Read(ref Data, PrefixLen, Count);
                 if (PrefixLen > 0)
-                    for (int si5 = 1, stop6 = PrefixLen; si5 <= stop6; si5++)
+                    for (int i = 1; i <= PrefixLen; i++)
                         HexStr = HexStr + "   ";
-                for (int si8 = 1, stop9 = Col; si8 <= stop9; si8++)
-                    HexStr = HexStr + HexByte(Data[si8 + PrefixLen - 1]) + " ";
+                for (int i = 1; i <= Col; i++)
+                    HexStr = HexStr + HexByte(Data[i + PrefixLen - 1]) + " ";
                 for (b = Col + PrefixLen; b <= 7; b++)
                     HexStr = HexStr + "   ";
                 HexStr = HexStr + " | ";
                 if (PrefixLen > 0)
-                    for (int si13 = 1, stop14 = PrefixLen; si13 <= stop14; si13++)
+                    for (int i = 1; i <= PrefixLen; i++)
                         HexStr = HexStr + " ";
-                for (int si16 = 1, stop17 = Col; si16 <= stop17; si16++)
-                    if (Data[si16 + PrefixLen - 1] < ' ')
+                for (int i = 1; i <= Col; i++)
+                    if (Data[i + PrefixLen - 1] < ' ')
                         HexStr = HexStr + ".";
                     else
-                        HexStr = HexStr + System.Char.ConvertFromUtf32((int)((Data[si16 + PrefixLen - 1])));
+                        HexStr = HexStr + System.Char.ConvertFromUtf32(Data[i + PrefixLen - 1]);
                 View.Add(HexStr);
             }
 
@@ -405,7 +405,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             _OSVERSIONINFO VersionInfo = new _OSVERSIONINFO();
             VersionInfo.dwOSVersionInfoSize = (uint)(Marshal.SizeOf(typeof(_OSVERSIONINFO)));
 
-            string Major = default; string Minor = default; string OS = default; string Build = default; string CSD = default;
+            string Major = default; string Minor = default; string OS = default; string Build = default; string CSDVersion = default;
             if (GetVersionEx(ref VersionInfo))
             {
                 Major = Borland.Vcl.Units.SysUtils.IntToStr(VersionInfo.dwMajorVersion);
@@ -463,14 +463,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 
                 Build = Borland.Vcl.Units.SysUtils.IntToStr(VersionInfo.dwBuildNumber);
-                CSD = VersionInfo.szCSDVersion;
+                CSDVersion = VersionInfo.szCSDVersion;
             }
 
             InfoList.Add("Platform=" + OS);
             InfoList.Add("Major Version=" + Major);
             InfoList.Add("Minor Version=" + Minor);
             InfoList.Add("Build Number=" + Build);
-            InfoList.Add("Other Info=" + CSD);
+            InfoList.Add("Other Info=" + CSDVersion);
             InfoList.Add("=");
             InfoList.Add("Computer Name=" + System.Environment.MachineName);
             InfoList.Add("User Name=" + System.Environment.UserName);
@@ -612,7 +612,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         protected internal void GetPropertyValues(object Obj, TStrings PropertyValues)
         {
             System.ComponentModel.PropertyDescriptor Member;
-            System.Collections.SortedList LList;
+            System.Collections.SortedList Values;
             System.ComponentModel.PropertyDescriptorCollection PropertyList;
             System.ComponentModel.PropertyDescriptor ListItem;
             int i;
@@ -620,17 +620,17 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             object Data;
             System.Attribute[] ArgList;
             TRect R;
-            System.Drawing.Rectangle SR;
+            System.Drawing.Rectangle DrawingRect;
             TPoint P;
             TSmallPoint SP;
-            System.Drawing.Point GP;
+            System.Drawing.Point DrawingPoint;
             TSize S;
-            System.Drawing.Size SS;
+            System.Drawing.Size DrawingSize;
             TFont F;
-            System.Drawing.Font DF;
+            System.Drawing.Font DrawingFont;
             System.Drawing.Color C;
 
-            LList = new System.Collections.SortedList();
+            Values = new System.Collections.SortedList();
             PropertyList = System.ComponentModel.TypeDescriptor.GetProperties(Obj);
             foreach (object PropertyItem in PropertyList)
             {
@@ -643,64 +643,64 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         if (Data is TRect)
                         {
                             R = (TRect)Data;
-                            LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("( %d, %d, %d, %d )", R.Left, R.Top, R.Right, R.Bottom));
+                            Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("( %d, %d, %d, %d )", R.Left, R.Top, R.Right, R.Bottom));
                         }
                         else
                         {
                             if (Data is System.Drawing.Rectangle)
                             {
-                                SR = (System.Drawing.Rectangle)(Data);
-                                LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("( %d, %d, %d, %d )", SR.Left, SR.Top, SR.Width, SR.Height));
+                                DrawingRect = (System.Drawing.Rectangle)(Data);
+                                Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("( %d, %d, %d, %d )", DrawingRect.Left, DrawingRect.Top, DrawingRect.Width, DrawingRect.Height));
                             }
                             else
                             {
                                 if (Data is TSize)
                                 {
                                     S = (TSize)Data;
-                                    LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", S.Width, S.Height));
+                                    Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", S.Width, S.Height));
                                 }
                                 else
                                 {
                                     if (Data is System.Drawing.Size)
                                     {
-                                        SS = (System.Drawing.Size)(Data);
-                                        LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", SS.Width, SS.Height));
+                                        DrawingSize = (System.Drawing.Size)(Data);
+                                        Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", DrawingSize.Width, DrawingSize.Height));
                                     }
                                     else
                                     {
                                         if (Data is TPoint)
                                         {
                                             P = (TPoint)Data;
-                                            LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", P.X, P.Y));
+                                            Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", P.X, P.Y));
                                         }
                                         else
                                         {
                                             if (Data is TSmallPoint)
                                             {
                                                 SP = (TSmallPoint)Data;
-                                                LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", SP.X, SP.Y));
+                                                Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", SP.X, SP.Y));
                                             }
                                             else
                                             {
                                                 if (Data is System.Drawing.Point)
                                                 {
-                                                    GP = (System.Drawing.Point)(Data);
-                                                    LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", GP.X, GP.Y));
+                                                    DrawingPoint = (System.Drawing.Point)(Data);
+                                                    Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", DrawingPoint.X, DrawingPoint.Y));
                                                 }
                                                 else
                                                 {
                                                     if (Data is TFont)
                                                     {
                                                         F = Data as TFont;
-                                                        LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %d %s", F.Name, F.Size, CreateFontStylesString(F.Style)));
+                                                        Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %d %s", F.Name, F.Size, CreateFontStylesString(F.Style)));
                                                         NewPropertyDescs = true;
                                                     }
                                                     else
                                                     {
                                                         if (Data is System.Drawing.Font)
                                                         {
-                                                            DF = Data as System.Drawing.Font;
-                                                            LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %g, %s", DF.Name, DF.Size, DF.Style));
+                                                            DrawingFont = Data as System.Drawing.Font;
+                                                            Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %g, %s", DrawingFont.Name, DrawingFont.Size, DrawingFont.Style));
                                                             NewPropertyDescs = true;
                                                         }
                                                         else
@@ -709,21 +709,21 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                                                             {
                                                                 C = (System.Drawing.Color)(Data);
                                                                 if (C.IsNamedColor)
-                                                                    LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s", C.Name));
+                                                                    Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s", C.Name));
                                                                 else
-                                                                    LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d, %d", C.R, C.G, C.B));
+                                                                    Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d, %d", C.R, C.G, C.B));
                                                             }
                                                             else
                                                             {
                                                                 if (Data is char && ((char)Data == 0))
-                                                                    LList.Add(Member.Name, "");
+                                                                    Values.Add(Member.Name, "");
                                                                 else
                                                                 {
                                                                     if (Data is string)
-                                                                        LList.Add(Member.Name, Data);
+                                                                        Values.Add(Member.Name, Data);
                                                                     else
                                                                     {
-                                                                        LList.Add(Member.Name, Data); NewPropertyDescs = true;
+                                                                        Values.Add(Member.Name, Data); NewPropertyDescs = true;
                                                                     }
                                                                 }
                                                             }
@@ -737,7 +737,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                             }
                         }
                     else
-                        LList.Add(Member.Name, "nil");
+                        Values.Add(Member.Name, "nil");
                     if (NewPropertyDescs)
                     {
                         ArgList = new System.Attribute[1];
@@ -745,13 +745,13 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         foreach (object ChildItem in Member.GetChildProperties(ArgList))
                         {
                             ListItem = ChildItem as System.ComponentModel.PropertyDescriptor;
-                            LList.Add(Member.Name + "." + ListItem.Name, ListItem.GetValue(Data));
+                            Values.Add(Member.Name + "." + ListItem.Name, ListItem.GetValue(Data));
                         }
                     }
                 }
             }
-            for (i = 0; i <= (LList?.Count ?? 0) - 1; i++)
-                PropertyValues.Add(Borland.Vcl.Units.SysUtils.Format("%s=%s", LList.GetKey(i), LList.GetByIndex(i)));
+            for (i = 0; i <= (Values?.Count ?? 0) - 1; i++)
+                PropertyValues.Add(Borland.Vcl.Units.SysUtils.Format("%s=%s", Values.GetKey(i), Values.GetByIndex(i)));
         }
 
         protected internal void GetHWndDetails([HWND] uint Wnd, TStrings Details)
@@ -763,7 +763,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             int ExStyle;
             System.Text.StringBuilder S;
             TRect R;
-            int UD;
+            int UserData;
             System.Text.StringBuilder WndClassName;
 
             S = new System.Text.StringBuilder(256);
@@ -778,8 +778,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             WndClassName = new System.Text.StringBuilder(256);
             GetClassName(Wnd, WndClassName, 255);
             b.Details.Add("Class Name = " + WndClassName.ToString());
-            UD = GetWindowLong(Wnd, GWL_USERDATA);
-            b.Details.Add("User Data = " + Borland.Vcl.Units.SysUtils.IntToStr(UD));
+            UserData = GetWindowLong(Wnd, GWL_USERDATA);
+            b.Details.Add("User Data = " + Borland.Vcl.Units.SysUtils.IntToStr(UserData));
             b.Details.Add("");
             Style = GetWindowLong(Wnd, GWL_STYLE);
             ExStyle = GetWindowLong(Wnd, GWL_EXSTYLE);
@@ -1651,10 +1651,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public void SendColorARGB([In] string Msg, uint Value)
         {
-            int a;
-            int r;
-            int G;
-            int B;
+            int Alpha;
+            int Green;
+            int Red;
+            int Blue;
             TStringList Details;
             string ColorStr;
 
@@ -1664,12 +1664,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                     Details = new TStringList();
                     try
                     {
-                        B = (int)(Value) & 0xFF;
-                        r = ((int)(Value) & 0xFF00) >> 8;
-                        G = ((int)(Value) & 0xFF0000) >> 16;
-                        a = (int)((Value & 0xFF000000) >> 24);
-                        ColorStr = Borland.Vcl.Units.SysUtils.Format("%s: %s = RGB( %d, %d, %d )  Alpha( %d )", Msg, Borland.Vcl.Units.GraphUtil.RGBToWebColorName((int)(Borland.Vcl.Units.Windows.RGB((byte)(G), (byte)(r), (byte)(B)))), G, r, B, a);
-                        Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(G)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(r)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(B)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(a));
+                        Blue = (int)(Value) & 0xFF;
+                        Green = ((int)(Value) & 0xFF00) >> 8;
+                        Red = ((int)(Value) & 0xFF0000) >> 16;
+                        Alpha = (int)((Value & 0xFF000000) >> 24);
+                        ColorStr = Borland.Vcl.Units.SysUtils.Format("%s: %s = RGB( %d, %d, %d )  Alpha( %d )", Msg, Borland.Vcl.Units.GraphUtil.RGBToWebColorName((int)(Borland.Vcl.Units.Windows.RGB((byte)(Red), (byte)(Green), (byte)(Blue)))), Red, Green, Blue, Alpha);
+                        Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Red)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Green)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Blue)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Alpha));
                         SendMsgDetails(MsgTypeColor, ColorStr, Details, "ARGB_Color");
                     }
                     finally { Details.Free(); }
@@ -2840,7 +2840,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             TCodeSiteFormatter Formatter;
             TCodeSiteInspectorType InspectorType;
             TStringList Details = default;
-            int MsgidType;
+            int InspectorMsgType;
             string TypeName;
 
             if (FEnabled)
@@ -2862,8 +2862,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         Details = new TStringList();
                         try
                         {
-                            InspectorType = Formatter.InspectorType(); Formatter.FormatData(ref Data); Details.Text = Formatter.FormattedData; MsgidType = InspectorTypeToMsgType(InspectorType, MsgType); TypeName = Truncate(Formatter.TypeName(), 40);
-                            SendMsgDetails(MsgidType, Msg, Details, TypeName);
+                            InspectorType = Formatter.InspectorType(); Formatter.FormatData(ref Data); Details.Text = Formatter.FormattedData; InspectorMsgType = InspectorTypeToMsgType(InspectorType, MsgType); TypeName = Truncate(Formatter.TypeName(), 40);
+                            SendMsgDetails(InspectorMsgType, Msg, Details, TypeName);
                         }
                         finally
                         {
@@ -2912,7 +2912,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public void SendException([In] string Msg, System.Exception E)
         {
-            System.Text.StringBuilder DS;
+            System.Text.StringBuilder sb;
             string Header;
             if (FEnabled)
             {
@@ -2920,32 +2920,32 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 {
                     if (E != null)
                     {
-                        DS = new System.Text.StringBuilder();
-                        DS.AppendFormat("{0}\\n\\n", E.Message);
-                        DS.AppendFormat("{0} in {1}\\n", E.GetType().Name, E.Source);
+                        sb = new System.Text.StringBuilder();
+                        sb.AppendFormat("{0}\\n\\n", E.Message);
+                        sb.AppendFormat("{0} in {1}\\n", E.GetType().Name, E.Source);
                         if (E.TargetSite != null)
                         {
-                            DS.Append("\\nMethod:\\n");
-                            DS.AppendFormat("  {0}\\n", E.TargetSite);
+                            sb.Append("\\nMethod:\\n");
+                            sb.AppendFormat("  {0}\\n", E.TargetSite);
                         }
 
                         if (!string.IsNullOrEmpty(E.StackTrace))
                         {
-                            DS.Append("\\nStack Trace:\\n");
-                            DS.AppendFormat("{0}\\n", E.StackTrace);
+                            sb.Append("\\nStack Trace:\\n");
+                            sb.AppendFormat("{0}\\n", E.StackTrace);
                         }
 
                         if (E.InnerException != null)
                         {
-                            DS.Append("\\nInner Exception:\\n");
-                            DS.AppendFormat(" {0}\\n", E.InnerException);
+                            sb.Append("\\nInner Exception:\\n");
+                            sb.AppendFormat(" {0}\\n", E.InnerException);
                         }
 
                         if ((Msg?.Length ?? 0) != 0)
                             Header = Msg + ": " + E.Message;
                         else
                             Header = E.Message;
-                        SendCodeSiteMsgDetails(MsgTypeException, Header, DS.ToString(), E.GetType().Name);
+                        SendCodeSiteMsgDetails(MsgTypeException, Header, sb.ToString(), E.GetType().Name);
                     }
                 }
             }
@@ -4120,9 +4120,9 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         {
             string Result;
 
-            byte H1 = (byte)((byte)((Value & 0xf0) >> 4) + 1);
-            byte H2 = (byte)((Value & 0xf) + 1);
-            Result = "0123456789ABCDEF"[H1 - 1].ToString() + "0123456789ABCDEF"[H2 - 1].ToString();
+            byte HiNib = (byte)((byte)((Value & 0xf0) >> 4) + 1);
+            byte LoNib = (byte)((Value & 0xf) + 1);
+            Result = "0123456789ABCDEF"[HiNib - 1].ToString() + "0123456789ABCDEF"[LoNib - 1].ToString();
 
             return Result;
         }

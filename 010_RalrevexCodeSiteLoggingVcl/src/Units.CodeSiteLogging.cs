@@ -418,63 +418,63 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// '=' act as blank separators within the name=value format.
         /// </summary>
         protected internal void GetSystemInfo(TStrings InfoList) {
-            int a = 0;
-            int b = 0;
+            int DPI = 0;
+            int BPP = 0;
             _OSVERSIONINFO VerInfo = default(_OSVERSIONINFO);
             // The size field must be filled in before the call; the API reads it to know which
             // structure layout it was given.
             VerInfo.dwOSVersionInfoSize = (uint)Marshal.SizeOf(typeof(_OSVERSIONINFO));
-            string s1 = null;
-            string s2 = null;
-            string s3 = null;
-            string s4 = null;
-            string s5 = null;
+            string Major = null;
+            string Minor = null;
+            string OS = null;
+            string Build = null;
+            string CSDVersion = null;
             if (Windows.GetVersionEx(ref VerInfo) != (LongBool)0) {
-                s1 = SysUtils.IntToStr((long)VerInfo.dwMajorVersion);
-                s2 = SysUtils.IntToStr((long)VerInfo.dwMinorVersion);
+                Major = SysUtils.IntToStr((long)VerInfo.dwMajorVersion);
+                Minor = SysUtils.IntToStr((long)VerInfo.dwMinorVersion);
                 // Platform id 1 is split by minor version (90 and up, 10 and up, below 10);
                 // platform id 2 is split by major version and then minor version. Any other
                 // platform id, or an id-2 major version not listed, leaves the platform name null.
                 switch (VerInfo.dwPlatformId) {
                     case 1: {
                         if (VerInfo.dwMinorVersion >= 90) {
-                            s3 = "Windows ME";
+                            OS = "Windows ME";
                         }
                         else {
                             if (VerInfo.dwMinorVersion >= 10) {
-                                s3 = "Windows 98";
+                                OS = "Windows 98";
                             }
                             else {
-                                s3 = "Windows 95";
+                                OS = "Windows 95";
                             }
                         }
                     }
                     break;
                     case 2: {
                         if (VerInfo.dwMajorVersion == 3) {
-                            s3 = "Windows NT 3.51";
+                            OS = "Windows NT 3.51";
                         }
                         else {
                             if (VerInfo.dwMajorVersion == 4) {
-                                s3 = "Windows NT 4.0";
+                                OS = "Windows NT 4.0";
                             }
                             else {
                                 if (VerInfo.dwMajorVersion == 5) {
                                     if (VerInfo.dwMinorVersion >= 2) {
-                                        s3 = "Windows 2003";
+                                        OS = "Windows 2003";
                                     }
                                     else {
                                         if (VerInfo.dwMinorVersion >= 1) {
-                                            s3 = "Windows XP";
+                                            OS = "Windows XP";
                                         }
                                         else {
-                                            s3 = "Windows 2000";
+                                            OS = "Windows 2000";
                                         }
                                     }
                                 }
                                 else {
                                     if (VerInfo.dwMajorVersion == 6) {
-                                        s3 = "Longhorn";
+                                        OS = "Longhorn";
                                     }
                                 }
                             }
@@ -482,14 +482,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     }
                     break;
                 }
-                s4 = SysUtils.IntToStr((long)VerInfo.dwBuildNumber);
-                s5 = VerInfo.szCSDVersion;
+                Build = SysUtils.IntToStr((long)VerInfo.dwBuildNumber);
+                CSDVersion = VerInfo.szCSDVersion;
             }
-            InfoList.Add("Platform=" + s3);
-            InfoList.Add("Major Version=" + s1);
-            InfoList.Add("Minor Version=" + s2);
-            InfoList.Add("Build Number=" + s4);
-            InfoList.Add("Other Info=" + s5);
+            InfoList.Add("Platform=" + OS);
+            InfoList.Add("Major Version=" + Major);
+            InfoList.Add("Minor Version=" + Minor);
+            InfoList.Add("Build Number=" + Build);
+            InfoList.Add("Other Info=" + CSDVersion);
             InfoList.Add("=");
             InfoList.Add("Computer Name=" + Environment.MachineName);
             InfoList.Add("User Name=" + Environment.UserName);
@@ -500,48 +500,48 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             InfoList.Add("Screen Height=" + SysUtils.IntToStr(Windows.GetSystemMetrics(1)));
             // A whole-screen device context is borrowed for the pixel density and colour depth
             // queries and released in the finally block, even if adding a line throws.
-            IntPtr h = Windows.GetDC(IntPtr.Zero);
+            IntPtr DC = Windows.GetDC(IntPtr.Zero);
             try {
-                a = Windows.GetDeviceCaps(h, 90);
-                InfoList.Add("Pixels Per Inch=" + SysUtils.IntToStr(a));
+                DPI = Windows.GetDeviceCaps(DC, 90);
+                InfoList.Add("Pixels Per Inch=" + SysUtils.IntToStr(DPI));
                 // Only a density of exactly 96 is reported as small fonts; any other value, higher
                 // or lower, reports False.
-                if (a == 96) {
+                if (DPI == 96) {
                     InfoList.Add("Small Fonts=True");
                 }
                 else {
                     InfoList.Add("Small Fonts=False");
                 }
-                b = Windows.GetDeviceCaps(h, 12);
-                string s6 = null;
+                BPP = Windows.GetDeviceCaps(DC, 12);
+                string ColorDepth = null;
                 // Only 8, 16, 24 and 32 bits per pixel get names; any other depth, such as 4 or
                 // 15, reads Unknown.
-                switch (b) {
+                switch (BPP) {
                     case 8: {
-                        s6 = "256 Colors";
+                        ColorDepth = "256 Colors";
                     }
                     break;
                     case 16: {
-                        s6 = "High Color (16-bit)";
+                        ColorDepth = "High Color (16-bit)";
                     }
                     break;
                     case 24: {
-                        s6 = "True Color (24-bit)";
+                        ColorDepth = "True Color (24-bit)";
                     }
                     break;
                     case 32: {
-                        s6 = "True Color (32-bit)";
+                        ColorDepth = "True Color (32-bit)";
                     }
                     break;
                     default: {
-                        s6 = "Unknown";
+                        ColorDepth = "Unknown";
                     }
                     break;
                 }
-                InfoList.Add("Color Depth=" + s6);
+                InfoList.Add("Color Depth=" + ColorDepth);
             }
             finally {
-                Windows.ReleaseDC(IntPtr.Zero, h);
+                Windows.ReleaseDC(IntPtr.Zero, DC);
             }
         }
         
@@ -698,12 +698,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                             Values.Add(PropDesc.Name, SysUtils.Format("( %d, %d, %d, %d )", new object[] { R.Left, R.Top, R.Width, R.Height }));
                         }
                         else if (V is TSize) {
-                            TSize Size1 = (TSize)V;
-                            Values.Add(PropDesc.Name, SysUtils.Format("%d, %d", new object[] { Size1.Width, Size1.Height }));
+                            TSize Size = (TSize)V;
+                            Values.Add(PropDesc.Name, SysUtils.Format("%d, %d", new object[] { Size.Width, Size.Height }));
                         }
                         else if (V is System.Drawing.Size) {
-                            System.Drawing.Size Size2 = (System.Drawing.Size)V;
-                            Values.Add(PropDesc.Name, SysUtils.Format("%d, %d", new object[] { Size2.Width, Size2.Height }));
+                            System.Drawing.Size Size = (System.Drawing.Size)V;
+                            Values.Add(PropDesc.Name, SysUtils.Format("%d, %d", new object[] { Size.Width, Size.Height }));
                         }
                         else if (V is TPoint) {
                             TPoint P = (TPoint)V;
@@ -2801,9 +2801,9 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     TCodeSiteInspectorType InspectorType = F.InspectorType();
                     F.FormatData(ref Data);
                     Details.Text = F.FormattedData;
-                    int MsgType2 = InspectorTypeToMsgType(InspectorType, MsgType);
+                    int InspectorMsgType = InspectorTypeToMsgType(InspectorType, MsgType);
                     string TypeName = CopyLeft(F.TypeName(), 40);
-                    SendMsgDetails(MsgType2, Msg, Details, TypeName);
+                    SendMsgDetails(InspectorMsgType, Msg, Details, TypeName);
                 }
                 finally {
                     Details.Free();
@@ -2877,8 +2877,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     sb.Append("\\nInner Exception:\\n");
                     sb.AppendFormat(" {0}\\n", E.InnerException);
                 }
-                string msg = !string.IsNullOrEmpty(Msg) ? Msg + ": " + E.Message : E.Message;
-                SendCodeSiteMsgDetails(37, msg, sb.ToString(), E.GetType().Name);
+                string Header = !string.IsNullOrEmpty(Msg) ? Msg + ": " + E.Message : E.Message;
+                SendCodeSiteMsgDetails(37, Header, sb.ToString(), E.GetType().Name);
             }
         }
         

@@ -19,13 +19,13 @@ namespace Ralrevex.CodeSiteLogging.Vcl
   };
 
   [StructLayout(LayoutKind.Auto)]
-  internal struct InfoDetails
+  internal struct ControlsData
   {
     public TStringList Details;
   };
 
   [StructLayout(LayoutKind.Auto)]
-  internal struct ExtraDetails
+  internal struct ComponentsData
   {
     public TStringList Details;
   };

@@ -756,8 +756,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         protected internal void GetHWndDetails([HWND] uint Wnd, TStrings Details)
         {
-            HWndDetailsData b;
-            b.Details = Details;
+            HWndDetailsData Data;
+            Data.Details = Details;
 
             int Style;
             int ExStyle;
@@ -769,79 +769,79 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             S = new System.Text.StringBuilder(256);
             GetWindowText(Wnd, S, 255);
             GetWindowRect(Wnd, out R);
-            b.Details.Add("Caption = " + S.ToString());
-            b.Details.Add("Top = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Top));
-            b.Details.Add("Left = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Left));
-            b.Details.Add("Width = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Right - R.Left));
-            b.Details.Add("Height = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Bottom - R.Top));
-            b.Details.Add("");
+            Data.Details.Add("Caption = " + S.ToString());
+            Data.Details.Add("Top = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Top));
+            Data.Details.Add("Left = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Left));
+            Data.Details.Add("Width = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Right - R.Left));
+            Data.Details.Add("Height = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Bottom - R.Top));
+            Data.Details.Add("");
             WndClassName = new System.Text.StringBuilder(256);
             GetClassName(Wnd, WndClassName, 255);
-            b.Details.Add("Class Name = " + WndClassName.ToString());
+            Data.Details.Add("Class Name = " + WndClassName.ToString());
             UserData = GetWindowLong(Wnd, GWL_USERDATA);
-            b.Details.Add("User Data = " + Borland.Vcl.Units.SysUtils.IntToStr(UserData));
-            b.Details.Add("");
+            Data.Details.Add("User Data = " + Borland.Vcl.Units.SysUtils.IntToStr(UserData));
+            Data.Details.Add("");
             Style = GetWindowLong(Wnd, GWL_STYLE);
             ExStyle = GetWindowLong(Wnd, GWL_EXSTYLE);
-            b.Details.Add("Styles:");
-            if (!CheckStyle(ref b, Style, WS_OVERLAPPEDWINDOW, "WS_OVERLAPPEDWINDOW"))
+            Data.Details.Add("Styles:");
+            if (!CheckStyle(ref Data, Style, WS_OVERLAPPEDWINDOW, "WS_OVERLAPPEDWINDOW"))
             {
-                CheckStyle(ref b, Style, WS_OVERLAPPED, "WS_OVERLAPPED");
-                CheckStyle(ref b, Style, WS_CAPTION, "WS_CAPTION");
-                CheckStyle(ref b, Style, WS_THICKFRAME, "WS_THICKFRAME");
-                CheckStyle(ref b, Style, WS_MINIMIZEBOX, "WS_MINIMIZEBOX");
-                CheckStyle(ref b, Style, WS_MAXIMIZEBOX, "WS_MAXIMIZEBOX");
+                CheckStyle(ref Data, Style, WS_OVERLAPPED, "WS_OVERLAPPED");
+                CheckStyle(ref Data, Style, WS_CAPTION, "WS_CAPTION");
+                CheckStyle(ref Data, Style, WS_THICKFRAME, "WS_THICKFRAME");
+                CheckStyle(ref Data, Style, WS_MINIMIZEBOX, "WS_MINIMIZEBOX");
+                CheckStyle(ref Data, Style, WS_MAXIMIZEBOX, "WS_MAXIMIZEBOX");
             }
 
-            if (!CheckStyle(ref b, Style, WS_POPUPWINDOW, "WS_POPUPWINDOW"))
+            if (!CheckStyle(ref Data, Style, WS_POPUPWINDOW, "WS_POPUPWINDOW"))
             {
-                CheckStyle(ref b, Style, WS_POPUP, "WS_POPUP");
-                CheckStyle(ref b, Style, WS_BORDER, "WS_BORDER");
+                CheckStyle(ref Data, Style, WS_POPUP, "WS_POPUP");
+                CheckStyle(ref Data, Style, WS_BORDER, "WS_BORDER");
             }
 
             if ((Style & WS_SYSMENU) == WS_SYSMENU)
-                if (b.Details.IndexOf("WS_OVERLAPPEDWINDOW") < 0 && b.Details.IndexOf("WS_POPUPWINDOW") < 0)
-                    b.Details.Add("WS_SYSMENU");
-            CheckStyle(ref b, Style, WS_CHILD, "WS_CHILD");
-            CheckStyle(ref b, Style, WS_MINIMIZE, "WS_MINIMIZE");
-            CheckStyle(ref b, Style, WS_VISIBLE, "WS_VISIBLE");
-            CheckStyle(ref b, Style, WS_DISABLED, "WS_DISABLED");
-            CheckStyle(ref b, Style, WS_CLIPSIBLINGS, "WS_CLIPSIBLINGS");
-            CheckStyle(ref b, Style, WS_CLIPCHILDREN, "WS_CLIPCHILDREN");
-            CheckStyle(ref b, Style, WS_MAXIMIZE, "WS_MAXIMIZE");
-            CheckStyle(ref b, Style, WS_CAPTION, "WS_CAPTION");
-            CheckStyle(ref b, Style, WS_BORDER, "WS_BORDER");
-            CheckStyle(ref b, Style, WS_DLGFRAME, "WS_DLGFRAME");
-            CheckStyle(ref b, Style, WS_VSCROLL, "WS_VSCROLL");
-            CheckStyle(ref b, Style, WS_HSCROLL, "WS_HSCROLL");
-            CheckStyle(ref b, Style, WS_SYSMENU, "WS_SYSMENU");
-            CheckStyle(ref b, Style, WS_THICKFRAME, "WS_THICKFRAME");
-            CheckStyle(ref b, Style, WS_GROUP, "WS_GROUP");
-            CheckStyle(ref b, Style, WS_TABSTOP, "WS_TABSTOP");
-            CheckStyle(ref b, Style, WS_MINIMIZEBOX, "WS_MINIMIZEBOX");
-            CheckStyle(ref b, Style, WS_MAXIMIZEBOX, "WS_MAXIMIZEBOX");
-            b.Details.Add("");
-            b.Details.Add("ExStyles:");
-            CheckStyle(ref b, ExStyle, WS_EX_ACCEPTFILES, "WS_EX_ACCEPTFILES");
-            CheckStyle(ref b, ExStyle, WS_EX_CLIENTEDGE, "WS_EX_CLIENTEDGE");
-            CheckStyle(ref b, ExStyle, WS_EX_CONTEXTHELP, "WS_EX_CONTEXTHELP");
-            CheckStyle(ref b, ExStyle, WS_EX_CONTROLPARENT, "WS_EX_CONTROLPARENT");
-            CheckStyle(ref b, ExStyle, WS_EX_DLGMODALFRAME, "WS_EX_DLGMODALFRAME");
-            CheckStyle(ref b, ExStyle, WS_EX_LEFT, "WS_EX_LEFT");
-            CheckStyle(ref b, ExStyle, WS_EX_LEFTSCROLLBAR, "WS_EX_LEFTSCROLLBAR");
-            CheckStyle(ref b, ExStyle, WS_EX_LTRREADING, "WS_EX_LTRREADING");
-            CheckStyle(ref b, ExStyle, WS_EX_MDICHILD, "WS_EX_MDICHILD");
-            CheckStyle(ref b, ExStyle, WS_EX_NOPARENTNOTIFY, "WS_EX_NOPARENTNOTIFY");
-            CheckStyle(ref b, ExStyle, WS_EX_OVERLAPPEDWINDOW, "WS_EX_OVERLAPPEDWINDOW");
-            CheckStyle(ref b, ExStyle, WS_EX_PALETTEWINDOW, "WS_EX_PALETTEWINDOW");
-            CheckStyle(ref b, ExStyle, WS_EX_RIGHT, "WS_EX_RIGHT");
-            CheckStyle(ref b, ExStyle, WS_EX_RIGHTSCROLLBAR, "WS_EX_RIGHTSCROLLBAR");
-            CheckStyle(ref b, ExStyle, WS_EX_RTLREADING, "WS_EX_RTLREADING");
-            CheckStyle(ref b, ExStyle, WS_EX_STATICEDGE, "WS_EX_STATICEDGE");
-            CheckStyle(ref b, ExStyle, WS_EX_TOOLWINDOW, "WS_EX_TOOLWINDOW");
-            CheckStyle(ref b, ExStyle, WS_EX_TOPMOST, "WS_EX_TOPMOST");
-            CheckStyle(ref b, ExStyle, WS_EX_TRANSPARENT, "WS_EX_TRANSPARENT");
-            CheckStyle(ref b, ExStyle, WS_EX_WINDOWEDGE, "WS_EX_WINDOWEDGE");
+                if (Data.Details.IndexOf("WS_OVERLAPPEDWINDOW") < 0 && Data.Details.IndexOf("WS_POPUPWINDOW") < 0)
+                    Data.Details.Add("WS_SYSMENU");
+            CheckStyle(ref Data, Style, WS_CHILD, "WS_CHILD");
+            CheckStyle(ref Data, Style, WS_MINIMIZE, "WS_MINIMIZE");
+            CheckStyle(ref Data, Style, WS_VISIBLE, "WS_VISIBLE");
+            CheckStyle(ref Data, Style, WS_DISABLED, "WS_DISABLED");
+            CheckStyle(ref Data, Style, WS_CLIPSIBLINGS, "WS_CLIPSIBLINGS");
+            CheckStyle(ref Data, Style, WS_CLIPCHILDREN, "WS_CLIPCHILDREN");
+            CheckStyle(ref Data, Style, WS_MAXIMIZE, "WS_MAXIMIZE");
+            CheckStyle(ref Data, Style, WS_CAPTION, "WS_CAPTION");
+            CheckStyle(ref Data, Style, WS_BORDER, "WS_BORDER");
+            CheckStyle(ref Data, Style, WS_DLGFRAME, "WS_DLGFRAME");
+            CheckStyle(ref Data, Style, WS_VSCROLL, "WS_VSCROLL");
+            CheckStyle(ref Data, Style, WS_HSCROLL, "WS_HSCROLL");
+            CheckStyle(ref Data, Style, WS_SYSMENU, "WS_SYSMENU");
+            CheckStyle(ref Data, Style, WS_THICKFRAME, "WS_THICKFRAME");
+            CheckStyle(ref Data, Style, WS_GROUP, "WS_GROUP");
+            CheckStyle(ref Data, Style, WS_TABSTOP, "WS_TABSTOP");
+            CheckStyle(ref Data, Style, WS_MINIMIZEBOX, "WS_MINIMIZEBOX");
+            CheckStyle(ref Data, Style, WS_MAXIMIZEBOX, "WS_MAXIMIZEBOX");
+            Data.Details.Add("");
+            Data.Details.Add("ExStyles:");
+            CheckStyle(ref Data, ExStyle, WS_EX_ACCEPTFILES, "WS_EX_ACCEPTFILES");
+            CheckStyle(ref Data, ExStyle, WS_EX_CLIENTEDGE, "WS_EX_CLIENTEDGE");
+            CheckStyle(ref Data, ExStyle, WS_EX_CONTEXTHELP, "WS_EX_CONTEXTHELP");
+            CheckStyle(ref Data, ExStyle, WS_EX_CONTROLPARENT, "WS_EX_CONTROLPARENT");
+            CheckStyle(ref Data, ExStyle, WS_EX_DLGMODALFRAME, "WS_EX_DLGMODALFRAME");
+            CheckStyle(ref Data, ExStyle, WS_EX_LEFT, "WS_EX_LEFT");
+            CheckStyle(ref Data, ExStyle, WS_EX_LEFTSCROLLBAR, "WS_EX_LEFTSCROLLBAR");
+            CheckStyle(ref Data, ExStyle, WS_EX_LTRREADING, "WS_EX_LTRREADING");
+            CheckStyle(ref Data, ExStyle, WS_EX_MDICHILD, "WS_EX_MDICHILD");
+            CheckStyle(ref Data, ExStyle, WS_EX_NOPARENTNOTIFY, "WS_EX_NOPARENTNOTIFY");
+            CheckStyle(ref Data, ExStyle, WS_EX_OVERLAPPEDWINDOW, "WS_EX_OVERLAPPEDWINDOW");
+            CheckStyle(ref Data, ExStyle, WS_EX_PALETTEWINDOW, "WS_EX_PALETTEWINDOW");
+            CheckStyle(ref Data, ExStyle, WS_EX_RIGHT, "WS_EX_RIGHT");
+            CheckStyle(ref Data, ExStyle, WS_EX_RIGHTSCROLLBAR, "WS_EX_RIGHTSCROLLBAR");
+            CheckStyle(ref Data, ExStyle, WS_EX_RTLREADING, "WS_EX_RTLREADING");
+            CheckStyle(ref Data, ExStyle, WS_EX_STATICEDGE, "WS_EX_STATICEDGE");
+            CheckStyle(ref Data, ExStyle, WS_EX_TOOLWINDOW, "WS_EX_TOOLWINDOW");
+            CheckStyle(ref Data, ExStyle, WS_EX_TOPMOST, "WS_EX_TOPMOST");
+            CheckStyle(ref Data, ExStyle, WS_EX_TRANSPARENT, "WS_EX_TRANSPARENT");
+            CheckStyle(ref Data, ExStyle, WS_EX_WINDOWEDGE, "WS_EX_WINDOWEDGE");
         }
 
         protected internal void SendVarArray([In] string Msg, [Variant] object Value)
@@ -2359,30 +2359,30 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public void SendRegistry([HKEY] uint RootKey, [In] string Key, [DefaultParameterValue(false)] bool ProcessSubKeys)
         {
-            RegistryData b;
-            b.ProcessSubKeys = ProcessSubKeys;
+            RegistryData Data;
+            Data.ProcessSubKeys = ProcessSubKeys;
 
             if (FEnabled)
                 if (CodeSiteManager.Enabled)
                 {
-                    b.Reg = new TRegistry();
-                    b.Results = new TStringList();
+                    Data.Reg = new TRegistry();
+                    Data.Results = new TStringList();
                     try
                     {
-                        b.Reg.RootKey = RootKey;
-                        if (b.Reg.OpenKey(Key, false))
+                        Data.Reg.RootKey = RootKey;
+                        if (Data.Reg.OpenKey(Key, false))
                         {
-                            b.Reg.CloseKey();
-                            DoSendRegKeyValues(ref b, Key);
-                            SendMsgDetails(MsgTypeRegistry, RegKeyName(RootKey) + "\\" + Key, b.Results, "Registry Key");
+                            Data.Reg.CloseKey();
+                            DoSendRegKeyValues(ref Data, Key);
+                            SendMsgDetails(MsgTypeRegistry, RegKeyName(RootKey) + "\\" + Key, Data.Results, "Registry Key");
                         }
                         else
                             SendError("SendRegistry Error: Key does not exist (%s)", Key);
                     }
                     finally
                     {
-                        b.Reg.Free();
-                        b.Results.Free();
+                        Data.Reg.Free();
+                        Data.Results.Free();
                     }
                 }
         }
@@ -2681,55 +2681,55 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public void SendControls([In] string Msg, TControl Control)
         {
-            ControlsData b;
+            ControlsData Data;
 
             if (Control == null)
                 SendError("SendControls Error: Control is Not Assigned");
             else
             {
-                b.Details = new TStringList();
+                Data.Details = new TStringList();
                 try
                 {
-                    DoSendControls(ref b, Control, 0);
-                    SendMsgDetails(MsgTypeHierarchy, Msg, b.Details, "Controls");
+                    DoSendControls(ref Data, Control, 0);
+                    SendMsgDetails(MsgTypeHierarchy, Msg, Data.Details, "Controls");
                 }
-                finally { b.Details.Free(); }
+                finally { Data.Details.Free(); }
             }
         }
 
         public void SendComponents([In] string Msg, System.ComponentModel.Component Component)
         {
-            ComponentsData b;
+            ComponentsData Data;
 
             if (Component == null)
                 SendError("SendComponents Error: Component is Not Assigned");
             else
             {
-                b.Details = new TStringList();
+                Data.Details = new TStringList();
                 try
                 {
-                    DoSendComponents(ref b, Component, 0);
-                    SendMsgDetails(MsgTypeHierarchy, Msg, b.Details, "Components");
+                    DoSendComponents(ref Data, Component, 0);
+                    SendMsgDetails(MsgTypeHierarchy, Msg, Data.Details, "Components");
                 }
-                finally { b.Details.Free(); }
+                finally { Data.Details.Free(); }
             }
         }
 
         public void SendParents([In] string Msg, TControl Control)
         {
-            ParentsData b;
+            ParentsData Data;
 
             if (Control == null)
                 SendError("SendParents Error: Control is Not Assigned");
             else
             {
-                b.ParentList = new TStringList();
+                Data.ParentList = new TStringList();
                 try
                 {
-                    DoSendParents(ref b, Control);
-                    SendMsgDetails(MsgTypeHierarchy, Msg, b.ParentList, "Parents");
+                    DoSendParents(ref Data, Control);
+                    SendMsgDetails(MsgTypeHierarchy, Msg, Data.ParentList, "Parents");
                 }
-                finally { b.ParentList.Free(); }
+                finally { Data.ParentList.Free(); }
             }
         }
 
@@ -4146,7 +4146,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             return Result;
         }
 
-        private static void GetRegBinaryData([In] ref RegistryData b, [In] string ValueName, int ValueLen)
+        private static void GetRegBinaryData([In] ref RegistryData Data, [In] string ValueName, int ValueLen)
         {
             string Msg = default;
             byte[] Buffer, StrBuf;
@@ -4156,10 +4156,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
             Fmt = Borland.Vcl.Units.SysUtils.Format("%%-%ds = %%s", ValueLen);
             if (string.IsNullOrEmpty(ValueName))
-                Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, "Default", b.Reg.ReadString(ValueName));
+                Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, "Default", Data.Reg.ReadString(ValueName));
             else
                 {
-                TRegDataType DataType = b.Reg.GetDataType(ValueName);
+                TRegDataType DataType = Data.Reg.GetDataType(ValueName);
                 switch (DataType) {
                     case TRegDataType.rdUnknown:
                         Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, "Unknown Data Type");
@@ -4168,22 +4168,22 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
                     case TRegDataType.rdString:
                     case TRegDataType.rdExpandString:
-                        Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, b.Reg.ReadString(ValueName));
+                        Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, Data.Reg.ReadString(ValueName));
                         break;
 
 
                     case TRegDataType.rdInteger:
-                        DataValue = b.Reg.ReadInteger(ValueName);
+                        DataValue = Data.Reg.ReadInteger(ValueName);
                         Fmt = Borland.Vcl.Units.SysUtils.Format("%%-%ds = 0x%%.8x (%%d)", ValueLen);
                         Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, DataValue, DataValue);
                         break;
 
 
                     case TRegDataType.rdBinary:
-                        DataSize = b.Reg.GetDataSize(ValueName);
+                        DataSize = Data.Reg.GetDataSize(ValueName);
                         Buffer = new byte[Math.Max(DataSize, 0)];
                         StrBuf = new byte[Math.Max(DataSize << 1, 0)];
-                        b.Reg.ReadBinaryData(ValueName, Buffer, DataSize);
+                        Data.Reg.ReadBinaryData(ValueName, Buffer, DataSize);
                         BinToHex(Buffer, 0, ref StrBuf, 0, DataSize);
                         Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, Borland.Delphi.Units.System.StringOf(StrBuf));
                         break;
@@ -4191,10 +4191,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                     }
                 }
 
-            b.Results.Add(Msg);
+            Data.Results.Add(Msg);
         }
 
-        private static void DoSendRegKeyValues([In] ref RegistryData b, [In] string Key)
+        private static void DoSendRegKeyValues([In] ref RegistryData Data, [In] string Key)
         {
             int I;
             TStringList ValueNames;
@@ -4202,36 +4202,36 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             string FullKey;
             TRegKeyInfo KeyInfo = default;
 
-            if (b.Reg.OpenKey(Key, false))
+            if (Data.Reg.OpenKey(Key, false))
                 {
                 ValueNames = null;
                 try {
                     ValueNames = new TStringList();
                     ValueNames.Sorted = true;
-                    b.Reg.GetKeyInfo(ref KeyInfo);
-                    b.Results.Add("[" + Key + "]");
-                    b.Reg.GetValueNames(ValueNames);
+                    Data.Reg.GetKeyInfo(ref KeyInfo);
+                    Data.Results.Add("[" + Key + "]");
+                    Data.Reg.GetValueNames(ValueNames);
                     for (Count = 0; Count <= ValueNames.Count - 1; Count++)
-                        GetRegBinaryData(ref b, ValueNames.Strings[Count], (int)KeyInfo.MaxValueLen);
-                    if (b.ProcessSubKeys)
+                        GetRegBinaryData(ref Data, ValueNames.Strings[Count], (int)KeyInfo.MaxValueLen);
+                    if (Data.ProcessSubKeys)
                         {
                         ValueNames.Free(); ValueNames = null;
                         ValueNames = new TStringList();
                         ValueNames.Sorted = true;
-                        b.Reg.GetKeyNames(ValueNames);
+                        Data.Reg.GetKeyNames(ValueNames);
                         for (I = 0; I <= ValueNames.Count - 1; I++)
                             {
                             FullKey = Key + "\\" + ValueNames.Strings[I];
-                            b.Reg.CloseKey();
-                            b.Results.Add("");
-                            DoSendRegKeyValues(ref b, FullKey);
+                            Data.Reg.CloseKey();
+                            Data.Results.Add("");
+                            DoSendRegKeyValues(ref Data, FullKey);
                             }
                         }
                 }
                 finally { ValueNames.Free(); }
                 }
 
-            b.Reg.CloseKey();
+            Data.Reg.CloseKey();
         }
 
         private static string RegKeyName([HKEY] uint RootKey)
@@ -4281,55 +4281,55 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             return Result;
         }
 
-        private static bool CheckStyle([In] ref HWndDetailsData b, int Style, uint StyleToCheck, string StyleName)
+        private static bool CheckStyle([In] ref HWndDetailsData Data, int Style, uint StyleToCheck, string StyleName)
         {
             bool Result;
 
             Result = (Style & (int)StyleToCheck) == (int)StyleToCheck;
             if (Result)
                 {
-                b.Details.Add(StyleName);
+                Data.Details.Add(StyleName);
                 }
 
             return Result;
         }
 
-        private static void DoSendControls([In] ref ControlsData b, TControl C, int Level)
+        private static void DoSendControls([In] ref ControlsData Data, TControl C, int Level)
         {
             if (!string.IsNullOrEmpty(C.Name))
                 {
-                b.Details.Add(new string('\t', Level) + C.Name + ": " + TControl.ClassName(TObjectHelper.ClassType(C) as TControl.TClass));
+                Data.Details.Add(new string('\t', Level) + C.Name + ": " + TControl.ClassName(TObjectHelper.ClassType(C) as TControl.TClass));
                 if (C is TWinControl)
                     {
                     for (int i = 0; i <= (C as TWinControl).ControlCount - 1; i++)
                         {
-                        DoSendControls(ref b, (C as TWinControl).Controls[i], Level + 1);
+                        DoSendControls(ref Data, (C as TWinControl).Controls[i], Level + 1);
                         }
                     }
                 }
         }
 
-        private static void DoSendComponents([In] ref ComponentsData b, System.ComponentModel.Component C, int Level)
+        private static void DoSendComponents([In] ref ComponentsData Data, System.ComponentModel.Component C, int Level)
         {
             if (!string.IsNullOrEmpty(TComponentHelper.get_Name(C)))
                 {
-                b.Details.Add(new string('\t', Level) + TComponentHelper.get_Name(C) + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
+                Data.Details.Add(new string('\t', Level) + TComponentHelper.get_Name(C) + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
                 for (int i = 0; i <= TComponentHelper.get_ComponentCount(C) - 1; i++)
                     {
-                    DoSendComponents(ref b, TComponentHelper.get_Components(C, i), Level + 1);
+                    DoSendComponents(ref Data, TComponentHelper.get_Components(C, i), Level + 1);
                     }
                 }
         }
 
-        private static void DoSendParents([In] ref ParentsData b, TControl C)
+        private static void DoSendParents([In] ref ParentsData Data, TControl C)
         {
             int i;
 
-            for (i = 0; i <= b.ParentList.Count - 1; i++)
-                b.ParentList.set_Strings(i, "\t" + b.ParentList.get_Strings(i));
-            b.ParentList.Insert(0, C.Name + ": " + TControl.ClassName(TObjectHelper.ClassType(C) as TControl.TClass));
+            for (i = 0; i <= Data.ParentList.Count - 1; i++)
+                Data.ParentList.set_Strings(i, "\t" + Data.ParentList.get_Strings(i));
+            Data.ParentList.Insert(0, C.Name + ": " + TControl.ClassName(TObjectHelper.ClassType(C) as TControl.TClass));
             if (C.Parent != null)
-                DoSendParents(ref b, C.Parent);
+                DoSendParents(ref Data, C.Parent);
         }
         #endregion
 

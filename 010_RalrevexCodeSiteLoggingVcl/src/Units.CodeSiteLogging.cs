@@ -2605,14 +2605,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 SendError("SendControls Error: Control is Not Assigned");
             }
             else {
-                InfoDetails Info = default(InfoDetails);
-                Info.Details = new TStringList();
+                ControlsData Data = default(ControlsData);
+                Data.Details = new TStringList();
                 try {
-                    AddControlDetails(ref Info, Control, 0);
-                    SendMsgDetails(44, Msg, Info.Details, "Controls");
+                    AddControlDetails(ref Data, Control, 0);
+                    SendMsgDetails(44, Msg, Data.Details, "Controls");
                 }
                 finally {
-                    Info.Details.Free();
+                    Data.Details.Free();
                 }
             }
         }
@@ -2626,14 +2626,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 SendError("SendComponents Error: Component is Not Assigned");
             }
             else {
-                ExtraDetails Extra = default(ExtraDetails);
-                Extra.Details = new TStringList();
+                ComponentsData Data = default(ComponentsData);
+                Data.Details = new TStringList();
                 try {
-                    AddComponentDetails(ref Extra, Component, 0);
-                    SendMsgDetails(44, Msg, Extra.Details, "Components");
+                    AddComponentDetails(ref Data, Component, 0);
+                    SendMsgDetails(44, Msg, Data.Details, "Components");
                 }
                 finally {
-                    Extra.Details.Free();
+                    Data.Details.Free();
                 }
             }
         }
@@ -4110,13 +4110,13 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// windowed controls, one level deeper. A control with an empty name is left out together
         /// with everything below it.
         /// </summary>
-        private static void AddControlDetails([In] ref InfoDetails Info, TControl C, int Level) {
+        private static void AddControlDetails([In] ref ControlsData Data, TControl C, int Level) {
             if (!string.IsNullOrEmpty(C.Name)) {
-                Info.Details.Add(Borland.Delphi.Units.System.StringOfChar('\t', Level) + C.Name + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
+                Data.Details.Add(Borland.Delphi.Units.System.StringOfChar('\t', Level) + C.Name + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
                 if (C is TWinControl) {
                     TWinControl WinControl = C as TWinControl;
                     for (int I = 0; I < WinControl.ControlCount; I++) {
-                        AddControlDetails(ref Info, WinControl.get_Controls(I), Level + 1);
+                        AddControlDetails(ref Data, WinControl.get_Controls(I), Level + 1);
                     }
                 }
             }
@@ -4126,11 +4126,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// Same walk over owned components: unnamed components and everything they own are skipped,
         /// and each level adds one tab.
         /// </summary>
-        private static void AddComponentDetails([In] ref ExtraDetails Extra, System.ComponentModel.Component C, int Level) {
+        private static void AddComponentDetails([In] ref ComponentsData Data, System.ComponentModel.Component C, int Level) {
             if (!string.IsNullOrEmpty(TComponentHelper.get_Name(C))) {
-                Extra.Details.Add(Borland.Delphi.Units.System.StringOfChar('\t', Level) + TComponentHelper.get_Name(C) + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
+                Data.Details.Add(Borland.Delphi.Units.System.StringOfChar('\t', Level) + TComponentHelper.get_Name(C) + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
                 for (int I = 0; I < TComponentHelper.get_ComponentCount(C); I++) {
-                    AddComponentDetails(ref Extra, TComponentHelper.get_Components(C, I), Level + 1);
+                    AddComponentDetails(ref Data, TComponentHelper.get_Components(C, I), Level + 1);
                 }
             }
         }

@@ -281,11 +281,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 Data.TimeStamp = (System.DateTime)Borland.Vcl.Units.SysUtils.TimeStampToDateTime(TimeStamp);
                 Data.TimeBias = CodeSiteManager.TimeBias;
                 Data.ProcessID = CodeSiteManager.ProcessID;
-                Data.ThreadName = Truncate(CodeSiteManager.GetCurrentThreadName(), 25);
-                Data.AppName = Truncate(CodeSiteManager.AppName, 40);
-                Data.ComputerName = Truncate(CodeSiteManager.ComputerName, 15);
-                Data.TypeName = Truncate(TypeName, 40);
-                Data.Category = Truncate(FCategory, 40);
+                Data.ThreadName = Truncate(CodeSiteManager.GetCurrentThreadName(), Units.CodeSiteGlobal.MaxThreadNameLength);
+                Data.AppName = Truncate(CodeSiteManager.AppName, Units.CodeSiteGlobal.MaxAppNameLength);
+                Data.ComputerName = Truncate(CodeSiteManager.ComputerName, Units.CodeSiteGlobal.MaxComputerNameLength);
+                Data.TypeName = Truncate(TypeName, Units.CodeSiteGlobal.MaxTypeNameLength);
+                Data.Category = Truncate(FCategory, Units.CodeSiteGlobal.MaxCategoryLength);
                 Data.CategoryColor = GetRGBColor(FCategoryColor);
                 Data.CategoryFontColor = GetRGBColor(FCategoryFontColor);
                 {
@@ -320,7 +320,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 try
                 {
                     CustomData.GetFormattedData(Details);
-                    MsgType = InspectorTypeToMsgType(CustomData.InspectorType(), CustomData.MsgType()); TypeName = Truncate(CustomData.TypeName(), 40);
+                    MsgType = InspectorTypeToMsgType(CustomData.InspectorType(), CustomData.MsgType()); TypeName = Truncate(CustomData.TypeName(), Units.CodeSiteGlobal.MaxTypeNameLength);
                     SendMsgDetails(MsgType, Msg, Details, TypeName);
                 }
                 finally { Details.Free(); }
@@ -900,8 +900,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             TComponentHelper.Create(this, AOwner);
             FEnabled = CodeSiteManager.Enabled;
             FCategory = "";
-            FCategoryColor = (TColor)(16777215);
-            FCategoryFontColor = (TColor)(0);
+            FCategoryColor = TColor.clWhite;
+            FCategoryFontColor = TColor.clBlack;
             FDateTimeFormat = "";
             FCheckPointCounter = 0;
             FConnection = null;
@@ -1217,7 +1217,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         Bitmap = new TBitmap();
                         try
                         {
-                            Bitmap.Width = Icon.Width; Bitmap.Height = Icon.Height; Bitmap.Canvas.Brush.Color = unchecked((TColor)(-16777211));
+                            Bitmap.Width = Icon.Width; Bitmap.Height = Icon.Height; Bitmap.Canvas.Brush.Color = TColor.clWindow;
                             Bitmap.Canvas.FillRect(Borland.Vcl.Units.Types.Rect(0, 0, Bitmap.Width, Bitmap.Height));
                             Bitmap.Canvas.Draw(0, 0, Icon);
                             Send(Msg, Bitmap);
@@ -2862,7 +2862,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         Details = new TStringList();
                         try
                         {
-                            InspectorType = Formatter.InspectorType(); Formatter.FormatData(ref Data); Details.Text = Formatter.FormattedData; InspectorMsgType = InspectorTypeToMsgType(InspectorType, MsgType); TypeName = Truncate(Formatter.TypeName(), 40);
+                            InspectorType = Formatter.InspectorType(); Formatter.FormatData(ref Data); Details.Text = Formatter.FormattedData; InspectorMsgType = InspectorTypeToMsgType(InspectorType, MsgType); TypeName = Truncate(Formatter.TypeName(), Units.CodeSiteGlobal.MaxTypeNameLength);
                             SendMsgDetails(InspectorMsgType, Msg, Details, TypeName);
                         }
                         finally

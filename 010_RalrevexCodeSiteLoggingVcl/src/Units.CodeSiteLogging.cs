@@ -94,15 +94,15 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             int Result = 0;
             switch (InspectorType) {
                 case TCodeSiteInspectorType.itStockProperties: {
-                    Result = 22;
+                    Result = csmCustomProperties;
                 }
                 break;
                 case TCodeSiteInspectorType.itStockTable: {
-                    Result = 38;
+                    Result = csmCustomTable;
                 }
                 break;
                 case TCodeSiteInspectorType.itStockHierarchy: {
-                    Result = 44;
+                    Result = csmCustomHierarchy;
                 }
                 break;
                 case TCodeSiteInspectorType.itCustom: {
@@ -110,7 +110,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 }
                 break;
                 default: {
-                    Result = 21;
+                    Result = csmCustomText;
                 }
                 break;
             }
@@ -192,7 +192,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             bool Result = false;
             TCodeSiteMsgData MsgData = default(TCodeSiteMsgData);
             if (FOnSendMsg != null) {
-                if (MsgType < 90 || MsgType >= 100) {
+                if (MsgType < csmDispatcherBase || MsgType >= csmReserved) {
                     MsgData.MsgType = MsgType;
                     MsgData.MsgText = Msg;
                     // The details text is split into a temporary string list for the handler. The
@@ -263,11 +263,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 // application name, type name and category to 40, computer name to 15. A
                 // 50-character category arrives as its first 40 characters, and null values become
                 // empty strings.
-                Client.ThreadName = CopyLeft(CodeSiteManager.GetCurrentThreadName(), 25);
-                Client.AppName = CopyLeft(CodeSiteManager.AppName, 40);
-                Client.ComputerName = CopyLeft(CodeSiteManager.ComputerName, 15);
-                Client.TypeName = CopyLeft(TypeName, 40);
-                Client.Category = CopyLeft(FCategory, 40);
+                Client.ThreadName = CopyLeft(CodeSiteManager.GetCurrentThreadName(), Units.CodeSiteGlobal.MaxThreadNameLength);
+                Client.AppName = CopyLeft(CodeSiteManager.AppName, Units.CodeSiteGlobal.MaxAppNameLength);
+                Client.ComputerName = CopyLeft(CodeSiteManager.ComputerName, Units.CodeSiteGlobal.MaxComputerNameLength);
+                Client.TypeName = CopyLeft(TypeName, Units.CodeSiteGlobal.MaxTypeNameLength);
+                Client.Category = CopyLeft(FCategory, Units.CodeSiteGlobal.MaxCategoryLength);
                 // Colours are repacked by ColorToRgbValue into a red-high layout before they go
                 // into the record.
                 Client.CategoryColor = ColorToRgbValue(FCategoryColor);
@@ -314,7 +314,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 try {
                     CustomData.GetFormattedData(Details);
                     int MsgType = InspectorTypeToMsgType(CustomData.InspectorType(), CustomData.MsgType());
-                    string TypeName = CopyLeft(CustomData.TypeName(), 40);
+                    string TypeName = CopyLeft(CustomData.TypeName(), Units.CodeSiteGlobal.MaxTypeNameLength);
                     SendMsgDetails(MsgType, Msg, Details, TypeName);
                 }
                 finally {
@@ -591,7 +591,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList PropertyValues = new TStringList();
             try {
                 GetPropertyValues(Obj, PropertyValues);
-                SendMsgDetails(4, Msg, PropertyValues, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                SendMsgDetails(csmObject, Msg, PropertyValues, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
             }
             finally {
                 PropertyValues.Free();
@@ -611,7 +611,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             if (CheckObject(Msg, Obj)) {
                 // Exactly 100 does not take the formatter branch; only values above it do.
-                if (MsgType > 100) {
+                if (MsgType > csmReserved) {
                     object Data = Obj;
                     SendCustomData(MsgType, Msg, ref Data);
                 }
@@ -894,7 +894,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                         for (int J = StartIndex; J <= I; J++) {
                             List.Add(Variants.VarToStr(VariantHelper.get_Items(Value, new int[] { J })));
                         }
-                        SendMsgDetails(6, Msg, List, "varArray");
+                        SendMsgDetails(csmStringList, Msg, List, "varArray");
                     }
                     else {
                         SendError("SendVariant Error: Multi-dimensional variant arrays not supported");
@@ -979,7 +979,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(0, Msg, "");
+            SendCodeSiteMsg(csmInfo, Msg, "");
         }
         
         /// <summary>
@@ -992,7 +992,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             try {
                 string S = SysUtils.Format(Fmt, Args);
-                SendCodeSiteMsg(0, S, "");
+                SendCodeSiteMsg(csmInfo, S, "");
             }
             catch (EConvertError) {
                 SendError("Send Error: Invalid Format Arguments");
@@ -1007,7 +1007,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1024,14 +1024,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         public void Send([In] string Msg, ushort Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1041,21 +1041,21 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value, AsHex);
+            Send(csmInfo, Msg, Value, AsHex);
         }
         
         public void Send([In] string Msg, long Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         public void Send([In] string Msg, ulong Value, [DefaultParameterValue(false)] bool AsHex) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value, AsHex);
+            Send(csmInfo, Msg, Value, AsHex);
         }
         
         /// <summary>
@@ -1065,7 +1065,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value, Precision);
+            Send(csmInfo, Msg, Value, Precision);
         }
         
         /// <summary>
@@ -1075,14 +1075,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value, AsCurrency);
+            Send(csmInfo, Msg, Value, AsCurrency);
         }
         
         public void Send([In] string Msg, bool Expression) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Expression);
+            Send(csmInfo, Msg, Expression);
         }
         
         /// <summary>
@@ -1108,7 +1108,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Details.Add(SysUtils.IntToStr((int)Value.G));
                 Details.Add(SysUtils.IntToStr((int)Value.B));
                 Details.Add(SysUtils.IntToStr((int)Value.A));
-                SendMsgDetails(31, Data, Details, "Color");
+                SendMsgDetails(csmColor, Data, Details, "Color");
             }
             finally {
                 Details.Free();
@@ -1119,21 +1119,21 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         public void Send([In] string Msg, TSmallPoint Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         public void Send([In] string Msg, TRect Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1144,7 +1144,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendMsgDetails(6, Msg, List, TObjectHelper.ClassName(TObjectHelper.ClassType(List)));
+            SendMsgDetails(csmStringList, Msg, List, TObjectHelper.ClassName(TObjectHelper.ClassType(List)));
         }
         
         /// <summary>
@@ -1161,7 +1161,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             while (enumerator.MoveNext()) {
                 items.AppendFormat("{0}\\n", enumerator.Current.ToString());
             }
-            SendCodeSiteMsgDetails(6, Msg, items.ToString(), "IEnumerable");
+            SendCodeSiteMsgDetails(csmStringList, Msg, items.ToString(), "IEnumerable");
         }
         
         /// <summary>
@@ -1187,7 +1187,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     string Values = Delta.DelimitedText;
                     Buffer.Add(SysUtils.Format("%d - %s|%s", new object[] { count, item.Current.ToString(), Values }));
                 }
-                SendMsgDetails(41, Msg, Buffer, "Collection");
+                SendMsgDetails(csmCollection, Msg, Buffer, "Collection");
             }
             finally {
                 Buffer.Free();
@@ -1206,7 +1206,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList Details = new TStringList();
             try {
                 GetCollectionItems(Collection, Details);
-                SendMsgDetails(41, Msg, Details, TObjectHelper.ClassName(TObjectHelper.ClassType(Collection)));
+                SendMsgDetails(csmCollection, Msg, Details, TObjectHelper.ClassName(TObjectHelper.ClassType(Collection)));
             }
             finally {
                 Details.Free();
@@ -1235,7 +1235,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     // and BinToHex converts the whole stream from offset 0.
                     Data = new byte[(int)(Stream.Size * 2)];
                     Borland.Vcl.Units.Classes.BinToHex(Stream.Memory, 0, ref Data, 0, (int)Stream.Size);
-                    SendCodeSiteMsgDetails(16, Msg, Borland.Delphi.Units.System.StringOf(Data), "Bitmap");
+                    SendCodeSiteMsgDetails(csmBitmap, Msg, Borland.Delphi.Units.System.StringOf(Data), "Bitmap");
                 }
                 finally {
                     Stream.Free();
@@ -1325,7 +1325,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsgObject(0, Msg, Obj);
+            SendCodeSiteMsgObject(csmInfo, Msg, Obj);
         }
         
         public void Send(int MsgType, [In] string Msg) {
@@ -1526,7 +1526,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(0, Msg, "");
+            SendCodeSiteMsg(csmInfo, Msg, "");
         }
         
         public void SendMsg(int MsgType, [In] string Msg) {
@@ -1546,7 +1546,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             try {
                 string S = SysUtils.Format(Fmt, Args);
-                SendCodeSiteMsg(0, S, "");
+                SendCodeSiteMsg(csmInfo, S, "");
             }
             catch (EConvertError) {
                 SendError("SendFmtMsg Error: Invalid Format Arguments - " + Fmt);
@@ -1574,14 +1574,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(8, Msg);
+            Send(csmNote, Msg);
         }
         
         public void SendNote([In] string Fmt, [In] params object[] Args) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendFmtMsg(8, Fmt, Args);
+            SendFmtMsg(csmNote, Fmt, Args);
         }
         
         /// <summary>
@@ -1592,42 +1592,42 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(2, Msg);
+            Send(csmError, Msg);
         }
         
         public void SendError([In] string Fmt, [In] params object[] Args) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendFmtMsg(2, Fmt, Args);
+            SendFmtMsg(csmError, Fmt, Args);
         }
         
         public void SendWarning([In] string Msg) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(1, Msg);
+            Send(csmWarning, Msg);
         }
         
         public void SendWarning([In] string Fmt, [In] params object[] Args) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendFmtMsg(1, Fmt, Args);
+            SendFmtMsg(csmWarning, Fmt, Args);
         }
         
         public void SendReminder([In] string Reminder) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(23, Reminder);
+            Send(csmReminder, Reminder);
         }
         
         public void SendReminder([In] string Fmt, [In] params object[] Args) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendFmtMsg(23, Fmt, Args);
+            SendFmtMsg(csmReminder, Fmt, Args);
         }
         
         /// <summary>
@@ -1638,7 +1638,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendAssigned(0, Msg, Value);
+            SendAssigned(csmInfo, Msg, Value);
         }
         
         public void SendAssigned(int MsgType, [In] string Msg, object Value) {
@@ -1674,7 +1674,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Details.Add(SysUtils.IntToStr(R));
                 Details.Add(SysUtils.IntToStr(G));
                 Details.Add(SysUtils.IntToStr(B));
-                SendMsgDetails(31, Data, Details, "TColor");
+                SendMsgDetails(csmColor, Data, Details, "TColor");
             }
             finally {
                 Details.Free();
@@ -1702,7 +1702,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Details.Add(SysUtils.IntToStr(Green));
                 Details.Add(SysUtils.IntToStr(Blue));
                 Details.Add(SysUtils.IntToStr(Alpha));
-                SendMsgDetails(31, Data, Details, "ARGB_Color");
+                SendMsgDetails(csmColor, Data, Details, "ARGB_Color");
             }
             finally {
                 Details.Free();
@@ -1713,7 +1713,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCurrency(0, Msg, Value);
+            SendCurrency(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1730,7 +1730,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendDateTime(0, Msg, Value);
+            SendDateTime(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1785,7 +1785,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList S = new TStringList();
             try {
                 ComponentToText(Obj, S);
-                SendMsgDetails(5, Msg, S, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                SendMsgDetails(csmComponentAsText, Msg, S, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
             }
             finally {
                 S.Free();
@@ -1796,7 +1796,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendKey(0, Msg, Key, Shift);
+            SendKey(csmInfo, Msg, Key, Shift);
         }
         
         /// <summary>
@@ -2263,7 +2263,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendMouseButton(0, Msg, Button, Shift);
+            SendMouseButton(csmInfo, Msg, Button, Shift);
         }
         
         /// <summary>
@@ -2287,7 +2287,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList Details = new TStringList();
             try {
                 GetMemoryStatus(Details);
-                SendMsgDetails(20, "Memory Status", Details, "");
+                SendMsgDetails(csmMemoryStatus, "Memory Status", Details, "");
             }
             finally {
                 Details.Free();
@@ -2328,7 +2328,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     Scan.Reg.CloseKey();
                     GetKeyDetails(ref Scan, Key);
                     RootKeyStr = GetRootKeyName(RootKey);
-                    SendMsgDetails(32, RootKeyStr + "\\" + Key, Scan.Results, "Registry Key");
+                    SendMsgDetails(csmRegistry, RootKeyStr + "\\" + Key, Scan.Results, "Registry Key");
                 }
                 else {
                     SendError("SendRegistry Error: Key does not exist (%s)", new object[] { Key });
@@ -2351,7 +2351,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList InfoList = new TStringList();
             try {
                 GetSystemInfo(InfoList);
-                SendMsgDetails(33, "System Information", InfoList, "");
+                SendMsgDetails(csmSystemInfo, "System Information", InfoList, "");
             }
             finally {
                 InfoList.Free();
@@ -2373,7 +2373,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 TStringList Details = new TStringList();
                 try {
                     GetHWndDetails(Wnd, Details);
-                    SendMsgDetails(18, Msg, Details, "Window Handle");
+                    SendMsgDetails(csmWindow, Msg, Details, "Window Handle");
                 }
                 finally {
                     Details.Free();
@@ -2385,7 +2385,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendVariant(0, Msg, Value);
+            SendVariant(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -2474,7 +2474,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 try {
                     try {
                         List.LoadFromFile(FileName);
-                        SendMsgDetails(17, Msg, List, "Text File");
+                        SendMsgDetails(csmTextFile, Msg, List, "Text File");
                     }
                     catch (Exception) {
                         SendError("SendTextFile Error: Unable to read file (%s)", new object[] { FileName });
@@ -2496,7 +2496,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList List = new TStringList();
             try {
                 GetTextFromStream(Stream, List);
-                SendMsgDetails(19, Msg, List, "Stream");
+                SendMsgDetails(csmMemory, Msg, List, "Stream");
             }
             finally {
                 List.Free();
@@ -2514,7 +2514,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList List = new TStringList();
             try {
                 GetHexViewFromStream(Stream, List);
-                SendMsgDetails(19, Msg, List, "Stream");
+                SendMsgDetails(csmMemory, Msg, List, "Stream");
             }
             finally {
                 List.Free();
@@ -2565,7 +2565,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 try {
                     try {
                         List.LoadFromFile(FileName);
-                        SendMsgDetails(35, Msg, List, "Xml File");
+                        SendMsgDetails(csmXmlData, Msg, List, "Xml File");
                     }
                     catch (Exception) {
                         SendError("SendXmlFile Error: Unable to read file (%s)", new object[] { FileName });
@@ -2581,7 +2581,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendMsgDetails(35, Msg, XmlData, "Xml Data");
+            SendMsgDetails(csmXmlData, Msg, XmlData, "Xml Data");
         }
         
         /// <summary>
@@ -2592,7 +2592,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsgDetails(35, Msg, XmlData, "Xml Data");
+            SendCodeSiteMsgDetails(csmXmlData, Msg, XmlData, "Xml Data");
         }
         
         /// <summary>
@@ -2609,7 +2609,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Data.Details = new TStringList();
                 try {
                     AddControlDetails(ref Data, Control, 0);
-                    SendMsgDetails(44, Msg, Data.Details, "Controls");
+                    SendMsgDetails(csmCustomHierarchy, Msg, Data.Details, "Controls");
                 }
                 finally {
                     Data.Details.Free();
@@ -2630,7 +2630,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Data.Details = new TStringList();
                 try {
                     AddComponentDetails(ref Data, Component, 0);
-                    SendMsgDetails(44, Msg, Data.Details, "Components");
+                    SendMsgDetails(csmCustomHierarchy, Msg, Data.Details, "Components");
                 }
                 finally {
                     Data.Details.Free();
@@ -2651,7 +2651,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Holder.ParentList = new TStringList();
                 try {
                     GetParentDetails(ref Holder, Control);
-                    SendMsgDetails(44, Msg, Holder.ParentList, "Parents");
+                    SendMsgDetails(csmCustomHierarchy, Msg, Holder.ParentList, "Parents");
                 }
                 finally {
                     Holder.ParentList.Free();
@@ -2667,7 +2667,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(9, MethodName, "");
+            SendCodeSiteMsg(csmEnterMethod, MethodName, "");
         }
         
         /// <summary>
@@ -2683,10 +2683,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             if (Obj != null) {
                 if (Obj is System.ComponentModel.Component && !string.IsNullOrEmpty(TComponentHelper.get_Name(Obj as System.ComponentModel.Component))) {
-                    SendCodeSiteMsg(9, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmEnterMethod, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
                 else {
-                    SendCodeSiteMsg(9, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmEnterMethod, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
             }
             else {
@@ -2698,7 +2698,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(10, MethodName, "");
+            SendCodeSiteMsg(csmExitMethod, MethodName, "");
         }
         
         public virtual void ExitMethod(object Obj, [In] string MethodName) {
@@ -2707,10 +2707,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             if (Obj != null) {
                 if (Obj is System.ComponentModel.Component && !string.IsNullOrEmpty(TComponentHelper.get_Name(Obj as System.ComponentModel.Component))) {
-                    SendCodeSiteMsg(10, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmExitMethod, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
                 else {
-                    SendCodeSiteMsg(10, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmExitMethod, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
             }
             else {
@@ -2737,7 +2737,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(43, MethodName, "");
+            SendCodeSiteMsg(csmExitMethodCollapse, MethodName, "");
         }
         
         public virtual void ExitMethodCollapse(object Obj, [In] string MethodName) {
@@ -2746,10 +2746,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             if (Obj != null) {
                 if (Obj is System.ComponentModel.Component && !string.IsNullOrEmpty(TComponentHelper.get_Name(Obj as System.ComponentModel.Component))) {
-                    SendCodeSiteMsg(43, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmExitMethodCollapse, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
                 else {
-                    SendCodeSiteMsg(43, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmExitMethodCollapse, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
             }
             else {
@@ -2782,15 +2782,15 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 // subtracts that range's base: 33000 and above as csmPublic, 1000 and above as
                 // csmUser, anything lower as csmReserved offset from 100. Example: 1005 is
                 // reported as 'csmUser + 5'.
-                if (MsgType >= 33000) {
-                    SendError("SendCustomData Error: MsgType (csmPublic + %d) has no registered formatter", new object[] { MsgType - 33000 });
+                if (MsgType >= csmPublic) {
+                    SendError("SendCustomData Error: MsgType (csmPublic + %d) has no registered formatter", new object[] { MsgType - csmPublic });
                 }
                 else {
-                    if (MsgType >= 1000) {
-                        SendError("SendCustomData Error: MsgType (csmUser + %d) has no registered formatter", new object[] { MsgType - 1000 });
+                    if (MsgType >= csmUser) {
+                        SendError("SendCustomData Error: MsgType (csmUser + %d) has no registered formatter", new object[] { MsgType - csmUser });
                     }
                     else {
-                        SendError("SendCustomData Error: MsgType (csmReserved + %d) has no registered formatter", new object[] { MsgType - 100 });
+                        SendError("SendCustomData Error: MsgType (csmReserved + %d) has no registered formatter", new object[] { MsgType - csmReserved });
                     }
                 }
             }
@@ -2802,7 +2802,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     F.FormatData(ref Data);
                     Details.Text = F.FormattedData;
                     int InspectorMsgType = InspectorTypeToMsgType(InspectorType, MsgType);
-                    string TypeName = CopyLeft(F.TypeName(), 40);
+                    string TypeName = CopyLeft(F.TypeName(), Units.CodeSiteGlobal.MaxTypeNameLength);
                     SendMsgDetails(InspectorMsgType, Msg, Details, TypeName);
                 }
                 finally {
@@ -2878,7 +2878,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     sb.AppendFormat(" {0}\\n", E.InnerException);
                 }
                 string Header = !string.IsNullOrEmpty(Msg) ? Msg + ": " + E.Message : E.Message;
-                SendCodeSiteMsgDetails(37, Header, sb.ToString(), E.GetType().Name);
+                SendCodeSiteMsgDetails(csmException, Header, sb.ToString(), E.GetType().Name);
             }
         }
         
@@ -2936,7 +2936,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (Expression) {
-                SendCodeSiteMsgObject(0, Msg, Obj);
+                SendCodeSiteMsgObject(csmInfo, Msg, Obj);
             }
         }
         
@@ -3029,7 +3029,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             else {
                 S = SysUtils.Format("%s: Check Point #%d", new object[] { CodeSiteManager.AppName, FCheckPointCounter });
             }
-            SendCodeSiteMsg(3, S, "");
+            SendCodeSiteMsg(csmCheckPoint, S, "");
         }
         
         /// <summary>
@@ -3046,14 +3046,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(11, "", "");
+            SendCodeSiteMsg(csmSeparator, "", "");
         }
         
         public void AddResetSeparator() {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(39, "", "");
+            SendCodeSiteMsg(csmResetSeparator, "", "");
         }
         
         /// <summary>
@@ -3065,28 +3065,28 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, Obj.ToString() }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, Obj.ToString() }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, object Obj) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Obj.ToString() }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Obj.ToString() }), "");
         }
         
         public void Write([In] string LineID, [In] string Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, Value }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, [In] string Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Value }), "");
         }
         
         /// <summary>
@@ -3098,7 +3098,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             try {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, SysUtils.Format(Fmt, Args) }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, SysUtils.Format(Fmt, Args) }), "");
             }
             catch (EConvertError) {
                 SendError("WriteFmtMsg Error: Invalid Format Arguments");
@@ -3109,14 +3109,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %d", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %d", new object[] { LineID, Msg, Value }), "");
         }
         
         public void Write([In] string LineID, int Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%d", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%d", new object[] { LineID, Value }), "");
         }
         
         /// <summary>
@@ -3127,10 +3127,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (AsHex == false) {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %u", new object[] { LineID, Msg, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %u", new object[] { LineID, Msg, Value }), "");
             }
             else {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s = $%x", new object[] { LineID, Msg, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = $%x", new object[] { LineID, Msg, Value }), "");
             }
         }
         
@@ -3139,10 +3139,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (AsHex == false) {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%u", new object[] { LineID, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%u", new object[] { LineID, Value }), "");
             }
             else {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@$%x", new object[] { LineID, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@$%x", new object[] { LineID, Value }), "");
             }
         }
         
@@ -3150,14 +3150,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %d", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %d", new object[] { LineID, Msg, Value }), "");
         }
         
         public void Write([In] string LineID, long Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%d", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%d", new object[] { LineID, Value }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, ulong Value, [DefaultParameterValue(false)] bool AsHex) {
@@ -3165,10 +3165,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (AsHex == false) {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %u", new object[] { LineID, Msg, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %u", new object[] { LineID, Msg, Value }), "");
             }
             else {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s = $%x", new object[] { LineID, Msg, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = $%x", new object[] { LineID, Msg, Value }), "");
             }
         }
         
@@ -3177,10 +3177,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (AsHex == false) {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%u", new object[] { LineID, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%u", new object[] { LineID, Value }), "");
             }
             else {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@$%x", new object[] { LineID, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@$%x", new object[] { LineID, Value }), "");
             }
         }
         
@@ -3188,28 +3188,28 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %.*n", new object[] { LineID, Msg, Precision, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %.*n", new object[] { LineID, Msg, Precision, Value }), "");
         }
         
         public void Write([In] string LineID, [Extended] double Value, [DefaultParameterValue(2)] int Precision) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%.*n", new object[] { LineID, Precision, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%.*n", new object[] { LineID, Precision, Value }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, decimal Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %n", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %n", new object[] { LineID, Msg, Value }), "");
         }
         
         public void Write([In] string LineID, decimal Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%n", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%n", new object[] { LineID, Value }), "");
         }
         
         /// <summary>
@@ -3243,7 +3243,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     S = "False";
                 }
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, S }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, S }), "");
         }
         
         public void Write([In] string LineID, bool Value) {
@@ -3260,14 +3260,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Value }), "");
         }
         
         public void Write([In] string LineID, System.Drawing.Color Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, Value }), "");
         }
         
         /// <summary>
@@ -3284,7 +3284,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             else {
                 Details = SysUtils.Format("%s: %s", new object[] { Msg, GetColorDetails(Value) });
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, Details }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, Details }), "");
         }
         
         public void WriteColor([In] string LineID, TColor Value) {
@@ -3301,14 +3301,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %m", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %m", new object[] { LineID, Msg, Value }), "");
         }
         
         public void WriteCurrency([In] string LineID, Currency Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%m", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%m", new object[] { LineID, Value }), "");
         }
         
         /// <summary>
@@ -3318,14 +3318,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, SysUtils.FormatDateTime(FDateTimeFormat, Value) }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, SysUtils.FormatDateTime(FDateTimeFormat, Value) }), "");
         }
         
         public void Write([In] string LineID, TDateTime Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, SysUtils.FormatDateTime(FDateTimeFormat, Value) }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, SysUtils.FormatDateTime(FDateTimeFormat, Value) }), "");
         }
         
         /// <summary>
@@ -3336,35 +3336,35 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = ( %d, %d )", new object[] { LineID, Msg, Value.X, Value.Y }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = ( %d, %d )", new object[] { LineID, Msg, Value.X, Value.Y }), "");
         }
         
         public void Write([In] string LineID, TPoint Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@( %d, %d )", new object[] { LineID, Value.X, Value.Y }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@( %d, %d )", new object[] { LineID, Value.X, Value.Y }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, TSmallPoint Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = ( %d, %d )", new object[] { LineID, Msg, Value.X, Value.Y }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = ( %d, %d )", new object[] { LineID, Msg, Value.X, Value.Y }), "");
         }
         
         public void Write([In] string LineID, TSmallPoint Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@( %d, %d )", new object[] { LineID, Value.X, Value.Y }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@( %d, %d )", new object[] { LineID, Value.X, Value.Y }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, TRect Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = ( %d, %d, %d, %d )", new object[]{
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = ( %d, %d, %d, %d )", new object[]{
                 LineID, 
                 Msg, 
                 Value.Left, 
@@ -3378,7 +3378,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@( %d, %d, %d, %d )", new object[]{
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@( %d, %d, %d, %d )", new object[]{
                 LineID, 
                 Value.Left, 
                 Value.Top, 
@@ -3475,7 +3475,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(13, "", "");
+            SendCodeSiteMsg(csmClear, "", "");
         }
         
         public TCodeSiteAboutInfo get_About() {

@@ -1061,7 +1061,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                             ColorStr = Borland.Vcl.Units.SysUtils.Format("%s: %s = RGB( %d, %d, %d )  Alpha( %d )", Msg, Value.Name, Value.R, Value.G, Value.B, Value.A);
                         else
                             ColorStr = Borland.Vcl.Units.SysUtils.Format("%s: RGB( %d, %d, %d )  Alpha( %d )", Msg, Value.R, Value.G, Value.B, Value.A);
-                        Details.Add(Borland.Vcl.Units.SysUtils.IntToStr((int)Value.R)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr((int)Value.G)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr((int)Value.B)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr((int)Value.A));
+                        Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Value.R)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Value.G)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Value.B)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Value.A));
                         SendMsgDetails(MsgTypeColor, ColorStr, Details, "Color");
                     }
                     finally { Details.Free(); }
@@ -2004,7 +2004,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         case 'X':
                         case 'Y':
                         case 'Z':
-                            KeyName = "VK_" + System.Char.ConvertFromUtf32((int)(Key));
+                            KeyName = "VK_" + System.Char.ConvertFromUtf32(Key);
                             break;
 
 
@@ -2303,7 +2303,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                             {
                                 if ((ShiftStates?.Length ?? 0) > 1)
                                     ShiftStates = ShiftStates + ", ";
-                                ShiftStates = ShiftStates + ShiftStateData.ShiftStateNames[(int)i];
+                                ShiftStates = ShiftStates + ShiftStateData.ShiftStateNames[i];
                             }
                     ShiftStates = ShiftStates + "]";
                     Send(MsgType, Msg, Borland.Vcl.Units.SysUtils.Format("%s ($%s, %s)", KeyName, KeyStr, ShiftStates));
@@ -3554,11 +3554,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public bool Installed()
         {
-            bool Result;
-
-            Result = FileExists(GetDispatcherFileName());
-
-            return Result;
+            return FileExists(GetDispatcherFileName());
         }
 
         public void CloseDispatcher()
@@ -3583,10 +3579,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         [SpecialName]
         public TCodeSiteAboutInfo get_About()
         {
-            TCodeSiteAboutInfo Result;
-
-            Result = FAboutInfo;
-            return Result;
+            return FAboutInfo;
         }
 
         [SpecialName]
@@ -3597,10 +3590,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public bool stored_About()
         {
-            bool Result;
-
-            Result = false;
-            return Result;
+            return false;
         }
 
         [Browsable(true)]
@@ -3681,10 +3671,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         [return: TComponentName]
         public string get_Name()
         {
-            string Result;
-
-            Result = GetName();
-            return Result;
+            return GetName();
         }
 
         protected internal virtual void SetName([In, TComponentName] string NewName)
@@ -4101,7 +4088,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         private static int GetRGBColor(TColor C)
         {
-            int Result;
             byte R;
             byte G;
             byte B;
@@ -4111,20 +4097,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             R = (byte)((RGBColor & 0xff));
             G = (byte)((RGBColor & 0xff00) >> 8);
             B = (byte)((RGBColor & 0xff0000) >> 16);
-            Result = (int)(R << 16) + (int)(G << 8) + (int)(B);
-
-            return Result;
+            return (R << 16) + (G << 8) + B;
         }
 
         private static string HexByte(byte Value)
         {
-            string Result;
-
-            byte HiNib = (byte)((byte)((Value & 0xf0) >> 4) + 1);
+            byte HiNib = (byte)(((Value & 0xf0) >> 4) + 1);
             byte LoNib = (byte)((Value & 0xf) + 1);
-            Result = "0123456789ABCDEF"[HiNib - 1].ToString() + "0123456789ABCDEF"[LoNib - 1].ToString();
-
-            return Result;
+            return "0123456789ABCDEF"[HiNib - 1].ToString() + "0123456789ABCDEF"[LoNib - 1].ToString();
         }
 
         private static string CreateFontStylesString(TFontStyles Styles)
@@ -4344,8 +4324,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
             public virtual object CreateInstance(System.ComponentModel.Component AOwner)
             {
-                object Result = new TCodeSiteLogger(AOwner);
-                return Result;
+                return new TCodeSiteLogger(AOwner);
             }
 
             protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID)

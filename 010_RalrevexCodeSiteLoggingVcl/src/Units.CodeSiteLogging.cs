@@ -402,7 +402,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         protected internal void GetMemoryStatus(TStrings StatusList) {
             _MEMORYSTATUS MemStatus;
             Windows.GlobalMemoryStatus(out MemStatus);
-            StatusList.Add("Memory Load=" + SysUtils.IntToStr((long)MemStatus.dwMemoryLoad) + "%");
+            StatusList.Add("Memory Load=" + SysUtils.IntToStr(MemStatus.dwMemoryLoad) + "%");
             StatusList.Add("Total Physical Memory=" + SysUtils.FormatFloat("#,#0", (long)MemStatus.dwTotalPhys / 1024));
             StatusList.Add("Avail Physical Memory=" + SysUtils.FormatFloat("#,#0", (long)MemStatus.dwAvailPhys / 1024));
             StatusList.Add("Total Page File=" + SysUtils.FormatFloat("#,#0", (long)MemStatus.dwTotalPageFile / 1024));
@@ -430,8 +430,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             string Build = null;
             string CSDVersion = null;
             if (Windows.GetVersionEx(ref VerInfo) != (LongBool)0) {
-                Major = SysUtils.IntToStr((long)VerInfo.dwMajorVersion);
-                Minor = SysUtils.IntToStr((long)VerInfo.dwMinorVersion);
+                Major = SysUtils.IntToStr(VerInfo.dwMajorVersion);
+                Minor = SysUtils.IntToStr(VerInfo.dwMinorVersion);
                 // Platform id 1 is split by minor version (90 and up, 10 and up, below 10);
                 // platform id 2 is split by major version and then minor version. Any other
                 // platform id, or an id-2 major version not listed, leaves the platform name null.
@@ -482,7 +482,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     }
                     break;
                 }
-                Build = SysUtils.IntToStr((long)VerInfo.dwBuildNumber);
+                Build = SysUtils.IntToStr(VerInfo.dwBuildNumber);
                 CSDVersion = VerInfo.szCSDVersion;
             }
             InfoList.Add("Platform=" + OS);
@@ -926,8 +926,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// </summary>
         protected internal TCodeSiteConnection Connection {
             get {
-                TCodeSiteConnection Result = FConnection;
-                return Result;
+                return FConnection;
             }
         }
         
@@ -1104,10 +1103,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 else {
                     Data = SysUtils.Format("%s: RGB( %d, %d, %d )  Alpha( %d )", new object[] { Msg, Value.R, Value.G, Value.B, Value.A });
                 }
-                Details.Add(SysUtils.IntToStr((int)Value.R));
-                Details.Add(SysUtils.IntToStr((int)Value.G));
-                Details.Add(SysUtils.IntToStr((int)Value.B));
-                Details.Add(SysUtils.IntToStr((int)Value.A));
+                Details.Add(SysUtils.IntToStr(Value.R));
+                Details.Add(SysUtils.IntToStr(Value.G));
+                Details.Add(SysUtils.IntToStr(Value.B));
+                Details.Add(SysUtils.IntToStr(Value.A));
                 SendMsgDetails(csmColor, Data, Details, "Color");
             }
             finally {
@@ -1810,387 +1809,387 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             int i = 0;
-            string Code = null;
+            string KeyName = null;
             string HexStr = SysUtils.IntToHex((int)Key, 4);
             switch (Key) {
                 case 1: {
-                    Code = "VK_LBUTTON";
+                    KeyName = "VK_LBUTTON";
                 }
                 break;
                 case 2: {
-                    Code = "VK_RBUTTON";
+                    KeyName = "VK_RBUTTON";
                 }
                 break;
                 case 3: {
-                    Code = "VK_CANCEL";
+                    KeyName = "VK_CANCEL";
                 }
                 break;
                 case 4: {
-                    Code = "VK_MBUTTON";
+                    KeyName = "VK_MBUTTON";
                 }
                 break;
                 case 8: {
-                    Code = "VK_BACK";
+                    KeyName = "VK_BACK";
                 }
                 break;
                 case 9: {
-                    Code = "VK_TAB";
+                    KeyName = "VK_TAB";
                 }
                 break;
                 case 12: {
-                    Code = "VK_CLEAR";
+                    KeyName = "VK_CLEAR";
                 }
                 break;
                 case 13: {
-                    Code = "VK_RETURN";
+                    KeyName = "VK_RETURN";
                 }
                 break;
                 case 16: {
-                    Code = "VK_SHIFT";
+                    KeyName = "VK_SHIFT";
                 }
                 break;
                 case 17: {
-                    Code = "VK_CONTROL";
+                    KeyName = "VK_CONTROL";
                 }
                 break;
                 case 18: {
-                    Code = "VK_MENU";
+                    KeyName = "VK_MENU";
                 }
                 break;
                 case 19: {
-                    Code = "VK_PAUSE";
+                    KeyName = "VK_PAUSE";
                 }
                 break;
                 case 20: {
-                    Code = "VK_CAPITAL";
+                    KeyName = "VK_CAPITAL";
                 }
                 break;
                 case 21: {
-                    Code = "VK_KANA or VK_HANGUL";
+                    KeyName = "VK_KANA or VK_HANGUL";
                 }
                 break;
                 case 23: {
-                    Code = "VK_JUNJA";
+                    KeyName = "VK_JUNJA";
                 }
                 break;
                 case 24: {
-                    Code = "VK_FINAL";
+                    KeyName = "VK_FINAL";
                 }
                 break;
                 case 25: {
-                    Code = "VK_HANJA or VK_KANJI";
+                    KeyName = "VK_HANJA or VK_KANJI";
                 }
                 break;
                 case 28: {
-                    Code = "VK_CONVERT";
+                    KeyName = "VK_CONVERT";
                 }
                 break;
                 case 29: {
-                    Code = "VK_NONCONVERT";
+                    KeyName = "VK_NONCONVERT";
                 }
                 break;
                 case 30: {
-                    Code = "VK_ACCEPT";
+                    KeyName = "VK_ACCEPT";
                 }
                 break;
                 case 31: {
-                    Code = "VK_MODECHANGE";
+                    KeyName = "VK_MODECHANGE";
                 }
                 break;
                 case 27: {
-                    Code = "VK_ESCAPE";
+                    KeyName = "VK_ESCAPE";
                 }
                 break;
                 case 32: {
-                    Code = "VK_SPACE";
+                    KeyName = "VK_SPACE";
                 }
                 break;
                 case 33: {
-                    Code = "VK_PRIOR";
+                    KeyName = "VK_PRIOR";
                 }
                 break;
                 case 34: {
-                    Code = "VK_NEXT";
+                    KeyName = "VK_NEXT";
                 }
                 break;
                 case 35: {
-                    Code = "VK_END";
+                    KeyName = "VK_END";
                 }
                 break;
                 case 36: {
-                    Code = "VK_HOME";
+                    KeyName = "VK_HOME";
                 }
                 break;
                 case 37: {
-                    Code = "VK_LEFT";
+                    KeyName = "VK_LEFT";
                 }
                 break;
                 case 38: {
-                    Code = "VK_UP";
+                    KeyName = "VK_UP";
                 }
                 break;
                 case 39: {
-                    Code = "VK_RIGHT";
+                    KeyName = "VK_RIGHT";
                 }
                 break;
                 case 40: {
-                    Code = "VK_DOWN";
+                    KeyName = "VK_DOWN";
                 }
                 break;
                 case 41: {
-                    Code = "VK_SELECT";
+                    KeyName = "VK_SELECT";
                 }
                 break;
                 case 42: {
-                    Code = "VK_PRINT";
+                    KeyName = "VK_PRINT";
                 }
                 break;
                 case 43: {
-                    Code = "VK_EXECUTE";
+                    KeyName = "VK_EXECUTE";
                 }
                 break;
                 case 44: {
-                    Code = "VK_SNAPSHOT";
+                    KeyName = "VK_SNAPSHOT";
                 }
                 break;
                 case 45: {
-                    Code = "VK_INSERT";
+                    KeyName = "VK_INSERT";
                 }
                 break;
                 case 46: {
-                    Code = "VK_DELETE";
+                    KeyName = "VK_DELETE";
                 }
                 break;
                 case 47: {
-                    Code = "VK_HELP";
+                    KeyName = "VK_HELP";
                 }
                 break;
                 case 91: {
-                    Code = "VK_LWIN";
+                    KeyName = "VK_LWIN";
                 }
                 break;
                 case 92: {
-                    Code = "VK_RWIN";
+                    KeyName = "VK_RWIN";
                 }
                 break;
                 case 93: {
-                    Code = "VK_APPS";
+                    KeyName = "VK_APPS";
                 }
                 break;
                 case 96: {
-                    Code = "VK_NUMPAD0";
+                    KeyName = "VK_NUMPAD0";
                 }
                 break;
                 case 97: {
-                    Code = "VK_NUMPAD1";
+                    KeyName = "VK_NUMPAD1";
                 }
                 break;
                 case 98: {
-                    Code = "VK_NUMPAD2";
+                    KeyName = "VK_NUMPAD2";
                 }
                 break;
                 case 99: {
-                    Code = "VK_NUMPAD3";
+                    KeyName = "VK_NUMPAD3";
                 }
                 break;
                 case 100: {
-                    Code = "VK_NUMPAD4";
+                    KeyName = "VK_NUMPAD4";
                 }
                 break;
                 case 101: {
-                    Code = "VK_NUMPAD5";
+                    KeyName = "VK_NUMPAD5";
                 }
                 break;
                 case 102: {
-                    Code = "VK_NUMPAD6";
+                    KeyName = "VK_NUMPAD6";
                 }
                 break;
                 case 103: {
-                    Code = "VK_NUMPAD7";
+                    KeyName = "VK_NUMPAD7";
                 }
                 break;
                 case 104: {
-                    Code = "VK_NUMPAD8";
+                    KeyName = "VK_NUMPAD8";
                 }
                 break;
                 case 105: {
-                    Code = "VK_NUMPAD9";
+                    KeyName = "VK_NUMPAD9";
                 }
                 break;
                 case 106: {
-                    Code = "VK_MULTIPLY";
+                    KeyName = "VK_MULTIPLY";
                 }
                 break;
                 case 107: {
-                    Code = "VK_ADD";
+                    KeyName = "VK_ADD";
                 }
                 break;
                 case 108: {
-                    Code = "VK_SEPARATOR";
+                    KeyName = "VK_SEPARATOR";
                 }
                 break;
                 case 109: {
-                    Code = "VK_SUBTRACT";
+                    KeyName = "VK_SUBTRACT";
                 }
                 break;
                 case 110: {
-                    Code = "VK_DECIMAL";
+                    KeyName = "VK_DECIMAL";
                 }
                 break;
                 case 111: {
-                    Code = "VK_DIVIDE";
+                    KeyName = "VK_DIVIDE";
                 }
                 break;
                 case 112: {
-                    Code = "VK_F1";
+                    KeyName = "VK_F1";
                 }
                 break;
                 case 113: {
-                    Code = "VK_F2";
+                    KeyName = "VK_F2";
                 }
                 break;
                 case 114: {
-                    Code = "VK_F3";
+                    KeyName = "VK_F3";
                 }
                 break;
                 case 115: {
-                    Code = "VK_F4";
+                    KeyName = "VK_F4";
                 }
                 break;
                 case 116: {
-                    Code = "VK_F5";
+                    KeyName = "VK_F5";
                 }
                 break;
                 case 117: {
-                    Code = "VK_F6";
+                    KeyName = "VK_F6";
                 }
                 break;
                 case 118: {
-                    Code = "VK_F7";
+                    KeyName = "VK_F7";
                 }
                 break;
                 case 119: {
-                    Code = "VK_F8";
+                    KeyName = "VK_F8";
                 }
                 break;
                 case 120: {
-                    Code = "VK_F9";
+                    KeyName = "VK_F9";
                 }
                 break;
                 case 121: {
-                    Code = "VK_F10";
+                    KeyName = "VK_F10";
                 }
                 break;
                 case 122: {
-                    Code = "VK_F11";
+                    KeyName = "VK_F11";
                 }
                 break;
                 case 123: {
-                    Code = "VK_F12";
+                    KeyName = "VK_F12";
                 }
                 break;
                 case 124: {
-                    Code = "VK_F13";
+                    KeyName = "VK_F13";
                 }
                 break;
                 case 125: {
-                    Code = "VK_F14";
+                    KeyName = "VK_F14";
                 }
                 break;
                 case 126: {
-                    Code = "VK_F15";
+                    KeyName = "VK_F15";
                 }
                 break;
                 case 127: {
-                    Code = "VK_F16";
+                    KeyName = "VK_F16";
                 }
                 break;
                 case 128: {
-                    Code = "VK_F17";
+                    KeyName = "VK_F17";
                 }
                 break;
                 case 129: {
-                    Code = "VK_F18";
+                    KeyName = "VK_F18";
                 }
                 break;
                 case 130: {
-                    Code = "VK_F19";
+                    KeyName = "VK_F19";
                 }
                 break;
                 case 131: {
-                    Code = "VK_F20";
+                    KeyName = "VK_F20";
                 }
                 break;
                 case 132: {
-                    Code = "VK_F21";
+                    KeyName = "VK_F21";
                 }
                 break;
                 case 133: {
-                    Code = "VK_F22";
+                    KeyName = "VK_F22";
                 }
                 break;
                 case 134: {
-                    Code = "VK_F23";
+                    KeyName = "VK_F23";
                 }
                 break;
                 case 135: {
-                    Code = "VK_F24";
+                    KeyName = "VK_F24";
                 }
                 break;
                 case 144: {
-                    Code = "VK_NUMLOCK";
+                    KeyName = "VK_NUMLOCK";
                 }
                 break;
                 case 145: {
-                    Code = "VK_SCROLL";
+                    KeyName = "VK_SCROLL";
                 }
                 break;
                 case 164: {
-                    Code = "VK_LMENU";
+                    KeyName = "VK_LMENU";
                 }
                 break;
                 case 165: {
-                    Code = "VK_RMENU";
+                    KeyName = "VK_RMENU";
                 }
                 break;
                 case 229: {
-                    Code = "VK_PROCESSKEY";
+                    KeyName = "VK_PROCESSKEY";
                 }
                 break;
                 case 246: {
-                    Code = "VK_ATTN";
+                    KeyName = "VK_ATTN";
                 }
                 break;
                 case 247: {
-                    Code = "VK_CRSEL";
+                    KeyName = "VK_CRSEL";
                 }
                 break;
                 case 248: {
-                    Code = "VK_EXSEL";
+                    KeyName = "VK_EXSEL";
                 }
                 break;
                 case 249: {
-                    Code = "VK_EREOF";
+                    KeyName = "VK_EREOF";
                 }
                 break;
                 case 250: {
-                    Code = "VK_PLAY";
+                    KeyName = "VK_PLAY";
                 }
                 break;
                 case 251: {
-                    Code = "VK_ZOOM";
+                    KeyName = "VK_ZOOM";
                 }
                 break;
                 case 252: {
-                    Code = "VK_NONAME";
+                    KeyName = "VK_NONAME";
                 }
                 break;
                 case 253: {
-                    Code = "VK_PA1";
+                    KeyName = "VK_PA1";
                 }
                 break;
                 case 254: {
-                    Code = "VK_OEM_CLEAR";
+                    KeyName = "VK_OEM_CLEAR";
                 }
                 break;
                 // Digit and letter keys have the same code as their character, so the name is
@@ -2231,32 +2230,32 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 case 88:
                 case 89:
                 case 90: {
-                    Code = "VK_" + ((char)Key).ToString();
+                    KeyName = "VK_" + ((char)Key).ToString();
                 }
                 break;
                 default: {
-                    Code = "";
+                    KeyName = "";
                 }
                 break;
             }
-            string Unit = "[";
+            string ShiftStates = "[";
             // Walks the first seven bits of the shift state and appends the name of each set bit
             // from ShiftStateHelper.ShiftStateNames, separated by commas. The length check skips
-            // the comma before the first name, because Unit holds only '[' until then.
+            // the comma before the first name, because ShiftStates holds only '[' until then.
             if (Shift != 0) {
                 i = 0;
                 do {
                     if (((int)Shift & (1 << i)) == (1 << i)) {
-                        if ((Unit?.Length ?? 0) > 1) {
-                            Unit += ", ";
+                        if ((ShiftStates?.Length ?? 0) > 1) {
+                            ShiftStates += ", ";
                         }
-                        Unit += ShiftStateHelper.ShiftStateNames[i];
+                        ShiftStates += ShiftStateHelper.ShiftStateNames[i];
                     }
                     i++;
                 } while (i != 7);
             }
-            Unit += "]";
-            Send(MsgType, Msg, SysUtils.Format("%s ($%s, %s)", new object[] { Code, HexStr, Unit }));
+            ShiftStates += "]";
+            Send(MsgType, Msg, SysUtils.Format("%s ($%s, %s)", new object[] { KeyName, HexStr, ShiftStates }));
         }
         
         public void SendMouseButton([In] string Msg, TMouseButton Button, TShiftState Shift) {
@@ -3450,9 +3449,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// True when the file named by GetDispatcherFileName exists on disk; nothing is contacted.
         /// </summary>
         public bool Installed() {
-            bool Result = false;
-            Result = SysUtils.FileExists(GetDispatcherFileName());
-            return Result;
+            return SysUtils.FileExists(GetDispatcherFileName());
         }
         
         /// <summary>
@@ -3479,8 +3476,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         }
         
         public TCodeSiteAboutInfo get_About() {
-            TCodeSiteAboutInfo Result = FAboutInfo;
-            return Result;
+            return FAboutInfo;
         }
         
         public void set_About(TCodeSiteAboutInfo Value) {
@@ -3491,8 +3487,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// Always false, so the About property is never written to the component stream.
         /// </summary>
         public bool stored_About() {
-            bool Result = false;
-            return Result;
+            return false;
         }
         
         /// <summary>
@@ -3502,8 +3497,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.Browsable(true)]
         public string Category {
             get {
-                string Result = FCategory;
-                return Result;
+                return FCategory;
             }
             set {
                 FCategory = value;
@@ -3514,8 +3508,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.DefaultValue(16777215)]
         public TColor CategoryColor {
             get {
-                TColor Result = FCategoryColor;
-                return Result;
+                return FCategoryColor;
             }
             set {
                 FCategoryColor = value;
@@ -3526,8 +3519,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.DefaultValue(0)]
         public TColor CategoryFontColor {
             get {
-                TColor Result = FCategoryFontColor;
-                return Result;
+                return FCategoryFontColor;
             }
             set {
                 FCategoryFontColor = value;
@@ -3541,8 +3533,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.Browsable(true)]
         public string DateTimeFormat {
             get {
-                string Result = FDateTimeFormat;
-                return Result;
+                return FDateTimeFormat;
             }
             set {
                 FDateTimeFormat = value;
@@ -3552,8 +3543,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.Browsable(true)]
         public TCodeSiteDestination Destination {
             get {
-                TCodeSiteDestination Result = FDestination;
-                return Result;
+                return FDestination;
             }
             set {
                 SetDestination(value);
@@ -3568,8 +3558,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.DefaultValue((short)(-1))]
         public bool Enabled {
             get {
-                bool Result = FEnabled;
-                return Result;
+                return FEnabled;
             }
             set {
                 FEnabled = value;
@@ -3578,8 +3567,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TCodeSiteSendMsgEvent get_OnSendMsg() {
-            TCodeSiteSendMsgEvent Result = FOnSendMsg;
-            return Result;
+            return FOnSendMsg;
         }
         
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -3617,8 +3605,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         
         [return: TComponentName]
         public string get_Name() {
-            string Result = GetName();
-            return Result;
+            return GetName();
         }
         
         protected internal virtual void SetName([In] [TComponentName] string NewName) {
@@ -3645,8 +3632,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.Browsable(true)]
         public object Tag {
             get {
-                object Result = GetTag();
-                return Result;
+                return GetTag();
             }
             set {
                 SetTag(value);
@@ -3949,14 +3935,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// 0x56 come in as 0x563412 and leave as 0x123456.
         /// </summary>
         private static int ColorToRgbValue(TColor C) {
-            int Result = 0;
             int CRef = Graphics.ColorToRGB(C);
             byte R = (byte)(CRef & 255);
             byte G = (byte)((CRef & 65280) >> 8);
             byte B = (byte)((CRef & 16711680) >> 16);
-            int RVal = (R << 16) + (G << 8) + B;
-            Result = RVal;
-            return Result;
+            return (R << 16) + (G << 8) + B;
         }
         
         /// <summary>
@@ -3964,11 +3947,9 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// nibble; the +1 and -1 cancel out. Example: 0xAF gives nibbles 10 and 15, so 'AF'.
         /// </summary>
         private static string ByteToHex(byte Value) {
-            string Result = null;
             byte HiNib = (byte)((Value >> 4) + 1);
             byte LoNib = (byte)((Value & 15) + 1);
-            Result = "0123456789ABCDEF"[HiNib - 1].ToString() + "0123456789ABCDEF"[LoNib - 1].ToString();
-            return Result;
+            return "0123456789ABCDEF"[HiNib - 1].ToString() + "0123456789ABCDEF"[LoNib - 1].ToString();
         }
         
         /// <summary>
@@ -4166,8 +4147,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             
             public virtual object CreateInstance(System.ComponentModel.Component AOwner) {
-                object Result = new TCodeSiteLogger(AOwner);
-                return Result;
+                return new TCodeSiteLogger(AOwner);
             }
 
             protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID) {

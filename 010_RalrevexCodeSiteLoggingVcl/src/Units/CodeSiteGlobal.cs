@@ -113,16 +113,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Units
 
     public static string GetUserSettingsPath()
     {
-      string result;
-      result = GetCodeSiteAppDataPath(28, RalrevexCodeSitePath);
-      return result;
+      return GetCodeSiteAppDataPath(28, RalrevexCodeSitePath);
     }
 
     public static string GetCommonSettingsPath()
     {
-      string result;
-      result = GetCodeSiteAppDataPath(35, RalrevexCodeSitePath);
-      return result;
+      return GetCodeSiteAppDataPath(35, RalrevexCodeSitePath);
     }
 
     public static void DisplayHelpTopic([In] string Topic)

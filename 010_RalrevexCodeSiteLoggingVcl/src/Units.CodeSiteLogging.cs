@@ -28,10 +28,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// SetDestination also registers for the destination's free notification.
         /// </summary>
         internal void ReadDestinationDetails(TReader Reader) {
-            TCodeSiteDestination O = new TCodeSiteDestination(TComponentHelper.get_Owner(this));
-            O.Name = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.GetNewComponentName(TComponentHelper.get_Owner(this), "CSDestination", false);
-            O.AsString = Reader.ReadString();
-            Destination = O;
+            TCodeSiteDestination NewDestination = new TCodeSiteDestination(TComponentHelper.get_Owner(this));
+            NewDestination.Name = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.GetNewComponentName(TComponentHelper.get_Owner(this), "CSDestination", false);
+            NewDestination.AsString = Reader.ReadString();
+            Destination = NewDestination;
         }
         
         /// <summary>
@@ -230,7 +230,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// guard until Enabled is set again.
         /// </summary>
         protected internal virtual int SendCodeSiteMsgDetails(int MsgType, [In] string Msg, [In] string Details, [In] string TypeName) {
-            TCodeSiteMessage Client = new TCodeSiteMessage();
+            TCodeSiteMessage Data = new TCodeSiteMessage();
             try {
                 int Result = 0;
                 TTimeStamp TimeStamp = CodeSiteManager.GetTimeStamp();
@@ -244,34 +244,34 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                         return Result;
                     }
                 }
-                Client.MsgType = MsgType;
+                Data.MsgType = MsgType;
                 // With the manager's encode option on, control characters in the main text become
                 // bracketed tags; the details text is never translated.
                 if (CodeSiteManager.EncodeNonvisibleCharacters) {
-                    Client.MsgText = TranslateSpecialCharacters(Msg);
+                    Data.MsgText = TranslateSpecialCharacters(Msg);
                 }
                 else {
-                    Client.MsgText = Msg;
+                    Data.MsgText = Msg;
                 }
-                Client.Details = Details;
+                Data.Details = Details;
                 // The same time stamp the handler saw is converted for the record, so both report
                 // one instant.
-                Client.TimeStamp = (DateTime)SysUtils.TimeStampToDateTime(TimeStamp);
-                Client.TimeBias = CodeSiteManager.TimeBias;
-                Client.ProcessID = CodeSiteManager.ProcessID;
+                Data.TimeStamp = (DateTime)SysUtils.TimeStampToDateTime(TimeStamp);
+                Data.TimeBias = CodeSiteManager.TimeBias;
+                Data.ProcessID = CodeSiteManager.ProcessID;
                 // CopyLeft cuts header fields to fixed widths: thread name to 25 characters,
                 // application name, type name and category to 40, computer name to 15. A
                 // 50-character category arrives as its first 40 characters, and null values become
                 // empty strings.
-                Client.ThreadName = CopyLeft(CodeSiteManager.GetCurrentThreadName(), Units.CodeSiteGlobal.MaxThreadNameLength);
-                Client.AppName = CopyLeft(CodeSiteManager.AppName, Units.CodeSiteGlobal.MaxAppNameLength);
-                Client.ComputerName = CopyLeft(CodeSiteManager.ComputerName, Units.CodeSiteGlobal.MaxComputerNameLength);
-                Client.TypeName = CopyLeft(TypeName, Units.CodeSiteGlobal.MaxTypeNameLength);
-                Client.Category = CopyLeft(FCategory, Units.CodeSiteGlobal.MaxCategoryLength);
+                Data.ThreadName = CopyLeft(CodeSiteManager.GetCurrentThreadName(), Units.CodeSiteGlobal.MaxThreadNameLength);
+                Data.AppName = CopyLeft(CodeSiteManager.AppName, Units.CodeSiteGlobal.MaxAppNameLength);
+                Data.ComputerName = CopyLeft(CodeSiteManager.ComputerName, Units.CodeSiteGlobal.MaxComputerNameLength);
+                Data.TypeName = CopyLeft(TypeName, Units.CodeSiteGlobal.MaxTypeNameLength);
+                Data.Category = CopyLeft(FCategory, Units.CodeSiteGlobal.MaxCategoryLength);
                 // Colours are repacked by ColorToRgbValue into a red-high layout before they go
                 // into the record.
-                Client.CategoryColor = ColorToRgbValue(FCategoryColor);
-                Client.CategoryFontColor = ColorToRgbValue(FCategoryFontColor);
+                Data.CategoryColor = ColorToRgbValue(FCategoryColor);
+                Data.CategoryFontColor = ColorToRgbValue(FCategoryFontColor);
                 TCodeSiteConnection Conn = null;
                 // A private connection set by ConnectUsingCopyData or ConnectUsingTcp wins.
                 // Otherwise the manager's shared default is used, so loggers without their own
@@ -284,14 +284,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 }
                 // FDispatchID and FDispatchIDDate are passed by reference, so the connection can
                 // read and update this logger's dispatch state from one call to the next.
-                Result = Conn.SendCodeSiteMessage(this, ref FDispatchID, ref FDispatchIDDate, Client);
+                Result = Conn.SendCodeSiteMessage(this, ref FDispatchID, ref FDispatchIDDate, Data);
                 if (Result == 0) {
                     Enabled = false;
                 }
                 return Result;
             }
             finally {
-                Client.Free();
+                Data.Free();
             }
         }
         
@@ -334,8 +334,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             int Position = (int)Stream.Position;
             int Size = (int)Stream.Size;
             while (Stream.Position < Size) {
-                int M = 8;
-                int I = 0;
+                int Count = 8;
+                int PrefixLen = 0;
                 // Lines are aligned to multiples of eight. When the current position is not
                 // aligned, K is its offset within the row: the first K slots are skipped and only
                 // 8 - K bytes are read. Example: starting at position 3 gives K = 3, so the line
@@ -344,39 +344,39 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 // is 0.
                 int K = (int)(Stream.Position % 8);
                 if (K != 0) {
-                    I = K;
-                    M = 8 - K;
-                    for (int J = 0; J < I; J++) {
+                    PrefixLen = K;
+                    Count = 8 - K;
+                    for (int J = 0; J < PrefixLen; J++) {
                         Buffer[J] = 32;
                     }
                 }
                 // The label is the aligned row start, computed before Read moves the position.
-                string S = SysUtils.IntToHex(Stream.Position - I, 8) + ": ";
-                int BytesRead = Stream.Read(ref Buffer, I, M);
-                for (int J = 0; J < I; J++) {
+                string S = SysUtils.IntToHex(Stream.Position - PrefixLen, 8) + ": ";
+                int BytesRead = Stream.Read(ref Buffer, PrefixLen, Count);
+                for (int J = 0; J < PrefixLen; J++) {
                     S += "   ";
                 }
                 for (int J = 0; J < BytesRead; J++) {
-                    S += ByteToHex(Buffer[J + I]) + " ";
+                    S += ByteToHex(Buffer[J + PrefixLen]) + " ";
                 }
                 // A short last line is padded with blank three-character cells up to eight
-                // columns, so the character part stays aligned. For example, 2 bytes read with I =
-                // 0 add six blank cells.
-                for (int J = BytesRead + I; J <= 7; J++) {
+                // columns, so the character part stays aligned. For example, 2 bytes read with
+                // PrefixLen = 0 add six blank cells.
+                for (int J = BytesRead + PrefixLen; J <= 7; J++) {
                     S += "   ";
                 }
                 S += " | ";
-                for (int J = 0; J < I; J++) {
+                for (int J = 0; J < PrefixLen; J++) {
                     S += " ";
                 }
                 for (int J = 0; J < BytesRead; J++) {
                     // Bytes of 32 and above are cast straight to char, so values above 127 appear
                     // as the characters with those code points.
-                    if (Buffer[J + I] < 32) {
+                    if (Buffer[J + PrefixLen] < 32) {
                         S += ".";
                     }
                     else {
-                        S += ((char)Buffer[J + I]).ToString();
+                        S += ((char)Buffer[J + PrefixLen]).ToString();
                     }
                 }
                 View.Add(S);
@@ -559,8 +559,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 for (int I = 0; I < Collection.Count; I++) {
                     PropertyValues.Clear();
                     GetPropertyValues(Collection.get_Items(I), PropertyValues);
-                    string Values = PropertyValues.DelimitedText;
-                    Details.Add(SysUtils.Format("%d - %s|%s", new object[] { I, Collection.get_Items(I).DisplayName, Values }));
+                    Details.Add(SysUtils.Format("%d - %s|%s", new object[] { I, Collection.get_Items(I).DisplayName, PropertyValues.DelimitedText }));
                 }
             }
             finally {
@@ -1174,23 +1173,22 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             TStringList Buffer = new TStringList();
-            TStringList Delta = new TStringList();
+            TStringList Props = new TStringList();
             try {
-                Delta.Delimiter = ';';
-                System.Collections.IEnumerator item = Collection.GetEnumerator();
+                Props.Delimiter = ';';
+                System.Collections.IEnumerator Enumerator = Collection.GetEnumerator();
                 int count = -1;
-                while (item.MoveNext()) {
+                while (Enumerator.MoveNext()) {
                     count++;
-                    Delta.Clear();
-                    GetPropertyValues(item.Current, Delta);
-                    string Values = Delta.DelimitedText;
-                    Buffer.Add(SysUtils.Format("%d - %s|%s", new object[] { count, item.Current.ToString(), Values }));
+                    Props.Clear();
+                    GetPropertyValues(Enumerator.Current, Props);
+                    Buffer.Add(SysUtils.Format("%d - %s|%s", new object[] { count, Enumerator.Current.ToString(), Props.DelimitedText }));
                 }
                 SendMsgDetails(csmCollection, Msg, Buffer, "Collection");
             }
             finally {
                 Buffer.Free();
-                Delta.Free();
+                Props.Free();
             }
         }
         

@@ -3915,7 +3915,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TObjectHelper.Dispatch(this, ref Message);
         }
 
-        #region func
+        #region Private Helpers
         /// <summary>
         /// Returns at most Count leading characters, or an empty string for null. Example:
         /// 'Application' with Count 4 gives 'Appl'.
@@ -4132,7 +4132,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
 
         #endregion
 
-        #region subtypes
+        #region Metaclass
         /// <summary>
         /// Class-reference type for the logger: its constructor records the logger's type handle,
         /// and CreateInstance builds a logger with the given owner.

@@ -281,11 +281,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 Data.TimeStamp = (System.DateTime)Borland.Vcl.Units.SysUtils.TimeStampToDateTime(TimeStamp);
                 Data.TimeBias = CodeSiteManager.TimeBias;
                 Data.ProcessID = CodeSiteManager.ProcessID;
-                Data.ThreadName = Truncate(CodeSiteManager.GetCurrentThreadName(), 25);
-                Data.AppName = Truncate(CodeSiteManager.AppName, 40);
-                Data.ComputerName = Truncate(CodeSiteManager.ComputerName, 15);
-                Data.TypeName = Truncate(TypeName, 40);
-                Data.Category = Truncate(FCategory, 40);
+                Data.ThreadName = Truncate(CodeSiteManager.GetCurrentThreadName(), Units.CodeSiteGlobal.MaxThreadNameLength);
+                Data.AppName = Truncate(CodeSiteManager.AppName, Units.CodeSiteGlobal.MaxAppNameLength);
+                Data.ComputerName = Truncate(CodeSiteManager.ComputerName, Units.CodeSiteGlobal.MaxComputerNameLength);
+                Data.TypeName = Truncate(TypeName, Units.CodeSiteGlobal.MaxTypeNameLength);
+                Data.Category = Truncate(FCategory, Units.CodeSiteGlobal.MaxCategoryLength);
                 Data.CategoryColor = GetRGBColor(FCategoryColor);
                 Data.CategoryFontColor = GetRGBColor(FCategoryFontColor);
                 {
@@ -320,7 +320,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 try
                 {
                     CustomData.GetFormattedData(Details);
-                    MsgType = InspectorTypeToMsgType(CustomData.InspectorType(), CustomData.MsgType()); TypeName = Truncate(CustomData.TypeName(), 40);
+                    MsgType = InspectorTypeToMsgType(CustomData.InspectorType(), CustomData.MsgType()); TypeName = Truncate(CustomData.TypeName(), Units.CodeSiteGlobal.MaxTypeNameLength);
                     SendMsgDetails(MsgType, Msg, Details, TypeName);
                 }
                 finally { Details.Free(); }
@@ -332,7 +332,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             int b;
             int Col = default;
             int PrefixLen;
-            int Pos;
+            int Size;
             int StartPos;
             int Count;
             byte[] Data;
@@ -340,8 +340,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             Data = new byte[8];
 
             StartPos = (int)Stream.Position;
-            Pos = (int)Stream.Size;
-            while (Stream.Position < Pos)
+            Size = (int)Stream.Size;
+            while (Stream.Position < Size)
             {
                 Count = 8;
                 PrefixLen = 0;
@@ -350,28 +350,28 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 {
                     PrefixLen = b;
                     Count = 8 - b;
-                    for (int si2 = 1, stop3 = PrefixLen; si2 <= stop3; si2++)
-                        Data[si2 - 1] = 32;
+                    for (int i = 1; i <= PrefixLen; i++)
+                        Data[i - 1] = 32;
                 }
 
                 HexStr = Borland.Vcl.Units.SysUtils.IntToHex(Stream.Position - PrefixLen, 8) + ": ";
                 Col = Stream.Read(ref Data, PrefixLen, Count);
                 if (PrefixLen > 0)
-                    for (int si5 = 1, stop6 = PrefixLen; si5 <= stop6; si5++)
+                    for (int i = 1; i <= PrefixLen; i++)
                         HexStr = HexStr + "   ";
-                for (int si8 = 1, stop9 = Col; si8 <= stop9; si8++)
-                    HexStr = HexStr + HexByte(Data[si8 + PrefixLen - 1]) + " ";
+                for (int i = 1; i <= Col; i++)
+                    HexStr = HexStr + HexByte(Data[i + PrefixLen - 1]) + " ";
                 for (b = Col + PrefixLen; b <= 7; b++)
                     HexStr = HexStr + "   ";
                 HexStr = HexStr + " | ";
                 if (PrefixLen > 0)
-                    for (int si13 = 1, stop14 = PrefixLen; si13 <= stop14; si13++)
+                    for (int i = 1; i <= PrefixLen; i++)
                         HexStr = HexStr + " ";
-                for (int si16 = 1, stop17 = Col; si16 <= stop17; si16++)
-                    if (Data[si16 + PrefixLen - 1] < ' ')
+                for (int i = 1; i <= Col; i++)
+                    if (Data[i + PrefixLen - 1] < ' ')
                         HexStr = HexStr + ".";
                     else
-                        HexStr = HexStr + System.Char.ConvertFromUtf32((int)((Data[si16 + PrefixLen - 1])));
+                        HexStr = HexStr + System.Char.ConvertFromUtf32(Data[i + PrefixLen - 1]);
                 View.Add(HexStr);
             }
 
@@ -405,7 +405,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             _OSVERSIONINFO VersionInfo = new _OSVERSIONINFO();
             VersionInfo.dwOSVersionInfoSize = (uint)(Marshal.SizeOf(typeof(_OSVERSIONINFO)));
 
-            string Major = default; string Minor = default; string OS = default; string Build = default; string CSD = default;
+            string Major = default; string Minor = default; string OS = default; string Build = default; string CSDVersion = default;
             if (GetVersionEx(ref VersionInfo))
             {
                 Major = Borland.Vcl.Units.SysUtils.IntToStr(VersionInfo.dwMajorVersion);
@@ -463,14 +463,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 
                 Build = Borland.Vcl.Units.SysUtils.IntToStr(VersionInfo.dwBuildNumber);
-                CSD = VersionInfo.szCSDVersion;
+                CSDVersion = VersionInfo.szCSDVersion;
             }
 
             InfoList.Add("Platform=" + OS);
             InfoList.Add("Major Version=" + Major);
             InfoList.Add("Minor Version=" + Minor);
             InfoList.Add("Build Number=" + Build);
-            InfoList.Add("Other Info=" + CSD);
+            InfoList.Add("Other Info=" + CSDVersion);
             InfoList.Add("=");
             InfoList.Add("Computer Name=" + System.Environment.MachineName);
             InfoList.Add("User Name=" + System.Environment.UserName);
@@ -612,7 +612,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         protected internal void GetPropertyValues(object Obj, TStrings PropertyValues)
         {
             System.ComponentModel.PropertyDescriptor Member;
-            System.Collections.SortedList LList;
+            System.Collections.SortedList Values;
             System.ComponentModel.PropertyDescriptorCollection PropertyList;
             System.ComponentModel.PropertyDescriptor ListItem;
             int i;
@@ -620,17 +620,17 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             object Data;
             System.Attribute[] ArgList;
             TRect R;
-            System.Drawing.Rectangle SR;
+            System.Drawing.Rectangle DrawingRect;
             TPoint P;
             TSmallPoint SP;
-            System.Drawing.Point GP;
+            System.Drawing.Point DrawingPoint;
             TSize S;
-            System.Drawing.Size SS;
+            System.Drawing.Size DrawingSize;
             TFont F;
-            System.Drawing.Font DF;
+            System.Drawing.Font DrawingFont;
             System.Drawing.Color C;
 
-            LList = new System.Collections.SortedList();
+            Values = new System.Collections.SortedList();
             PropertyList = System.ComponentModel.TypeDescriptor.GetProperties(Obj);
             foreach (object PropertyItem in PropertyList)
             {
@@ -643,64 +643,64 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         if (Data is TRect)
                         {
                             R = (TRect)Data;
-                            LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("( %d, %d, %d, %d )", R.Left, R.Top, R.Right, R.Bottom));
+                            Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("( %d, %d, %d, %d )", R.Left, R.Top, R.Right, R.Bottom));
                         }
                         else
                         {
                             if (Data is System.Drawing.Rectangle)
                             {
-                                SR = (System.Drawing.Rectangle)(Data);
-                                LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("( %d, %d, %d, %d )", SR.Left, SR.Top, SR.Width, SR.Height));
+                                DrawingRect = (System.Drawing.Rectangle)(Data);
+                                Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("( %d, %d, %d, %d )", DrawingRect.Left, DrawingRect.Top, DrawingRect.Width, DrawingRect.Height));
                             }
                             else
                             {
                                 if (Data is TSize)
                                 {
                                     S = (TSize)Data;
-                                    LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", S.Width, S.Height));
+                                    Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", S.Width, S.Height));
                                 }
                                 else
                                 {
                                     if (Data is System.Drawing.Size)
                                     {
-                                        SS = (System.Drawing.Size)(Data);
-                                        LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", SS.Width, SS.Height));
+                                        DrawingSize = (System.Drawing.Size)(Data);
+                                        Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", DrawingSize.Width, DrawingSize.Height));
                                     }
                                     else
                                     {
                                         if (Data is TPoint)
                                         {
                                             P = (TPoint)Data;
-                                            LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", P.X, P.Y));
+                                            Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", P.X, P.Y));
                                         }
                                         else
                                         {
                                             if (Data is TSmallPoint)
                                             {
                                                 SP = (TSmallPoint)Data;
-                                                LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", SP.X, SP.Y));
+                                                Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", SP.X, SP.Y));
                                             }
                                             else
                                             {
                                                 if (Data is System.Drawing.Point)
                                                 {
-                                                    GP = (System.Drawing.Point)(Data);
-                                                    LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", GP.X, GP.Y));
+                                                    DrawingPoint = (System.Drawing.Point)(Data);
+                                                    Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d", DrawingPoint.X, DrawingPoint.Y));
                                                 }
                                                 else
                                                 {
                                                     if (Data is TFont)
                                                     {
                                                         F = Data as TFont;
-                                                        LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %d %s", F.Name, F.Size, CreateFontStylesString(F.Style)));
+                                                        Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %d %s", F.Name, F.Size, CreateFontStylesString(F.Style)));
                                                         NewPropertyDescs = true;
                                                     }
                                                     else
                                                     {
                                                         if (Data is System.Drawing.Font)
                                                         {
-                                                            DF = Data as System.Drawing.Font;
-                                                            LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %g, %s", DF.Name, DF.Size, DF.Style));
+                                                            DrawingFont = Data as System.Drawing.Font;
+                                                            Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s, %g, %s", DrawingFont.Name, DrawingFont.Size, DrawingFont.Style));
                                                             NewPropertyDescs = true;
                                                         }
                                                         else
@@ -709,21 +709,21 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                                                             {
                                                                 C = (System.Drawing.Color)(Data);
                                                                 if (C.IsNamedColor)
-                                                                    LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s", C.Name));
+                                                                    Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%s", C.Name));
                                                                 else
-                                                                    LList.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d, %d", C.R, C.G, C.B));
+                                                                    Values.Add(Member.Name, Borland.Vcl.Units.SysUtils.Format("%d, %d, %d", C.R, C.G, C.B));
                                                             }
                                                             else
                                                             {
                                                                 if (Data is char && ((char)Data == 0))
-                                                                    LList.Add(Member.Name, "");
+                                                                    Values.Add(Member.Name, "");
                                                                 else
                                                                 {
                                                                     if (Data is string)
-                                                                        LList.Add(Member.Name, Data);
+                                                                        Values.Add(Member.Name, Data);
                                                                     else
                                                                     {
-                                                                        LList.Add(Member.Name, Data); NewPropertyDescs = true;
+                                                                        Values.Add(Member.Name, Data); NewPropertyDescs = true;
                                                                     }
                                                                 }
                                                             }
@@ -737,7 +737,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                             }
                         }
                     else
-                        LList.Add(Member.Name, "nil");
+                        Values.Add(Member.Name, "nil");
                     if (NewPropertyDescs)
                     {
                         ArgList = new System.Attribute[1];
@@ -745,103 +745,103 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         foreach (object ChildItem in Member.GetChildProperties(ArgList))
                         {
                             ListItem = ChildItem as System.ComponentModel.PropertyDescriptor;
-                            LList.Add(Member.Name + "." + ListItem.Name, ListItem.GetValue(Data));
+                            Values.Add(Member.Name + "." + ListItem.Name, ListItem.GetValue(Data));
                         }
                     }
                 }
             }
-            for (i = 0; i <= (LList?.Count ?? 0) - 1; i++)
-                PropertyValues.Add(Borland.Vcl.Units.SysUtils.Format("%s=%s", LList.GetKey(i), LList.GetByIndex(i)));
+            for (i = 0; i <= (Values?.Count ?? 0) - 1; i++)
+                PropertyValues.Add(Borland.Vcl.Units.SysUtils.Format("%s=%s", Values.GetKey(i), Values.GetByIndex(i)));
         }
 
         protected internal void GetHWndDetails([HWND] uint Wnd, TStrings Details)
         {
-            HWndDetailsData b;
-            b.Details = Details;
+            HWndDetailsData Data;
+            Data.Details = Details;
 
             int Style;
             int ExStyle;
             System.Text.StringBuilder S;
             TRect R;
-            int UD;
+            int UserData;
             System.Text.StringBuilder WndClassName;
 
             S = new System.Text.StringBuilder(256);
             GetWindowText(Wnd, S, 255);
             GetWindowRect(Wnd, out R);
-            b.Details.Add("Caption = " + S.ToString());
-            b.Details.Add("Top = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Top));
-            b.Details.Add("Left = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Left));
-            b.Details.Add("Width = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Right - R.Left));
-            b.Details.Add("Height = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Bottom - R.Top));
-            b.Details.Add("");
+            Data.Details.Add("Caption = " + S.ToString());
+            Data.Details.Add("Top = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Top));
+            Data.Details.Add("Left = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Left));
+            Data.Details.Add("Width = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Right - R.Left));
+            Data.Details.Add("Height = " + Borland.Vcl.Units.SysUtils.IntToStr(R.Bottom - R.Top));
+            Data.Details.Add("");
             WndClassName = new System.Text.StringBuilder(256);
             GetClassName(Wnd, WndClassName, 255);
-            b.Details.Add("Class Name = " + WndClassName.ToString());
-            UD = GetWindowLong(Wnd, GWL_USERDATA);
-            b.Details.Add("User Data = " + Borland.Vcl.Units.SysUtils.IntToStr(UD));
-            b.Details.Add("");
+            Data.Details.Add("Class Name = " + WndClassName.ToString());
+            UserData = GetWindowLong(Wnd, GWL_USERDATA);
+            Data.Details.Add("User Data = " + Borland.Vcl.Units.SysUtils.IntToStr(UserData));
+            Data.Details.Add("");
             Style = GetWindowLong(Wnd, GWL_STYLE);
             ExStyle = GetWindowLong(Wnd, GWL_EXSTYLE);
-            b.Details.Add("Styles:");
-            if (!CheckStyle(ref b, Style, WS_OVERLAPPEDWINDOW, "WS_OVERLAPPEDWINDOW"))
+            Data.Details.Add("Styles:");
+            if (!CheckStyle(ref Data, Style, WS_OVERLAPPEDWINDOW, "WS_OVERLAPPEDWINDOW"))
             {
-                CheckStyle(ref b, Style, WS_OVERLAPPED, "WS_OVERLAPPED");
-                CheckStyle(ref b, Style, WS_CAPTION, "WS_CAPTION");
-                CheckStyle(ref b, Style, WS_THICKFRAME, "WS_THICKFRAME");
-                CheckStyle(ref b, Style, WS_MINIMIZEBOX, "WS_MINIMIZEBOX");
-                CheckStyle(ref b, Style, WS_MAXIMIZEBOX, "WS_MAXIMIZEBOX");
+                CheckStyle(ref Data, Style, WS_OVERLAPPED, "WS_OVERLAPPED");
+                CheckStyle(ref Data, Style, WS_CAPTION, "WS_CAPTION");
+                CheckStyle(ref Data, Style, WS_THICKFRAME, "WS_THICKFRAME");
+                CheckStyle(ref Data, Style, WS_MINIMIZEBOX, "WS_MINIMIZEBOX");
+                CheckStyle(ref Data, Style, WS_MAXIMIZEBOX, "WS_MAXIMIZEBOX");
             }
 
-            if (!CheckStyle(ref b, Style, WS_POPUPWINDOW, "WS_POPUPWINDOW"))
+            if (!CheckStyle(ref Data, Style, WS_POPUPWINDOW, "WS_POPUPWINDOW"))
             {
-                CheckStyle(ref b, Style, WS_POPUP, "WS_POPUP");
-                CheckStyle(ref b, Style, WS_BORDER, "WS_BORDER");
+                CheckStyle(ref Data, Style, WS_POPUP, "WS_POPUP");
+                CheckStyle(ref Data, Style, WS_BORDER, "WS_BORDER");
             }
 
             if ((Style & WS_SYSMENU) == WS_SYSMENU)
-                if (b.Details.IndexOf("WS_OVERLAPPEDWINDOW") < 0 && b.Details.IndexOf("WS_POPUPWINDOW") < 0)
-                    b.Details.Add("WS_SYSMENU");
-            CheckStyle(ref b, Style, WS_CHILD, "WS_CHILD");
-            CheckStyle(ref b, Style, WS_MINIMIZE, "WS_MINIMIZE");
-            CheckStyle(ref b, Style, WS_VISIBLE, "WS_VISIBLE");
-            CheckStyle(ref b, Style, WS_DISABLED, "WS_DISABLED");
-            CheckStyle(ref b, Style, WS_CLIPSIBLINGS, "WS_CLIPSIBLINGS");
-            CheckStyle(ref b, Style, WS_CLIPCHILDREN, "WS_CLIPCHILDREN");
-            CheckStyle(ref b, Style, WS_MAXIMIZE, "WS_MAXIMIZE");
-            CheckStyle(ref b, Style, WS_CAPTION, "WS_CAPTION");
-            CheckStyle(ref b, Style, WS_BORDER, "WS_BORDER");
-            CheckStyle(ref b, Style, WS_DLGFRAME, "WS_DLGFRAME");
-            CheckStyle(ref b, Style, WS_VSCROLL, "WS_VSCROLL");
-            CheckStyle(ref b, Style, WS_HSCROLL, "WS_HSCROLL");
-            CheckStyle(ref b, Style, WS_SYSMENU, "WS_SYSMENU");
-            CheckStyle(ref b, Style, WS_THICKFRAME, "WS_THICKFRAME");
-            CheckStyle(ref b, Style, WS_GROUP, "WS_GROUP");
-            CheckStyle(ref b, Style, WS_TABSTOP, "WS_TABSTOP");
-            CheckStyle(ref b, Style, WS_MINIMIZEBOX, "WS_MINIMIZEBOX");
-            CheckStyle(ref b, Style, WS_MAXIMIZEBOX, "WS_MAXIMIZEBOX");
-            b.Details.Add("");
-            b.Details.Add("ExStyles:");
-            CheckStyle(ref b, ExStyle, WS_EX_ACCEPTFILES, "WS_EX_ACCEPTFILES");
-            CheckStyle(ref b, ExStyle, WS_EX_CLIENTEDGE, "WS_EX_CLIENTEDGE");
-            CheckStyle(ref b, ExStyle, WS_EX_CONTEXTHELP, "WS_EX_CONTEXTHELP");
-            CheckStyle(ref b, ExStyle, WS_EX_CONTROLPARENT, "WS_EX_CONTROLPARENT");
-            CheckStyle(ref b, ExStyle, WS_EX_DLGMODALFRAME, "WS_EX_DLGMODALFRAME");
-            CheckStyle(ref b, ExStyle, WS_EX_LEFT, "WS_EX_LEFT");
-            CheckStyle(ref b, ExStyle, WS_EX_LEFTSCROLLBAR, "WS_EX_LEFTSCROLLBAR");
-            CheckStyle(ref b, ExStyle, WS_EX_LTRREADING, "WS_EX_LTRREADING");
-            CheckStyle(ref b, ExStyle, WS_EX_MDICHILD, "WS_EX_MDICHILD");
-            CheckStyle(ref b, ExStyle, WS_EX_NOPARENTNOTIFY, "WS_EX_NOPARENTNOTIFY");
-            CheckStyle(ref b, ExStyle, WS_EX_OVERLAPPEDWINDOW, "WS_EX_OVERLAPPEDWINDOW");
-            CheckStyle(ref b, ExStyle, WS_EX_PALETTEWINDOW, "WS_EX_PALETTEWINDOW");
-            CheckStyle(ref b, ExStyle, WS_EX_RIGHT, "WS_EX_RIGHT");
-            CheckStyle(ref b, ExStyle, WS_EX_RIGHTSCROLLBAR, "WS_EX_RIGHTSCROLLBAR");
-            CheckStyle(ref b, ExStyle, WS_EX_RTLREADING, "WS_EX_RTLREADING");
-            CheckStyle(ref b, ExStyle, WS_EX_STATICEDGE, "WS_EX_STATICEDGE");
-            CheckStyle(ref b, ExStyle, WS_EX_TOOLWINDOW, "WS_EX_TOOLWINDOW");
-            CheckStyle(ref b, ExStyle, WS_EX_TOPMOST, "WS_EX_TOPMOST");
-            CheckStyle(ref b, ExStyle, WS_EX_TRANSPARENT, "WS_EX_TRANSPARENT");
-            CheckStyle(ref b, ExStyle, WS_EX_WINDOWEDGE, "WS_EX_WINDOWEDGE");
+                if (Data.Details.IndexOf("WS_OVERLAPPEDWINDOW") < 0 && Data.Details.IndexOf("WS_POPUPWINDOW") < 0)
+                    Data.Details.Add("WS_SYSMENU");
+            CheckStyle(ref Data, Style, WS_CHILD, "WS_CHILD");
+            CheckStyle(ref Data, Style, WS_MINIMIZE, "WS_MINIMIZE");
+            CheckStyle(ref Data, Style, WS_VISIBLE, "WS_VISIBLE");
+            CheckStyle(ref Data, Style, WS_DISABLED, "WS_DISABLED");
+            CheckStyle(ref Data, Style, WS_CLIPSIBLINGS, "WS_CLIPSIBLINGS");
+            CheckStyle(ref Data, Style, WS_CLIPCHILDREN, "WS_CLIPCHILDREN");
+            CheckStyle(ref Data, Style, WS_MAXIMIZE, "WS_MAXIMIZE");
+            CheckStyle(ref Data, Style, WS_CAPTION, "WS_CAPTION");
+            CheckStyle(ref Data, Style, WS_BORDER, "WS_BORDER");
+            CheckStyle(ref Data, Style, WS_DLGFRAME, "WS_DLGFRAME");
+            CheckStyle(ref Data, Style, WS_VSCROLL, "WS_VSCROLL");
+            CheckStyle(ref Data, Style, WS_HSCROLL, "WS_HSCROLL");
+            CheckStyle(ref Data, Style, WS_SYSMENU, "WS_SYSMENU");
+            CheckStyle(ref Data, Style, WS_THICKFRAME, "WS_THICKFRAME");
+            CheckStyle(ref Data, Style, WS_GROUP, "WS_GROUP");
+            CheckStyle(ref Data, Style, WS_TABSTOP, "WS_TABSTOP");
+            CheckStyle(ref Data, Style, WS_MINIMIZEBOX, "WS_MINIMIZEBOX");
+            CheckStyle(ref Data, Style, WS_MAXIMIZEBOX, "WS_MAXIMIZEBOX");
+            Data.Details.Add("");
+            Data.Details.Add("ExStyles:");
+            CheckStyle(ref Data, ExStyle, WS_EX_ACCEPTFILES, "WS_EX_ACCEPTFILES");
+            CheckStyle(ref Data, ExStyle, WS_EX_CLIENTEDGE, "WS_EX_CLIENTEDGE");
+            CheckStyle(ref Data, ExStyle, WS_EX_CONTEXTHELP, "WS_EX_CONTEXTHELP");
+            CheckStyle(ref Data, ExStyle, WS_EX_CONTROLPARENT, "WS_EX_CONTROLPARENT");
+            CheckStyle(ref Data, ExStyle, WS_EX_DLGMODALFRAME, "WS_EX_DLGMODALFRAME");
+            CheckStyle(ref Data, ExStyle, WS_EX_LEFT, "WS_EX_LEFT");
+            CheckStyle(ref Data, ExStyle, WS_EX_LEFTSCROLLBAR, "WS_EX_LEFTSCROLLBAR");
+            CheckStyle(ref Data, ExStyle, WS_EX_LTRREADING, "WS_EX_LTRREADING");
+            CheckStyle(ref Data, ExStyle, WS_EX_MDICHILD, "WS_EX_MDICHILD");
+            CheckStyle(ref Data, ExStyle, WS_EX_NOPARENTNOTIFY, "WS_EX_NOPARENTNOTIFY");
+            CheckStyle(ref Data, ExStyle, WS_EX_OVERLAPPEDWINDOW, "WS_EX_OVERLAPPEDWINDOW");
+            CheckStyle(ref Data, ExStyle, WS_EX_PALETTEWINDOW, "WS_EX_PALETTEWINDOW");
+            CheckStyle(ref Data, ExStyle, WS_EX_RIGHT, "WS_EX_RIGHT");
+            CheckStyle(ref Data, ExStyle, WS_EX_RIGHTSCROLLBAR, "WS_EX_RIGHTSCROLLBAR");
+            CheckStyle(ref Data, ExStyle, WS_EX_RTLREADING, "WS_EX_RTLREADING");
+            CheckStyle(ref Data, ExStyle, WS_EX_STATICEDGE, "WS_EX_STATICEDGE");
+            CheckStyle(ref Data, ExStyle, WS_EX_TOOLWINDOW, "WS_EX_TOOLWINDOW");
+            CheckStyle(ref Data, ExStyle, WS_EX_TOPMOST, "WS_EX_TOPMOST");
+            CheckStyle(ref Data, ExStyle, WS_EX_TRANSPARENT, "WS_EX_TRANSPARENT");
+            CheckStyle(ref Data, ExStyle, WS_EX_WINDOWEDGE, "WS_EX_WINDOWEDGE");
         }
 
         protected internal void SendVarArray([In] string Msg, [Variant] object Value)
@@ -900,8 +900,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             TComponentHelper.Create(this, AOwner);
             FEnabled = CodeSiteManager.Enabled;
             FCategory = "";
-            FCategoryColor = (TColor)(16777215);
-            FCategoryFontColor = (TColor)(0);
+            FCategoryColor = TColor.clWhite;
+            FCategoryFontColor = TColor.clBlack;
             FDateTimeFormat = "";
             FCheckPointCounter = 0;
             FConnection = null;
@@ -1061,7 +1061,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                             ColorStr = Borland.Vcl.Units.SysUtils.Format("%s: %s = RGB( %d, %d, %d )  Alpha( %d )", Msg, Value.Name, Value.R, Value.G, Value.B, Value.A);
                         else
                             ColorStr = Borland.Vcl.Units.SysUtils.Format("%s: RGB( %d, %d, %d )  Alpha( %d )", Msg, Value.R, Value.G, Value.B, Value.A);
-                        Details.Add(Borland.Vcl.Units.SysUtils.IntToStr((int)Value.R)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr((int)Value.G)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr((int)Value.B)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr((int)Value.A));
+                        Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Value.R)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Value.G)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Value.B)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Value.A));
                         SendMsgDetails(MsgTypeColor, ColorStr, Details, "Color");
                     }
                     finally { Details.Free(); }
@@ -1217,7 +1217,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         Bitmap = new TBitmap();
                         try
                         {
-                            Bitmap.Width = Icon.Width; Bitmap.Height = Icon.Height; Bitmap.Canvas.Brush.Color = unchecked((TColor)(-16777211));
+                            Bitmap.Width = Icon.Width; Bitmap.Height = Icon.Height; Bitmap.Canvas.Brush.Color = TColor.clWindow;
                             Bitmap.Canvas.FillRect(Borland.Vcl.Units.Types.Rect(0, 0, Bitmap.Width, Bitmap.Height));
                             Bitmap.Canvas.Draw(0, 0, Icon);
                             Send(Msg, Bitmap);
@@ -1651,10 +1651,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public void SendColorARGB([In] string Msg, uint Value)
         {
-            int a;
-            int r;
-            int G;
-            int B;
+            int Alpha;
+            int Green;
+            int Red;
+            int Blue;
             TStringList Details;
             string ColorStr;
 
@@ -1664,12 +1664,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                     Details = new TStringList();
                     try
                     {
-                        B = (int)(Value) & 0xFF;
-                        r = ((int)(Value) & 0xFF00) >> 8;
-                        G = ((int)(Value) & 0xFF0000) >> 16;
-                        a = (int)((Value & 0xFF000000) >> 24);
-                        ColorStr = Borland.Vcl.Units.SysUtils.Format("%s: %s = RGB( %d, %d, %d )  Alpha( %d )", Msg, Borland.Vcl.Units.GraphUtil.RGBToWebColorName((int)(Borland.Vcl.Units.Windows.RGB((byte)(G), (byte)(r), (byte)(B)))), G, r, B, a);
-                        Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(G)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(r)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(B)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(a));
+                        Blue = (int)(Value) & 0xFF;
+                        Green = ((int)(Value) & 0xFF00) >> 8;
+                        Red = ((int)(Value) & 0xFF0000) >> 16;
+                        Alpha = (int)((Value & 0xFF000000) >> 24);
+                        ColorStr = Borland.Vcl.Units.SysUtils.Format("%s: %s = RGB( %d, %d, %d )  Alpha( %d )", Msg, Borland.Vcl.Units.GraphUtil.RGBToWebColorName((int)(Borland.Vcl.Units.Windows.RGB((byte)(Red), (byte)(Green), (byte)(Blue)))), Red, Green, Blue, Alpha);
+                        Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Red)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Green)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Blue)); Details.Add(Borland.Vcl.Units.SysUtils.IntToStr(Alpha));
                         SendMsgDetails(MsgTypeColor, ColorStr, Details, "ARGB_Color");
                     }
                     finally { Details.Free(); }
@@ -2004,7 +2004,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         case 'X':
                         case 'Y':
                         case 'Z':
-                            KeyName = "VK_" + System.Char.ConvertFromUtf32((int)(Key));
+                            KeyName = "VK_" + System.Char.ConvertFromUtf32(Key);
                             break;
 
 
@@ -2303,7 +2303,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                             {
                                 if ((ShiftStates?.Length ?? 0) > 1)
                                     ShiftStates = ShiftStates + ", ";
-                                ShiftStates = ShiftStates + ShiftStateData.ShiftStateNames[(int)i];
+                                ShiftStates = ShiftStates + ShiftStateData.ShiftStateNames[i];
                             }
                     ShiftStates = ShiftStates + "]";
                     Send(MsgType, Msg, Borland.Vcl.Units.SysUtils.Format("%s ($%s, %s)", KeyName, KeyStr, ShiftStates));
@@ -2359,30 +2359,30 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public void SendRegistry([HKEY] uint RootKey, [In] string Key, [DefaultParameterValue(false)] bool ProcessSubKeys)
         {
-            RegistryData b;
-            b.ProcessSubKeys = ProcessSubKeys;
+            RegistryData Data;
+            Data.ProcessSubKeys = ProcessSubKeys;
 
             if (FEnabled)
                 if (CodeSiteManager.Enabled)
                 {
-                    b.Reg = new TRegistry();
-                    b.Results = new TStringList();
+                    Data.Reg = new TRegistry();
+                    Data.Results = new TStringList();
                     try
                     {
-                        b.Reg.RootKey = RootKey;
-                        if (b.Reg.OpenKey(Key, false))
+                        Data.Reg.RootKey = RootKey;
+                        if (Data.Reg.OpenKey(Key, false))
                         {
-                            b.Reg.CloseKey();
-                            DoSendRegKeyValues(ref b, Key);
-                            SendMsgDetails(MsgTypeRegistry, RegKeyName(RootKey) + "\\" + Key, b.Results, "Registry Key");
+                            Data.Reg.CloseKey();
+                            DoSendRegKeyValues(ref Data, Key);
+                            SendMsgDetails(MsgTypeRegistry, RegKeyName(RootKey) + "\\" + Key, Data.Results, "Registry Key");
                         }
                         else
                             SendError("SendRegistry Error: Key does not exist (%s)", Key);
                     }
                     finally
                     {
-                        b.Reg.Free();
-                        b.Results.Free();
+                        Data.Reg.Free();
+                        Data.Results.Free();
                     }
                 }
         }
@@ -2681,55 +2681,55 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public void SendControls([In] string Msg, TControl Control)
         {
-            ControlsData b;
+            ControlsData Data;
 
             if (Control == null)
                 SendError("SendControls Error: Control is Not Assigned");
             else
             {
-                b.Details = new TStringList();
+                Data.Details = new TStringList();
                 try
                 {
-                    DoSendControls(ref b, Control, 0);
-                    SendMsgDetails(MsgTypeHierarchy, Msg, b.Details, "Controls");
+                    DoSendControls(ref Data, Control, 0);
+                    SendMsgDetails(MsgTypeHierarchy, Msg, Data.Details, "Controls");
                 }
-                finally { b.Details.Free(); }
+                finally { Data.Details.Free(); }
             }
         }
 
         public void SendComponents([In] string Msg, System.ComponentModel.Component Component)
         {
-            ComponentsData b;
+            ComponentsData Data;
 
             if (Component == null)
                 SendError("SendComponents Error: Component is Not Assigned");
             else
             {
-                b.Details = new TStringList();
+                Data.Details = new TStringList();
                 try
                 {
-                    DoSendComponents(ref b, Component, 0);
-                    SendMsgDetails(MsgTypeHierarchy, Msg, b.Details, "Components");
+                    DoSendComponents(ref Data, Component, 0);
+                    SendMsgDetails(MsgTypeHierarchy, Msg, Data.Details, "Components");
                 }
-                finally { b.Details.Free(); }
+                finally { Data.Details.Free(); }
             }
         }
 
         public void SendParents([In] string Msg, TControl Control)
         {
-            ParentsData b;
+            ParentsData Data;
 
             if (Control == null)
                 SendError("SendParents Error: Control is Not Assigned");
             else
             {
-                b.ParentList = new TStringList();
+                Data.ParentList = new TStringList();
                 try
                 {
-                    DoSendParents(ref b, Control);
-                    SendMsgDetails(MsgTypeHierarchy, Msg, b.ParentList, "Parents");
+                    DoSendParents(ref Data, Control);
+                    SendMsgDetails(MsgTypeHierarchy, Msg, Data.ParentList, "Parents");
                 }
-                finally { b.ParentList.Free(); }
+                finally { Data.ParentList.Free(); }
             }
         }
 
@@ -2840,7 +2840,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             TCodeSiteFormatter Formatter;
             TCodeSiteInspectorType InspectorType;
             TStringList Details = default;
-            int MsgidType;
+            int InspectorMsgType;
             string TypeName;
 
             if (FEnabled)
@@ -2862,8 +2862,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                         Details = new TStringList();
                         try
                         {
-                            InspectorType = Formatter.InspectorType(); Formatter.FormatData(ref Data); Details.Text = Formatter.FormattedData; MsgidType = InspectorTypeToMsgType(InspectorType, MsgType); TypeName = Truncate(Formatter.TypeName(), 40);
-                            SendMsgDetails(MsgidType, Msg, Details, TypeName);
+                            InspectorType = Formatter.InspectorType(); Formatter.FormatData(ref Data); Details.Text = Formatter.FormattedData; InspectorMsgType = InspectorTypeToMsgType(InspectorType, MsgType); TypeName = Truncate(Formatter.TypeName(), Units.CodeSiteGlobal.MaxTypeNameLength);
+                            SendMsgDetails(InspectorMsgType, Msg, Details, TypeName);
                         }
                         finally
                         {
@@ -2912,7 +2912,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public void SendException([In] string Msg, System.Exception E)
         {
-            System.Text.StringBuilder DS;
+            System.Text.StringBuilder sb;
             string Header;
             if (FEnabled)
             {
@@ -2920,32 +2920,32 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                 {
                     if (E != null)
                     {
-                        DS = new System.Text.StringBuilder();
-                        DS.AppendFormat("{0}\\n\\n", E.Message);
-                        DS.AppendFormat("{0} in {1}\\n", E.GetType().Name, E.Source);
+                        sb = new System.Text.StringBuilder();
+                        sb.AppendFormat("{0}\\n\\n", E.Message);
+                        sb.AppendFormat("{0} in {1}\\n", E.GetType().Name, E.Source);
                         if (E.TargetSite != null)
                         {
-                            DS.Append("\\nMethod:\\n");
-                            DS.AppendFormat("  {0}\\n", E.TargetSite);
+                            sb.Append("\\nMethod:\\n");
+                            sb.AppendFormat("  {0}\\n", E.TargetSite);
                         }
 
                         if (!string.IsNullOrEmpty(E.StackTrace))
                         {
-                            DS.Append("\\nStack Trace:\\n");
-                            DS.AppendFormat("{0}\\n", E.StackTrace);
+                            sb.Append("\\nStack Trace:\\n");
+                            sb.AppendFormat("{0}\\n", E.StackTrace);
                         }
 
                         if (E.InnerException != null)
                         {
-                            DS.Append("\\nInner Exception:\\n");
-                            DS.AppendFormat(" {0}\\n", E.InnerException);
+                            sb.Append("\\nInner Exception:\\n");
+                            sb.AppendFormat(" {0}\\n", E.InnerException);
                         }
 
                         if ((Msg?.Length ?? 0) != 0)
                             Header = Msg + ": " + E.Message;
                         else
                             Header = E.Message;
-                        SendCodeSiteMsgDetails(MsgTypeException, Header, DS.ToString(), E.GetType().Name);
+                        SendCodeSiteMsgDetails(MsgTypeException, Header, sb.ToString(), E.GetType().Name);
                     }
                 }
             }
@@ -3554,11 +3554,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public bool Installed()
         {
-            bool Result;
-
-            Result = FileExists(GetDispatcherFileName());
-
-            return Result;
+            return FileExists(GetDispatcherFileName());
         }
 
         public void CloseDispatcher()
@@ -3583,10 +3579,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         [SpecialName]
         public TCodeSiteAboutInfo get_About()
         {
-            TCodeSiteAboutInfo Result;
-
-            Result = FAboutInfo;
-            return Result;
+            return FAboutInfo;
         }
 
         [SpecialName]
@@ -3597,10 +3590,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         public bool stored_About()
         {
-            bool Result;
-
-            Result = false;
-            return Result;
+            return false;
         }
 
         [Browsable(true)]
@@ -3681,10 +3671,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         [return: TComponentName]
         public string get_Name()
         {
-            string Result;
-
-            Result = GetName();
-            return Result;
+            return GetName();
         }
 
         protected internal virtual void SetName([In, TComponentName] string NewName)
@@ -4035,44 +4022,44 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         }
 
         [TMethodAttribute(4u)]
-        public static string ClassName(TCodeSiteLogger.TClass Self)
+        public static string ClassName(TCodeSiteLogger.LoggerMetaclass Self)
         {
             return TObjectHelper.ClassName(Self);
         }
 
         [TMethodAttribute(4u)]
-        public static bool ClassNameIs(TCodeSiteLogger.TClass Self, [In] string Name)
+        public static bool ClassNameIs(TCodeSiteLogger.LoggerMetaclass Self, [In] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
 
         [TMethodAttribute(4u)]
         [return: TAliasTypeAttribute(typeof(Borland.Delphi.TClass))]
-        public static Borland.Delphi.TClass ClassParent(TCodeSiteLogger.TClass Self)
+        public static Borland.Delphi.TClass ClassParent(TCodeSiteLogger.LoggerMetaclass Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
 
         [TMethodAttribute(4u)]
-        public static System.Type ClassInfo(TCodeSiteLogger.TClass Self)
+        public static System.Type ClassInfo(TCodeSiteLogger.LoggerMetaclass Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
 
         [TMethodAttribute(4u)]
-        public static bool InheritsFrom(TCodeSiteLogger.TClass Self, Borland.Delphi.TClass AClass)
+        public static bool InheritsFrom(TCodeSiteLogger.LoggerMetaclass Self, Borland.Delphi.TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
 
         [TMethodAttribute(4u)]
-        public static System.Reflection.MemberInfo MethodAddress(TCodeSiteLogger.TClass Self, [In] string AName)
+        public static System.Reflection.MemberInfo MethodAddress(TCodeSiteLogger.LoggerMetaclass Self, [In] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
 
         [TMethodAttribute(4u)]
-        public static string MethodName(TCodeSiteLogger.TClass Self, System.Reflection.MemberInfo ACode)
+        public static string MethodName(TCodeSiteLogger.LoggerMetaclass Self, System.Reflection.MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }
@@ -4101,7 +4088,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
         private static int GetRGBColor(TColor C)
         {
-            int Result;
             byte R;
             byte G;
             byte B;
@@ -4111,20 +4097,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             R = (byte)((RGBColor & 0xff));
             G = (byte)((RGBColor & 0xff00) >> 8);
             B = (byte)((RGBColor & 0xff0000) >> 16);
-            Result = (int)(R << 16) + (int)(G << 8) + (int)(B);
-
-            return Result;
+            return (R << 16) + (G << 8) + B;
         }
 
         private static string HexByte(byte Value)
         {
-            string Result;
-
-            byte H1 = (byte)((byte)((Value & 0xf0) >> 4) + 1);
-            byte H2 = (byte)((Value & 0xf) + 1);
-            Result = "0123456789ABCDEF"[H1 - 1].ToString() + "0123456789ABCDEF"[H2 - 1].ToString();
-
-            return Result;
+            byte HiNib = (byte)(((Value & 0xf0) >> 4) + 1);
+            byte LoNib = (byte)((Value & 0xf) + 1);
+            return "0123456789ABCDEF"[HiNib - 1].ToString() + "0123456789ABCDEF"[LoNib - 1].ToString();
         }
 
         private static string CreateFontStylesString(TFontStyles Styles)
@@ -4146,7 +4126,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             return Result;
         }
 
-        private static void GetRegBinaryData([In] ref RegistryData b, [In] string ValueName, int ValueLen)
+        private static void GetRegBinaryData([In] ref RegistryData Data, [In] string ValueName, int ValueLen)
         {
             string Msg = default;
             byte[] Buffer, StrBuf;
@@ -4156,10 +4136,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
             Fmt = Borland.Vcl.Units.SysUtils.Format("%%-%ds = %%s", ValueLen);
             if (string.IsNullOrEmpty(ValueName))
-                Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, "Default", b.Reg.ReadString(ValueName));
+                Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, "Default", Data.Reg.ReadString(ValueName));
             else
                 {
-                TRegDataType DataType = b.Reg.GetDataType(ValueName);
+                TRegDataType DataType = Data.Reg.GetDataType(ValueName);
                 switch (DataType) {
                     case TRegDataType.rdUnknown:
                         Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, "Unknown Data Type");
@@ -4168,22 +4148,22 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
                     case TRegDataType.rdString:
                     case TRegDataType.rdExpandString:
-                        Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, b.Reg.ReadString(ValueName));
+                        Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, Data.Reg.ReadString(ValueName));
                         break;
 
 
                     case TRegDataType.rdInteger:
-                        DataValue = b.Reg.ReadInteger(ValueName);
+                        DataValue = Data.Reg.ReadInteger(ValueName);
                         Fmt = Borland.Vcl.Units.SysUtils.Format("%%-%ds = 0x%%.8x (%%d)", ValueLen);
                         Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, DataValue, DataValue);
                         break;
 
 
                     case TRegDataType.rdBinary:
-                        DataSize = b.Reg.GetDataSize(ValueName);
+                        DataSize = Data.Reg.GetDataSize(ValueName);
                         Buffer = new byte[Math.Max(DataSize, 0)];
                         StrBuf = new byte[Math.Max(DataSize << 1, 0)];
-                        b.Reg.ReadBinaryData(ValueName, Buffer, DataSize);
+                        Data.Reg.ReadBinaryData(ValueName, Buffer, DataSize);
                         BinToHex(Buffer, 0, ref StrBuf, 0, DataSize);
                         Msg = Borland.Vcl.Units.SysUtils.Format(Fmt, ValueName, Borland.Delphi.Units.System.StringOf(StrBuf));
                         break;
@@ -4191,10 +4171,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl
                     }
                 }
 
-            b.Results.Add(Msg);
+            Data.Results.Add(Msg);
         }
 
-        private static void DoSendRegKeyValues([In] ref RegistryData b, [In] string Key)
+        private static void DoSendRegKeyValues([In] ref RegistryData Data, [In] string Key)
         {
             int I;
             TStringList ValueNames;
@@ -4202,36 +4182,36 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             string FullKey;
             TRegKeyInfo KeyInfo = default;
 
-            if (b.Reg.OpenKey(Key, false))
+            if (Data.Reg.OpenKey(Key, false))
                 {
                 ValueNames = null;
                 try {
                     ValueNames = new TStringList();
                     ValueNames.Sorted = true;
-                    b.Reg.GetKeyInfo(ref KeyInfo);
-                    b.Results.Add("[" + Key + "]");
-                    b.Reg.GetValueNames(ValueNames);
+                    Data.Reg.GetKeyInfo(ref KeyInfo);
+                    Data.Results.Add("[" + Key + "]");
+                    Data.Reg.GetValueNames(ValueNames);
                     for (Count = 0; Count <= ValueNames.Count - 1; Count++)
-                        GetRegBinaryData(ref b, ValueNames.Strings[Count], (int)KeyInfo.MaxValueLen);
-                    if (b.ProcessSubKeys)
+                        GetRegBinaryData(ref Data, ValueNames.Strings[Count], (int)KeyInfo.MaxValueLen);
+                    if (Data.ProcessSubKeys)
                         {
                         ValueNames.Free(); ValueNames = null;
                         ValueNames = new TStringList();
                         ValueNames.Sorted = true;
-                        b.Reg.GetKeyNames(ValueNames);
+                        Data.Reg.GetKeyNames(ValueNames);
                         for (I = 0; I <= ValueNames.Count - 1; I++)
                             {
                             FullKey = Key + "\\" + ValueNames.Strings[I];
-                            b.Reg.CloseKey();
-                            b.Results.Add("");
-                            DoSendRegKeyValues(ref b, FullKey);
+                            Data.Reg.CloseKey();
+                            Data.Results.Add("");
+                            DoSendRegKeyValues(ref Data, FullKey);
                             }
                         }
                 }
                 finally { ValueNames.Free(); }
                 }
 
-            b.Reg.CloseKey();
+            Data.Reg.CloseKey();
         }
 
         private static string RegKeyName([HKEY] uint RootKey)
@@ -4281,71 +4261,70 @@ namespace Ralrevex.CodeSiteLogging.Vcl
             return Result;
         }
 
-        private static bool CheckStyle([In] ref HWndDetailsData b, int Style, uint StyleToCheck, string StyleName)
+        private static bool CheckStyle([In] ref HWndDetailsData Data, int Style, uint StyleToCheck, string StyleName)
         {
             bool Result;
 
             Result = (Style & (int)StyleToCheck) == (int)StyleToCheck;
             if (Result)
                 {
-                b.Details.Add(StyleName);
+                Data.Details.Add(StyleName);
                 }
 
             return Result;
         }
 
-        private static void DoSendControls([In] ref ControlsData b, TControl C, int Level)
+        private static void DoSendControls([In] ref ControlsData Data, TControl C, int Level)
         {
             if (!string.IsNullOrEmpty(C.Name))
                 {
-                b.Details.Add(new string('\t', Level) + C.Name + ": " + TControl.ClassName(TObjectHelper.ClassType(C) as TControl.TClass));
+                Data.Details.Add(new string('\t', Level) + C.Name + ": " + TControl.ClassName(TObjectHelper.ClassType(C) as TControl.TClass));
                 if (C is TWinControl)
                     {
                     for (int i = 0; i <= (C as TWinControl).ControlCount - 1; i++)
                         {
-                        DoSendControls(ref b, (C as TWinControl).Controls[i], Level + 1);
+                        DoSendControls(ref Data, (C as TWinControl).Controls[i], Level + 1);
                         }
                     }
                 }
         }
 
-        private static void DoSendComponents([In] ref ComponentsData b, System.ComponentModel.Component C, int Level)
+        private static void DoSendComponents([In] ref ComponentsData Data, System.ComponentModel.Component C, int Level)
         {
             if (!string.IsNullOrEmpty(TComponentHelper.get_Name(C)))
                 {
-                b.Details.Add(new string('\t', Level) + TComponentHelper.get_Name(C) + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
+                Data.Details.Add(new string('\t', Level) + TComponentHelper.get_Name(C) + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
                 for (int i = 0; i <= TComponentHelper.get_ComponentCount(C) - 1; i++)
                     {
-                    DoSendComponents(ref b, TComponentHelper.get_Components(C, i), Level + 1);
+                    DoSendComponents(ref Data, TComponentHelper.get_Components(C, i), Level + 1);
                     }
                 }
         }
 
-        private static void DoSendParents([In] ref ParentsData b, TControl C)
+        private static void DoSendParents([In] ref ParentsData Data, TControl C)
         {
             int i;
 
-            for (i = 0; i <= b.ParentList.Count - 1; i++)
-                b.ParentList.set_Strings(i, "\t" + b.ParentList.get_Strings(i));
-            b.ParentList.Insert(0, C.Name + ": " + TControl.ClassName(TObjectHelper.ClassType(C) as TControl.TClass));
+            for (i = 0; i <= Data.ParentList.Count - 1; i++)
+                Data.ParentList.set_Strings(i, "\t" + Data.ParentList.get_Strings(i));
+            Data.ParentList.Insert(0, C.Name + ": " + TControl.ClassName(TObjectHelper.ClassType(C) as TControl.TClass));
             if (C.Parent != null)
-                DoSendParents(ref b, C.Parent);
+                DoSendParents(ref Data, C.Parent);
         }
         #endregion
 
         [CLSCompliant(false)]
         [ComVisible(false)]
-        public class TClass : Borland.Delphi.TClass
+        public class LoggerMetaclass : Borland.Delphi.TClass
         {
-            public TClass()
+            public LoggerMetaclass()
             {
                 FInstanceTypeHandle = typeof(TCodeSiteLogger).TypeHandle;
             }
 
             public virtual object CreateInstance(System.ComponentModel.Component AOwner)
             {
-                object Result = new TCodeSiteLogger(AOwner);
-                return Result;
+                return new TCodeSiteLogger(AOwner);
             }
 
             protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID)

@@ -28,10 +28,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// SetDestination also registers for the destination's free notification.
         /// </summary>
         internal void ReadDestinationDetails(TReader Reader) {
-            TCodeSiteDestination O = new TCodeSiteDestination(TComponentHelper.get_Owner(this));
-            O.Name = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.GetNewComponentName(TComponentHelper.get_Owner(this), "CSDestination", false);
-            O.AsString = Reader.ReadString();
-            Destination = O;
+            TCodeSiteDestination NewDestination = new TCodeSiteDestination(TComponentHelper.get_Owner(this));
+            NewDestination.Name = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.GetNewComponentName(TComponentHelper.get_Owner(this), "CSDestination", false);
+            NewDestination.AsString = Reader.ReadString();
+            Destination = NewDestination;
         }
         
         /// <summary>
@@ -94,15 +94,15 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             int Result = 0;
             switch (InspectorType) {
                 case TCodeSiteInspectorType.itStockProperties: {
-                    Result = 22;
+                    Result = csmCustomProperties;
                 }
                 break;
                 case TCodeSiteInspectorType.itStockTable: {
-                    Result = 38;
+                    Result = csmCustomTable;
                 }
                 break;
                 case TCodeSiteInspectorType.itStockHierarchy: {
-                    Result = 44;
+                    Result = csmCustomHierarchy;
                 }
                 break;
                 case TCodeSiteInspectorType.itCustom: {
@@ -110,7 +110,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 }
                 break;
                 default: {
-                    Result = 21;
+                    Result = csmCustomText;
                 }
                 break;
             }
@@ -192,7 +192,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             bool Result = false;
             TCodeSiteMsgData MsgData = default(TCodeSiteMsgData);
             if (FOnSendMsg != null) {
-                if (MsgType < 90 || MsgType >= 100) {
+                if (MsgType < csmDispatcherBase || MsgType >= csmReserved) {
                     MsgData.MsgType = MsgType;
                     MsgData.MsgText = Msg;
                     // The details text is split into a temporary string list for the handler. The
@@ -230,7 +230,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// guard until Enabled is set again.
         /// </summary>
         protected internal virtual int SendCodeSiteMsgDetails(int MsgType, [In] string Msg, [In] string Details, [In] string TypeName) {
-            TCodeSiteMessage Client = new TCodeSiteMessage();
+            TCodeSiteMessage Data = new TCodeSiteMessage();
             try {
                 int Result = 0;
                 TTimeStamp TimeStamp = CodeSiteManager.GetTimeStamp();
@@ -244,34 +244,34 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                         return Result;
                     }
                 }
-                Client.MsgType = MsgType;
+                Data.MsgType = MsgType;
                 // With the manager's encode option on, control characters in the main text become
                 // bracketed tags; the details text is never translated.
                 if (CodeSiteManager.EncodeNonvisibleCharacters) {
-                    Client.MsgText = TranslateSpecialCharacters(Msg);
+                    Data.MsgText = TranslateSpecialCharacters(Msg);
                 }
                 else {
-                    Client.MsgText = Msg;
+                    Data.MsgText = Msg;
                 }
-                Client.Details = Details;
+                Data.Details = Details;
                 // The same time stamp the handler saw is converted for the record, so both report
                 // one instant.
-                Client.TimeStamp = (DateTime)SysUtils.TimeStampToDateTime(TimeStamp);
-                Client.TimeBias = CodeSiteManager.TimeBias;
-                Client.ProcessID = CodeSiteManager.ProcessID;
+                Data.TimeStamp = (DateTime)SysUtils.TimeStampToDateTime(TimeStamp);
+                Data.TimeBias = CodeSiteManager.TimeBias;
+                Data.ProcessID = CodeSiteManager.ProcessID;
                 // CopyLeft cuts header fields to fixed widths: thread name to 25 characters,
                 // application name, type name and category to 40, computer name to 15. A
                 // 50-character category arrives as its first 40 characters, and null values become
                 // empty strings.
-                Client.ThreadName = CopyLeft(CodeSiteManager.GetCurrentThreadName(), 25);
-                Client.AppName = CopyLeft(CodeSiteManager.AppName, 40);
-                Client.ComputerName = CopyLeft(CodeSiteManager.ComputerName, 15);
-                Client.TypeName = CopyLeft(TypeName, 40);
-                Client.Category = CopyLeft(FCategory, 40);
+                Data.ThreadName = CopyLeft(CodeSiteManager.GetCurrentThreadName(), Units.CodeSiteGlobal.MaxThreadNameLength);
+                Data.AppName = CopyLeft(CodeSiteManager.AppName, Units.CodeSiteGlobal.MaxAppNameLength);
+                Data.ComputerName = CopyLeft(CodeSiteManager.ComputerName, Units.CodeSiteGlobal.MaxComputerNameLength);
+                Data.TypeName = CopyLeft(TypeName, Units.CodeSiteGlobal.MaxTypeNameLength);
+                Data.Category = CopyLeft(FCategory, Units.CodeSiteGlobal.MaxCategoryLength);
                 // Colours are repacked by ColorToRgbValue into a red-high layout before they go
                 // into the record.
-                Client.CategoryColor = ColorToRgbValue(FCategoryColor);
-                Client.CategoryFontColor = ColorToRgbValue(FCategoryFontColor);
+                Data.CategoryColor = ColorToRgbValue(FCategoryColor);
+                Data.CategoryFontColor = ColorToRgbValue(FCategoryFontColor);
                 TCodeSiteConnection Conn = null;
                 // A private connection set by ConnectUsingCopyData or ConnectUsingTcp wins.
                 // Otherwise the manager's shared default is used, so loggers without their own
@@ -284,14 +284,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 }
                 // FDispatchID and FDispatchIDDate are passed by reference, so the connection can
                 // read and update this logger's dispatch state from one call to the next.
-                Result = Conn.SendCodeSiteMessage(this, ref FDispatchID, ref FDispatchIDDate, Client);
+                Result = Conn.SendCodeSiteMessage(this, ref FDispatchID, ref FDispatchIDDate, Data);
                 if (Result == 0) {
                     Enabled = false;
                 }
                 return Result;
             }
             finally {
-                Client.Free();
+                Data.Free();
             }
         }
         
@@ -314,7 +314,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 try {
                     CustomData.GetFormattedData(Details);
                     int MsgType = InspectorTypeToMsgType(CustomData.InspectorType(), CustomData.MsgType());
-                    string TypeName = CopyLeft(CustomData.TypeName(), 40);
+                    string TypeName = CopyLeft(CustomData.TypeName(), Units.CodeSiteGlobal.MaxTypeNameLength);
                     SendMsgDetails(MsgType, Msg, Details, TypeName);
                 }
                 finally {
@@ -334,8 +334,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             int Position = (int)Stream.Position;
             int Size = (int)Stream.Size;
             while (Stream.Position < Size) {
-                int M = 8;
-                int I = 0;
+                int Count = 8;
+                int PrefixLen = 0;
                 // Lines are aligned to multiples of eight. When the current position is not
                 // aligned, K is its offset within the row: the first K slots are skipped and only
                 // 8 - K bytes are read. Example: starting at position 3 gives K = 3, so the line
@@ -344,39 +344,39 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 // is 0.
                 int K = (int)(Stream.Position % 8);
                 if (K != 0) {
-                    I = K;
-                    M = 8 - K;
-                    for (int J = 0; J < I; J++) {
+                    PrefixLen = K;
+                    Count = 8 - K;
+                    for (int J = 0; J < PrefixLen; J++) {
                         Buffer[J] = 32;
                     }
                 }
                 // The label is the aligned row start, computed before Read moves the position.
-                string S = SysUtils.IntToHex(Stream.Position - I, 8) + ": ";
-                int BytesRead = Stream.Read(ref Buffer, I, M);
-                for (int J = 0; J < I; J++) {
+                string S = SysUtils.IntToHex(Stream.Position - PrefixLen, 8) + ": ";
+                int BytesRead = Stream.Read(ref Buffer, PrefixLen, Count);
+                for (int J = 0; J < PrefixLen; J++) {
                     S += "   ";
                 }
                 for (int J = 0; J < BytesRead; J++) {
-                    S += ByteToHex(Buffer[J + I]) + " ";
+                    S += ByteToHex(Buffer[J + PrefixLen]) + " ";
                 }
                 // A short last line is padded with blank three-character cells up to eight
-                // columns, so the character part stays aligned. For example, 2 bytes read with I =
-                // 0 add six blank cells.
-                for (int J = BytesRead + I; J <= 7; J++) {
+                // columns, so the character part stays aligned. For example, 2 bytes read with
+                // PrefixLen = 0 add six blank cells.
+                for (int J = BytesRead + PrefixLen; J <= 7; J++) {
                     S += "   ";
                 }
                 S += " | ";
-                for (int J = 0; J < I; J++) {
+                for (int J = 0; J < PrefixLen; J++) {
                     S += " ";
                 }
                 for (int J = 0; J < BytesRead; J++) {
                     // Bytes of 32 and above are cast straight to char, so values above 127 appear
                     // as the characters with those code points.
-                    if (Buffer[J + I] < 32) {
+                    if (Buffer[J + PrefixLen] < 32) {
                         S += ".";
                     }
                     else {
-                        S += ((char)Buffer[J + I]).ToString();
+                        S += ((char)Buffer[J + PrefixLen]).ToString();
                     }
                 }
                 View.Add(S);
@@ -402,7 +402,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         protected internal void GetMemoryStatus(TStrings StatusList) {
             _MEMORYSTATUS MemStatus;
             Windows.GlobalMemoryStatus(out MemStatus);
-            StatusList.Add("Memory Load=" + SysUtils.IntToStr((long)MemStatus.dwMemoryLoad) + "%");
+            StatusList.Add("Memory Load=" + SysUtils.IntToStr(MemStatus.dwMemoryLoad) + "%");
             StatusList.Add("Total Physical Memory=" + SysUtils.FormatFloat("#,#0", (long)MemStatus.dwTotalPhys / 1024));
             StatusList.Add("Avail Physical Memory=" + SysUtils.FormatFloat("#,#0", (long)MemStatus.dwAvailPhys / 1024));
             StatusList.Add("Total Page File=" + SysUtils.FormatFloat("#,#0", (long)MemStatus.dwTotalPageFile / 1024));
@@ -418,63 +418,63 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// '=' act as blank separators within the name=value format.
         /// </summary>
         protected internal void GetSystemInfo(TStrings InfoList) {
-            int a = 0;
-            int b = 0;
+            int DPI = 0;
+            int BPP = 0;
             _OSVERSIONINFO VerInfo = default(_OSVERSIONINFO);
             // The size field must be filled in before the call; the API reads it to know which
             // structure layout it was given.
             VerInfo.dwOSVersionInfoSize = (uint)Marshal.SizeOf(typeof(_OSVERSIONINFO));
-            string s1 = null;
-            string s2 = null;
-            string s3 = null;
-            string s4 = null;
-            string s5 = null;
+            string Major = null;
+            string Minor = null;
+            string OS = null;
+            string Build = null;
+            string CSDVersion = null;
             if (Windows.GetVersionEx(ref VerInfo) != (LongBool)0) {
-                s1 = SysUtils.IntToStr((long)VerInfo.dwMajorVersion);
-                s2 = SysUtils.IntToStr((long)VerInfo.dwMinorVersion);
+                Major = SysUtils.IntToStr(VerInfo.dwMajorVersion);
+                Minor = SysUtils.IntToStr(VerInfo.dwMinorVersion);
                 // Platform id 1 is split by minor version (90 and up, 10 and up, below 10);
                 // platform id 2 is split by major version and then minor version. Any other
                 // platform id, or an id-2 major version not listed, leaves the platform name null.
                 switch (VerInfo.dwPlatformId) {
                     case 1: {
                         if (VerInfo.dwMinorVersion >= 90) {
-                            s3 = "Windows ME";
+                            OS = "Windows ME";
                         }
                         else {
                             if (VerInfo.dwMinorVersion >= 10) {
-                                s3 = "Windows 98";
+                                OS = "Windows 98";
                             }
                             else {
-                                s3 = "Windows 95";
+                                OS = "Windows 95";
                             }
                         }
                     }
                     break;
                     case 2: {
                         if (VerInfo.dwMajorVersion == 3) {
-                            s3 = "Windows NT 3.51";
+                            OS = "Windows NT 3.51";
                         }
                         else {
                             if (VerInfo.dwMajorVersion == 4) {
-                                s3 = "Windows NT 4.0";
+                                OS = "Windows NT 4.0";
                             }
                             else {
                                 if (VerInfo.dwMajorVersion == 5) {
                                     if (VerInfo.dwMinorVersion >= 2) {
-                                        s3 = "Windows 2003";
+                                        OS = "Windows 2003";
                                     }
                                     else {
                                         if (VerInfo.dwMinorVersion >= 1) {
-                                            s3 = "Windows XP";
+                                            OS = "Windows XP";
                                         }
                                         else {
-                                            s3 = "Windows 2000";
+                                            OS = "Windows 2000";
                                         }
                                     }
                                 }
                                 else {
                                     if (VerInfo.dwMajorVersion == 6) {
-                                        s3 = "Longhorn";
+                                        OS = "Longhorn";
                                     }
                                 }
                             }
@@ -482,14 +482,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     }
                     break;
                 }
-                s4 = SysUtils.IntToStr((long)VerInfo.dwBuildNumber);
-                s5 = VerInfo.szCSDVersion;
+                Build = SysUtils.IntToStr(VerInfo.dwBuildNumber);
+                CSDVersion = VerInfo.szCSDVersion;
             }
-            InfoList.Add("Platform=" + s3);
-            InfoList.Add("Major Version=" + s1);
-            InfoList.Add("Minor Version=" + s2);
-            InfoList.Add("Build Number=" + s4);
-            InfoList.Add("Other Info=" + s5);
+            InfoList.Add("Platform=" + OS);
+            InfoList.Add("Major Version=" + Major);
+            InfoList.Add("Minor Version=" + Minor);
+            InfoList.Add("Build Number=" + Build);
+            InfoList.Add("Other Info=" + CSDVersion);
             InfoList.Add("=");
             InfoList.Add("Computer Name=" + Environment.MachineName);
             InfoList.Add("User Name=" + Environment.UserName);
@@ -500,48 +500,48 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             InfoList.Add("Screen Height=" + SysUtils.IntToStr(Windows.GetSystemMetrics(1)));
             // A whole-screen device context is borrowed for the pixel density and colour depth
             // queries and released in the finally block, even if adding a line throws.
-            IntPtr h = Windows.GetDC(IntPtr.Zero);
+            IntPtr DC = Windows.GetDC(IntPtr.Zero);
             try {
-                a = Windows.GetDeviceCaps(h, 90);
-                InfoList.Add("Pixels Per Inch=" + SysUtils.IntToStr(a));
+                DPI = Windows.GetDeviceCaps(DC, 90);
+                InfoList.Add("Pixels Per Inch=" + SysUtils.IntToStr(DPI));
                 // Only a density of exactly 96 is reported as small fonts; any other value, higher
                 // or lower, reports False.
-                if (a == 96) {
+                if (DPI == 96) {
                     InfoList.Add("Small Fonts=True");
                 }
                 else {
                     InfoList.Add("Small Fonts=False");
                 }
-                b = Windows.GetDeviceCaps(h, 12);
-                string s6 = null;
+                BPP = Windows.GetDeviceCaps(DC, 12);
+                string ColorDepth = null;
                 // Only 8, 16, 24 and 32 bits per pixel get names; any other depth, such as 4 or
                 // 15, reads Unknown.
-                switch (b) {
+                switch (BPP) {
                     case 8: {
-                        s6 = "256 Colors";
+                        ColorDepth = "256 Colors";
                     }
                     break;
                     case 16: {
-                        s6 = "High Color (16-bit)";
+                        ColorDepth = "High Color (16-bit)";
                     }
                     break;
                     case 24: {
-                        s6 = "True Color (24-bit)";
+                        ColorDepth = "True Color (24-bit)";
                     }
                     break;
                     case 32: {
-                        s6 = "True Color (32-bit)";
+                        ColorDepth = "True Color (32-bit)";
                     }
                     break;
                     default: {
-                        s6 = "Unknown";
+                        ColorDepth = "Unknown";
                     }
                     break;
                 }
-                InfoList.Add("Color Depth=" + s6);
+                InfoList.Add("Color Depth=" + ColorDepth);
             }
             finally {
-                Windows.ReleaseDC(IntPtr.Zero, h);
+                Windows.ReleaseDC(IntPtr.Zero, DC);
             }
         }
         
@@ -559,8 +559,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 for (int I = 0; I < Collection.Count; I++) {
                     PropertyValues.Clear();
                     GetPropertyValues(Collection.get_Items(I), PropertyValues);
-                    string Values = PropertyValues.DelimitedText;
-                    Details.Add(SysUtils.Format("%d - %s|%s", new object[] { I, Collection.get_Items(I).DisplayName, Values }));
+                    Details.Add(SysUtils.Format("%d - %s|%s", new object[] { I, Collection.get_Items(I).DisplayName, PropertyValues.DelimitedText }));
                 }
             }
             finally {
@@ -591,7 +590,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList PropertyValues = new TStringList();
             try {
                 GetPropertyValues(Obj, PropertyValues);
-                SendMsgDetails(4, Msg, PropertyValues, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                SendMsgDetails(csmObject, Msg, PropertyValues, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
             }
             finally {
                 PropertyValues.Free();
@@ -611,7 +610,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             if (CheckObject(Msg, Obj)) {
                 // Exactly 100 does not take the formatter branch; only values above it do.
-                if (MsgType > 100) {
+                if (MsgType > csmReserved) {
                     object Data = Obj;
                     SendCustomData(MsgType, Msg, ref Data);
                 }
@@ -698,12 +697,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                             Values.Add(PropDesc.Name, SysUtils.Format("( %d, %d, %d, %d )", new object[] { R.Left, R.Top, R.Width, R.Height }));
                         }
                         else if (V is TSize) {
-                            TSize Size1 = (TSize)V;
-                            Values.Add(PropDesc.Name, SysUtils.Format("%d, %d", new object[] { Size1.Width, Size1.Height }));
+                            TSize Size = (TSize)V;
+                            Values.Add(PropDesc.Name, SysUtils.Format("%d, %d", new object[] { Size.Width, Size.Height }));
                         }
                         else if (V is System.Drawing.Size) {
-                            System.Drawing.Size Size2 = (System.Drawing.Size)V;
-                            Values.Add(PropDesc.Name, SysUtils.Format("%d, %d", new object[] { Size2.Width, Size2.Height }));
+                            System.Drawing.Size Size = (System.Drawing.Size)V;
+                            Values.Add(PropDesc.Name, SysUtils.Format("%d, %d", new object[] { Size.Width, Size.Height }));
                         }
                         else if (V is TPoint) {
                             TPoint P = (TPoint)V;
@@ -894,7 +893,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                         for (int J = StartIndex; J <= I; J++) {
                             List.Add(Variants.VarToStr(VariantHelper.get_Items(Value, new int[] { J })));
                         }
-                        SendMsgDetails(6, Msg, List, "varArray");
+                        SendMsgDetails(csmStringList, Msg, List, "varArray");
                     }
                     else {
                         SendError("SendVariant Error: Multi-dimensional variant arrays not supported");
@@ -926,8 +925,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// </summary>
         protected internal TCodeSiteConnection Connection {
             get {
-                TCodeSiteConnection Result = FConnection;
-                return Result;
+                return FConnection;
             }
         }
         
@@ -979,7 +977,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(0, Msg, "");
+            SendCodeSiteMsg(csmInfo, Msg, "");
         }
         
         /// <summary>
@@ -992,7 +990,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             try {
                 string S = SysUtils.Format(Fmt, Args);
-                SendCodeSiteMsg(0, S, "");
+                SendCodeSiteMsg(csmInfo, S, "");
             }
             catch (EConvertError) {
                 SendError("Send Error: Invalid Format Arguments");
@@ -1007,7 +1005,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1024,14 +1022,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         public void Send([In] string Msg, ushort Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1041,21 +1039,21 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value, AsHex);
+            Send(csmInfo, Msg, Value, AsHex);
         }
         
         public void Send([In] string Msg, long Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         public void Send([In] string Msg, ulong Value, [DefaultParameterValue(false)] bool AsHex) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value, AsHex);
+            Send(csmInfo, Msg, Value, AsHex);
         }
         
         /// <summary>
@@ -1065,7 +1063,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value, Precision);
+            Send(csmInfo, Msg, Value, Precision);
         }
         
         /// <summary>
@@ -1075,14 +1073,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value, AsCurrency);
+            Send(csmInfo, Msg, Value, AsCurrency);
         }
         
         public void Send([In] string Msg, bool Expression) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Expression);
+            Send(csmInfo, Msg, Expression);
         }
         
         /// <summary>
@@ -1104,11 +1102,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 else {
                     Data = SysUtils.Format("%s: RGB( %d, %d, %d )  Alpha( %d )", new object[] { Msg, Value.R, Value.G, Value.B, Value.A });
                 }
-                Details.Add(SysUtils.IntToStr((int)Value.R));
-                Details.Add(SysUtils.IntToStr((int)Value.G));
-                Details.Add(SysUtils.IntToStr((int)Value.B));
-                Details.Add(SysUtils.IntToStr((int)Value.A));
-                SendMsgDetails(31, Data, Details, "Color");
+                Details.Add(SysUtils.IntToStr(Value.R));
+                Details.Add(SysUtils.IntToStr(Value.G));
+                Details.Add(SysUtils.IntToStr(Value.B));
+                Details.Add(SysUtils.IntToStr(Value.A));
+                SendMsgDetails(csmColor, Data, Details, "Color");
             }
             finally {
                 Details.Free();
@@ -1119,21 +1117,21 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         public void Send([In] string Msg, TSmallPoint Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         public void Send([In] string Msg, TRect Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(0, Msg, Value);
+            Send(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1144,7 +1142,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendMsgDetails(6, Msg, List, TObjectHelper.ClassName(TObjectHelper.ClassType(List)));
+            SendMsgDetails(csmStringList, Msg, List, TObjectHelper.ClassName(TObjectHelper.ClassType(List)));
         }
         
         /// <summary>
@@ -1161,7 +1159,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             while (enumerator.MoveNext()) {
                 items.AppendFormat("{0}\\n", enumerator.Current.ToString());
             }
-            SendCodeSiteMsgDetails(6, Msg, items.ToString(), "IEnumerable");
+            SendCodeSiteMsgDetails(csmStringList, Msg, items.ToString(), "IEnumerable");
         }
         
         /// <summary>
@@ -1175,23 +1173,22 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             TStringList Buffer = new TStringList();
-            TStringList Delta = new TStringList();
+            TStringList Props = new TStringList();
             try {
-                Delta.Delimiter = ';';
-                System.Collections.IEnumerator item = Collection.GetEnumerator();
+                Props.Delimiter = ';';
+                System.Collections.IEnumerator Enumerator = Collection.GetEnumerator();
                 int count = -1;
-                while (item.MoveNext()) {
+                while (Enumerator.MoveNext()) {
                     count++;
-                    Delta.Clear();
-                    GetPropertyValues(item.Current, Delta);
-                    string Values = Delta.DelimitedText;
-                    Buffer.Add(SysUtils.Format("%d - %s|%s", new object[] { count, item.Current.ToString(), Values }));
+                    Props.Clear();
+                    GetPropertyValues(Enumerator.Current, Props);
+                    Buffer.Add(SysUtils.Format("%d - %s|%s", new object[] { count, Enumerator.Current.ToString(), Props.DelimitedText }));
                 }
-                SendMsgDetails(41, Msg, Buffer, "Collection");
+                SendMsgDetails(csmCollection, Msg, Buffer, "Collection");
             }
             finally {
                 Buffer.Free();
-                Delta.Free();
+                Props.Free();
             }
         }
         
@@ -1206,7 +1203,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList Details = new TStringList();
             try {
                 GetCollectionItems(Collection, Details);
-                SendMsgDetails(41, Msg, Details, TObjectHelper.ClassName(TObjectHelper.ClassType(Collection)));
+                SendMsgDetails(csmCollection, Msg, Details, TObjectHelper.ClassName(TObjectHelper.ClassType(Collection)));
             }
             finally {
                 Details.Free();
@@ -1235,7 +1232,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     // and BinToHex converts the whole stream from offset 0.
                     Data = new byte[(int)(Stream.Size * 2)];
                     Borland.Vcl.Units.Classes.BinToHex(Stream.Memory, 0, ref Data, 0, (int)Stream.Size);
-                    SendCodeSiteMsgDetails(16, Msg, Borland.Delphi.Units.System.StringOf(Data), "Bitmap");
+                    SendCodeSiteMsgDetails(csmBitmap, Msg, Borland.Delphi.Units.System.StringOf(Data), "Bitmap");
                 }
                 finally {
                     Stream.Free();
@@ -1325,7 +1322,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsgObject(0, Msg, Obj);
+            SendCodeSiteMsgObject(csmInfo, Msg, Obj);
         }
         
         public void Send(int MsgType, [In] string Msg) {
@@ -1526,7 +1523,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(0, Msg, "");
+            SendCodeSiteMsg(csmInfo, Msg, "");
         }
         
         public void SendMsg(int MsgType, [In] string Msg) {
@@ -1546,7 +1543,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             try {
                 string S = SysUtils.Format(Fmt, Args);
-                SendCodeSiteMsg(0, S, "");
+                SendCodeSiteMsg(csmInfo, S, "");
             }
             catch (EConvertError) {
                 SendError("SendFmtMsg Error: Invalid Format Arguments - " + Fmt);
@@ -1574,14 +1571,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(8, Msg);
+            Send(csmNote, Msg);
         }
         
         public void SendNote([In] string Fmt, [In] params object[] Args) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendFmtMsg(8, Fmt, Args);
+            SendFmtMsg(csmNote, Fmt, Args);
         }
         
         /// <summary>
@@ -1592,42 +1589,42 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(2, Msg);
+            Send(csmError, Msg);
         }
         
         public void SendError([In] string Fmt, [In] params object[] Args) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendFmtMsg(2, Fmt, Args);
+            SendFmtMsg(csmError, Fmt, Args);
         }
         
         public void SendWarning([In] string Msg) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(1, Msg);
+            Send(csmWarning, Msg);
         }
         
         public void SendWarning([In] string Fmt, [In] params object[] Args) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendFmtMsg(1, Fmt, Args);
+            SendFmtMsg(csmWarning, Fmt, Args);
         }
         
         public void SendReminder([In] string Reminder) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            Send(23, Reminder);
+            Send(csmReminder, Reminder);
         }
         
         public void SendReminder([In] string Fmt, [In] params object[] Args) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendFmtMsg(23, Fmt, Args);
+            SendFmtMsg(csmReminder, Fmt, Args);
         }
         
         /// <summary>
@@ -1638,7 +1635,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendAssigned(0, Msg, Value);
+            SendAssigned(csmInfo, Msg, Value);
         }
         
         public void SendAssigned(int MsgType, [In] string Msg, object Value) {
@@ -1674,7 +1671,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Details.Add(SysUtils.IntToStr(R));
                 Details.Add(SysUtils.IntToStr(G));
                 Details.Add(SysUtils.IntToStr(B));
-                SendMsgDetails(31, Data, Details, "TColor");
+                SendMsgDetails(csmColor, Data, Details, "TColor");
             }
             finally {
                 Details.Free();
@@ -1702,7 +1699,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Details.Add(SysUtils.IntToStr(Green));
                 Details.Add(SysUtils.IntToStr(Blue));
                 Details.Add(SysUtils.IntToStr(Alpha));
-                SendMsgDetails(31, Data, Details, "ARGB_Color");
+                SendMsgDetails(csmColor, Data, Details, "ARGB_Color");
             }
             finally {
                 Details.Free();
@@ -1713,7 +1710,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCurrency(0, Msg, Value);
+            SendCurrency(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1730,7 +1727,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendDateTime(0, Msg, Value);
+            SendDateTime(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -1785,7 +1782,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList S = new TStringList();
             try {
                 ComponentToText(Obj, S);
-                SendMsgDetails(5, Msg, S, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                SendMsgDetails(csmComponentAsText, Msg, S, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
             }
             finally {
                 S.Free();
@@ -1796,7 +1793,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendKey(0, Msg, Key, Shift);
+            SendKey(csmInfo, Msg, Key, Shift);
         }
         
         /// <summary>
@@ -1810,387 +1807,387 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             int i = 0;
-            string Code = null;
+            string KeyName = null;
             string HexStr = SysUtils.IntToHex((int)Key, 4);
             switch (Key) {
                 case 1: {
-                    Code = "VK_LBUTTON";
+                    KeyName = "VK_LBUTTON";
                 }
                 break;
                 case 2: {
-                    Code = "VK_RBUTTON";
+                    KeyName = "VK_RBUTTON";
                 }
                 break;
                 case 3: {
-                    Code = "VK_CANCEL";
+                    KeyName = "VK_CANCEL";
                 }
                 break;
                 case 4: {
-                    Code = "VK_MBUTTON";
+                    KeyName = "VK_MBUTTON";
                 }
                 break;
                 case 8: {
-                    Code = "VK_BACK";
+                    KeyName = "VK_BACK";
                 }
                 break;
                 case 9: {
-                    Code = "VK_TAB";
+                    KeyName = "VK_TAB";
                 }
                 break;
                 case 12: {
-                    Code = "VK_CLEAR";
+                    KeyName = "VK_CLEAR";
                 }
                 break;
                 case 13: {
-                    Code = "VK_RETURN";
+                    KeyName = "VK_RETURN";
                 }
                 break;
                 case 16: {
-                    Code = "VK_SHIFT";
+                    KeyName = "VK_SHIFT";
                 }
                 break;
                 case 17: {
-                    Code = "VK_CONTROL";
+                    KeyName = "VK_CONTROL";
                 }
                 break;
                 case 18: {
-                    Code = "VK_MENU";
+                    KeyName = "VK_MENU";
                 }
                 break;
                 case 19: {
-                    Code = "VK_PAUSE";
+                    KeyName = "VK_PAUSE";
                 }
                 break;
                 case 20: {
-                    Code = "VK_CAPITAL";
+                    KeyName = "VK_CAPITAL";
                 }
                 break;
                 case 21: {
-                    Code = "VK_KANA or VK_HANGUL";
+                    KeyName = "VK_KANA or VK_HANGUL";
                 }
                 break;
                 case 23: {
-                    Code = "VK_JUNJA";
+                    KeyName = "VK_JUNJA";
                 }
                 break;
                 case 24: {
-                    Code = "VK_FINAL";
+                    KeyName = "VK_FINAL";
                 }
                 break;
                 case 25: {
-                    Code = "VK_HANJA or VK_KANJI";
+                    KeyName = "VK_HANJA or VK_KANJI";
                 }
                 break;
                 case 28: {
-                    Code = "VK_CONVERT";
+                    KeyName = "VK_CONVERT";
                 }
                 break;
                 case 29: {
-                    Code = "VK_NONCONVERT";
+                    KeyName = "VK_NONCONVERT";
                 }
                 break;
                 case 30: {
-                    Code = "VK_ACCEPT";
+                    KeyName = "VK_ACCEPT";
                 }
                 break;
                 case 31: {
-                    Code = "VK_MODECHANGE";
+                    KeyName = "VK_MODECHANGE";
                 }
                 break;
                 case 27: {
-                    Code = "VK_ESCAPE";
+                    KeyName = "VK_ESCAPE";
                 }
                 break;
                 case 32: {
-                    Code = "VK_SPACE";
+                    KeyName = "VK_SPACE";
                 }
                 break;
                 case 33: {
-                    Code = "VK_PRIOR";
+                    KeyName = "VK_PRIOR";
                 }
                 break;
                 case 34: {
-                    Code = "VK_NEXT";
+                    KeyName = "VK_NEXT";
                 }
                 break;
                 case 35: {
-                    Code = "VK_END";
+                    KeyName = "VK_END";
                 }
                 break;
                 case 36: {
-                    Code = "VK_HOME";
+                    KeyName = "VK_HOME";
                 }
                 break;
                 case 37: {
-                    Code = "VK_LEFT";
+                    KeyName = "VK_LEFT";
                 }
                 break;
                 case 38: {
-                    Code = "VK_UP";
+                    KeyName = "VK_UP";
                 }
                 break;
                 case 39: {
-                    Code = "VK_RIGHT";
+                    KeyName = "VK_RIGHT";
                 }
                 break;
                 case 40: {
-                    Code = "VK_DOWN";
+                    KeyName = "VK_DOWN";
                 }
                 break;
                 case 41: {
-                    Code = "VK_SELECT";
+                    KeyName = "VK_SELECT";
                 }
                 break;
                 case 42: {
-                    Code = "VK_PRINT";
+                    KeyName = "VK_PRINT";
                 }
                 break;
                 case 43: {
-                    Code = "VK_EXECUTE";
+                    KeyName = "VK_EXECUTE";
                 }
                 break;
                 case 44: {
-                    Code = "VK_SNAPSHOT";
+                    KeyName = "VK_SNAPSHOT";
                 }
                 break;
                 case 45: {
-                    Code = "VK_INSERT";
+                    KeyName = "VK_INSERT";
                 }
                 break;
                 case 46: {
-                    Code = "VK_DELETE";
+                    KeyName = "VK_DELETE";
                 }
                 break;
                 case 47: {
-                    Code = "VK_HELP";
+                    KeyName = "VK_HELP";
                 }
                 break;
                 case 91: {
-                    Code = "VK_LWIN";
+                    KeyName = "VK_LWIN";
                 }
                 break;
                 case 92: {
-                    Code = "VK_RWIN";
+                    KeyName = "VK_RWIN";
                 }
                 break;
                 case 93: {
-                    Code = "VK_APPS";
+                    KeyName = "VK_APPS";
                 }
                 break;
                 case 96: {
-                    Code = "VK_NUMPAD0";
+                    KeyName = "VK_NUMPAD0";
                 }
                 break;
                 case 97: {
-                    Code = "VK_NUMPAD1";
+                    KeyName = "VK_NUMPAD1";
                 }
                 break;
                 case 98: {
-                    Code = "VK_NUMPAD2";
+                    KeyName = "VK_NUMPAD2";
                 }
                 break;
                 case 99: {
-                    Code = "VK_NUMPAD3";
+                    KeyName = "VK_NUMPAD3";
                 }
                 break;
                 case 100: {
-                    Code = "VK_NUMPAD4";
+                    KeyName = "VK_NUMPAD4";
                 }
                 break;
                 case 101: {
-                    Code = "VK_NUMPAD5";
+                    KeyName = "VK_NUMPAD5";
                 }
                 break;
                 case 102: {
-                    Code = "VK_NUMPAD6";
+                    KeyName = "VK_NUMPAD6";
                 }
                 break;
                 case 103: {
-                    Code = "VK_NUMPAD7";
+                    KeyName = "VK_NUMPAD7";
                 }
                 break;
                 case 104: {
-                    Code = "VK_NUMPAD8";
+                    KeyName = "VK_NUMPAD8";
                 }
                 break;
                 case 105: {
-                    Code = "VK_NUMPAD9";
+                    KeyName = "VK_NUMPAD9";
                 }
                 break;
                 case 106: {
-                    Code = "VK_MULTIPLY";
+                    KeyName = "VK_MULTIPLY";
                 }
                 break;
                 case 107: {
-                    Code = "VK_ADD";
+                    KeyName = "VK_ADD";
                 }
                 break;
                 case 108: {
-                    Code = "VK_SEPARATOR";
+                    KeyName = "VK_SEPARATOR";
                 }
                 break;
                 case 109: {
-                    Code = "VK_SUBTRACT";
+                    KeyName = "VK_SUBTRACT";
                 }
                 break;
                 case 110: {
-                    Code = "VK_DECIMAL";
+                    KeyName = "VK_DECIMAL";
                 }
                 break;
                 case 111: {
-                    Code = "VK_DIVIDE";
+                    KeyName = "VK_DIVIDE";
                 }
                 break;
                 case 112: {
-                    Code = "VK_F1";
+                    KeyName = "VK_F1";
                 }
                 break;
                 case 113: {
-                    Code = "VK_F2";
+                    KeyName = "VK_F2";
                 }
                 break;
                 case 114: {
-                    Code = "VK_F3";
+                    KeyName = "VK_F3";
                 }
                 break;
                 case 115: {
-                    Code = "VK_F4";
+                    KeyName = "VK_F4";
                 }
                 break;
                 case 116: {
-                    Code = "VK_F5";
+                    KeyName = "VK_F5";
                 }
                 break;
                 case 117: {
-                    Code = "VK_F6";
+                    KeyName = "VK_F6";
                 }
                 break;
                 case 118: {
-                    Code = "VK_F7";
+                    KeyName = "VK_F7";
                 }
                 break;
                 case 119: {
-                    Code = "VK_F8";
+                    KeyName = "VK_F8";
                 }
                 break;
                 case 120: {
-                    Code = "VK_F9";
+                    KeyName = "VK_F9";
                 }
                 break;
                 case 121: {
-                    Code = "VK_F10";
+                    KeyName = "VK_F10";
                 }
                 break;
                 case 122: {
-                    Code = "VK_F11";
+                    KeyName = "VK_F11";
                 }
                 break;
                 case 123: {
-                    Code = "VK_F12";
+                    KeyName = "VK_F12";
                 }
                 break;
                 case 124: {
-                    Code = "VK_F13";
+                    KeyName = "VK_F13";
                 }
                 break;
                 case 125: {
-                    Code = "VK_F14";
+                    KeyName = "VK_F14";
                 }
                 break;
                 case 126: {
-                    Code = "VK_F15";
+                    KeyName = "VK_F15";
                 }
                 break;
                 case 127: {
-                    Code = "VK_F16";
+                    KeyName = "VK_F16";
                 }
                 break;
                 case 128: {
-                    Code = "VK_F17";
+                    KeyName = "VK_F17";
                 }
                 break;
                 case 129: {
-                    Code = "VK_F18";
+                    KeyName = "VK_F18";
                 }
                 break;
                 case 130: {
-                    Code = "VK_F19";
+                    KeyName = "VK_F19";
                 }
                 break;
                 case 131: {
-                    Code = "VK_F20";
+                    KeyName = "VK_F20";
                 }
                 break;
                 case 132: {
-                    Code = "VK_F21";
+                    KeyName = "VK_F21";
                 }
                 break;
                 case 133: {
-                    Code = "VK_F22";
+                    KeyName = "VK_F22";
                 }
                 break;
                 case 134: {
-                    Code = "VK_F23";
+                    KeyName = "VK_F23";
                 }
                 break;
                 case 135: {
-                    Code = "VK_F24";
+                    KeyName = "VK_F24";
                 }
                 break;
                 case 144: {
-                    Code = "VK_NUMLOCK";
+                    KeyName = "VK_NUMLOCK";
                 }
                 break;
                 case 145: {
-                    Code = "VK_SCROLL";
+                    KeyName = "VK_SCROLL";
                 }
                 break;
                 case 164: {
-                    Code = "VK_LMENU";
+                    KeyName = "VK_LMENU";
                 }
                 break;
                 case 165: {
-                    Code = "VK_RMENU";
+                    KeyName = "VK_RMENU";
                 }
                 break;
                 case 229: {
-                    Code = "VK_PROCESSKEY";
+                    KeyName = "VK_PROCESSKEY";
                 }
                 break;
                 case 246: {
-                    Code = "VK_ATTN";
+                    KeyName = "VK_ATTN";
                 }
                 break;
                 case 247: {
-                    Code = "VK_CRSEL";
+                    KeyName = "VK_CRSEL";
                 }
                 break;
                 case 248: {
-                    Code = "VK_EXSEL";
+                    KeyName = "VK_EXSEL";
                 }
                 break;
                 case 249: {
-                    Code = "VK_EREOF";
+                    KeyName = "VK_EREOF";
                 }
                 break;
                 case 250: {
-                    Code = "VK_PLAY";
+                    KeyName = "VK_PLAY";
                 }
                 break;
                 case 251: {
-                    Code = "VK_ZOOM";
+                    KeyName = "VK_ZOOM";
                 }
                 break;
                 case 252: {
-                    Code = "VK_NONAME";
+                    KeyName = "VK_NONAME";
                 }
                 break;
                 case 253: {
-                    Code = "VK_PA1";
+                    KeyName = "VK_PA1";
                 }
                 break;
                 case 254: {
-                    Code = "VK_OEM_CLEAR";
+                    KeyName = "VK_OEM_CLEAR";
                 }
                 break;
                 // Digit and letter keys have the same code as their character, so the name is
@@ -2231,39 +2228,39 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 case 88:
                 case 89:
                 case 90: {
-                    Code = "VK_" + ((char)Key).ToString();
+                    KeyName = "VK_" + ((char)Key).ToString();
                 }
                 break;
                 default: {
-                    Code = "";
+                    KeyName = "";
                 }
                 break;
             }
-            string Unit = "[";
+            string ShiftStates = "[";
             // Walks the first seven bits of the shift state and appends the name of each set bit
             // from ShiftStateHelper.ShiftStateNames, separated by commas. The length check skips
-            // the comma before the first name, because Unit holds only '[' until then.
+            // the comma before the first name, because ShiftStates holds only '[' until then.
             if (Shift != 0) {
                 i = 0;
                 do {
                     if (((int)Shift & (1 << i)) == (1 << i)) {
-                        if ((Unit?.Length ?? 0) > 1) {
-                            Unit += ", ";
+                        if ((ShiftStates?.Length ?? 0) > 1) {
+                            ShiftStates += ", ";
                         }
-                        Unit += ShiftStateHelper.ShiftStateNames[i];
+                        ShiftStates += ShiftStateHelper.ShiftStateNames[i];
                     }
                     i++;
                 } while (i != 7);
             }
-            Unit += "]";
-            Send(MsgType, Msg, SysUtils.Format("%s ($%s, %s)", new object[] { Code, HexStr, Unit }));
+            ShiftStates += "]";
+            Send(MsgType, Msg, SysUtils.Format("%s ($%s, %s)", new object[] { KeyName, HexStr, ShiftStates }));
         }
         
         public void SendMouseButton([In] string Msg, TMouseButton Button, TShiftState Shift) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendMouseButton(0, Msg, Button, Shift);
+            SendMouseButton(csmInfo, Msg, Button, Shift);
         }
         
         /// <summary>
@@ -2287,7 +2284,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList Details = new TStringList();
             try {
                 GetMemoryStatus(Details);
-                SendMsgDetails(20, "Memory Status", Details, "");
+                SendMsgDetails(csmMemoryStatus, "Memory Status", Details, "");
             }
             finally {
                 Details.Free();
@@ -2328,7 +2325,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     Scan.Reg.CloseKey();
                     GetKeyDetails(ref Scan, Key);
                     RootKeyStr = GetRootKeyName(RootKey);
-                    SendMsgDetails(32, RootKeyStr + "\\" + Key, Scan.Results, "Registry Key");
+                    SendMsgDetails(csmRegistry, RootKeyStr + "\\" + Key, Scan.Results, "Registry Key");
                 }
                 else {
                     SendError("SendRegistry Error: Key does not exist (%s)", new object[] { Key });
@@ -2351,7 +2348,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList InfoList = new TStringList();
             try {
                 GetSystemInfo(InfoList);
-                SendMsgDetails(33, "System Information", InfoList, "");
+                SendMsgDetails(csmSystemInfo, "System Information", InfoList, "");
             }
             finally {
                 InfoList.Free();
@@ -2373,7 +2370,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 TStringList Details = new TStringList();
                 try {
                     GetHWndDetails(Wnd, Details);
-                    SendMsgDetails(18, Msg, Details, "Window Handle");
+                    SendMsgDetails(csmWindow, Msg, Details, "Window Handle");
                 }
                 finally {
                     Details.Free();
@@ -2385,7 +2382,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendVariant(0, Msg, Value);
+            SendVariant(csmInfo, Msg, Value);
         }
         
         /// <summary>
@@ -2474,7 +2471,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 try {
                     try {
                         List.LoadFromFile(FileName);
-                        SendMsgDetails(17, Msg, List, "Text File");
+                        SendMsgDetails(csmTextFile, Msg, List, "Text File");
                     }
                     catch (Exception) {
                         SendError("SendTextFile Error: Unable to read file (%s)", new object[] { FileName });
@@ -2496,7 +2493,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList List = new TStringList();
             try {
                 GetTextFromStream(Stream, List);
-                SendMsgDetails(19, Msg, List, "Stream");
+                SendMsgDetails(csmMemory, Msg, List, "Stream");
             }
             finally {
                 List.Free();
@@ -2514,7 +2511,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TStringList List = new TStringList();
             try {
                 GetHexViewFromStream(Stream, List);
-                SendMsgDetails(19, Msg, List, "Stream");
+                SendMsgDetails(csmMemory, Msg, List, "Stream");
             }
             finally {
                 List.Free();
@@ -2565,7 +2562,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 try {
                     try {
                         List.LoadFromFile(FileName);
-                        SendMsgDetails(35, Msg, List, "Xml File");
+                        SendMsgDetails(csmXmlData, Msg, List, "Xml File");
                     }
                     catch (Exception) {
                         SendError("SendXmlFile Error: Unable to read file (%s)", new object[] { FileName });
@@ -2581,7 +2578,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendMsgDetails(35, Msg, XmlData, "Xml Data");
+            SendMsgDetails(csmXmlData, Msg, XmlData, "Xml Data");
         }
         
         /// <summary>
@@ -2592,7 +2589,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsgDetails(35, Msg, XmlData, "Xml Data");
+            SendCodeSiteMsgDetails(csmXmlData, Msg, XmlData, "Xml Data");
         }
         
         /// <summary>
@@ -2605,14 +2602,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 SendError("SendControls Error: Control is Not Assigned");
             }
             else {
-                InfoDetails Info = default(InfoDetails);
-                Info.Details = new TStringList();
+                ControlsData Data = default(ControlsData);
+                Data.Details = new TStringList();
                 try {
-                    AddControlDetails(ref Info, Control, 0);
-                    SendMsgDetails(44, Msg, Info.Details, "Controls");
+                    AddControlDetails(ref Data, Control, 0);
+                    SendMsgDetails(csmCustomHierarchy, Msg, Data.Details, "Controls");
                 }
                 finally {
-                    Info.Details.Free();
+                    Data.Details.Free();
                 }
             }
         }
@@ -2626,14 +2623,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 SendError("SendComponents Error: Component is Not Assigned");
             }
             else {
-                ExtraDetails Extra = default(ExtraDetails);
-                Extra.Details = new TStringList();
+                ComponentsData Data = default(ComponentsData);
+                Data.Details = new TStringList();
                 try {
-                    AddComponentDetails(ref Extra, Component, 0);
-                    SendMsgDetails(44, Msg, Extra.Details, "Components");
+                    AddComponentDetails(ref Data, Component, 0);
+                    SendMsgDetails(csmCustomHierarchy, Msg, Data.Details, "Components");
                 }
                 finally {
-                    Extra.Details.Free();
+                    Data.Details.Free();
                 }
             }
         }
@@ -2651,7 +2648,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 Holder.ParentList = new TStringList();
                 try {
                     GetParentDetails(ref Holder, Control);
-                    SendMsgDetails(44, Msg, Holder.ParentList, "Parents");
+                    SendMsgDetails(csmCustomHierarchy, Msg, Holder.ParentList, "Parents");
                 }
                 finally {
                     Holder.ParentList.Free();
@@ -2667,7 +2664,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(9, MethodName, "");
+            SendCodeSiteMsg(csmEnterMethod, MethodName, "");
         }
         
         /// <summary>
@@ -2683,10 +2680,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             if (Obj != null) {
                 if (Obj is System.ComponentModel.Component && !string.IsNullOrEmpty(TComponentHelper.get_Name(Obj as System.ComponentModel.Component))) {
-                    SendCodeSiteMsg(9, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmEnterMethod, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
                 else {
-                    SendCodeSiteMsg(9, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmEnterMethod, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
             }
             else {
@@ -2698,7 +2695,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(10, MethodName, "");
+            SendCodeSiteMsg(csmExitMethod, MethodName, "");
         }
         
         public virtual void ExitMethod(object Obj, [In] string MethodName) {
@@ -2707,10 +2704,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             if (Obj != null) {
                 if (Obj is System.ComponentModel.Component && !string.IsNullOrEmpty(TComponentHelper.get_Name(Obj as System.ComponentModel.Component))) {
-                    SendCodeSiteMsg(10, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmExitMethod, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
                 else {
-                    SendCodeSiteMsg(10, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmExitMethod, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
             }
             else {
@@ -2737,7 +2734,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(43, MethodName, "");
+            SendCodeSiteMsg(csmExitMethodCollapse, MethodName, "");
         }
         
         public virtual void ExitMethodCollapse(object Obj, [In] string MethodName) {
@@ -2746,10 +2743,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             }
             if (Obj != null) {
                 if (Obj is System.ComponentModel.Component && !string.IsNullOrEmpty(TComponentHelper.get_Name(Obj as System.ComponentModel.Component))) {
-                    SendCodeSiteMsg(43, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmExitMethodCollapse, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "( " + TComponentHelper.get_Name(Obj as System.ComponentModel.Component) + " )." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
                 else {
-                    SendCodeSiteMsg(43, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
+                    SendCodeSiteMsg(csmExitMethodCollapse, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)) + "." + MethodName, TObjectHelper.ClassName(TObjectHelper.ClassType(Obj)));
                 }
             }
             else {
@@ -2782,15 +2779,15 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 // subtracts that range's base: 33000 and above as csmPublic, 1000 and above as
                 // csmUser, anything lower as csmReserved offset from 100. Example: 1005 is
                 // reported as 'csmUser + 5'.
-                if (MsgType >= 33000) {
-                    SendError("SendCustomData Error: MsgType (csmPublic + %d) has no registered formatter", new object[] { MsgType - 33000 });
+                if (MsgType >= csmPublic) {
+                    SendError("SendCustomData Error: MsgType (csmPublic + %d) has no registered formatter", new object[] { MsgType - csmPublic });
                 }
                 else {
-                    if (MsgType >= 1000) {
-                        SendError("SendCustomData Error: MsgType (csmUser + %d) has no registered formatter", new object[] { MsgType - 1000 });
+                    if (MsgType >= csmUser) {
+                        SendError("SendCustomData Error: MsgType (csmUser + %d) has no registered formatter", new object[] { MsgType - csmUser });
                     }
                     else {
-                        SendError("SendCustomData Error: MsgType (csmReserved + %d) has no registered formatter", new object[] { MsgType - 100 });
+                        SendError("SendCustomData Error: MsgType (csmReserved + %d) has no registered formatter", new object[] { MsgType - csmReserved });
                     }
                 }
             }
@@ -2801,9 +2798,9 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     TCodeSiteInspectorType InspectorType = F.InspectorType();
                     F.FormatData(ref Data);
                     Details.Text = F.FormattedData;
-                    int MsgType2 = InspectorTypeToMsgType(InspectorType, MsgType);
-                    string TypeName = CopyLeft(F.TypeName(), 40);
-                    SendMsgDetails(MsgType2, Msg, Details, TypeName);
+                    int InspectorMsgType = InspectorTypeToMsgType(InspectorType, MsgType);
+                    string TypeName = CopyLeft(F.TypeName(), Units.CodeSiteGlobal.MaxTypeNameLength);
+                    SendMsgDetails(InspectorMsgType, Msg, Details, TypeName);
                 }
                 finally {
                     Details.Free();
@@ -2877,8 +2874,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     sb.Append("\\nInner Exception:\\n");
                     sb.AppendFormat(" {0}\\n", E.InnerException);
                 }
-                string msg = !string.IsNullOrEmpty(Msg) ? Msg + ": " + E.Message : E.Message;
-                SendCodeSiteMsgDetails(37, msg, sb.ToString(), E.GetType().Name);
+                string Header = !string.IsNullOrEmpty(Msg) ? Msg + ": " + E.Message : E.Message;
+                SendCodeSiteMsgDetails(csmException, Header, sb.ToString(), E.GetType().Name);
             }
         }
         
@@ -2936,7 +2933,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (Expression) {
-                SendCodeSiteMsgObject(0, Msg, Obj);
+                SendCodeSiteMsgObject(csmInfo, Msg, Obj);
             }
         }
         
@@ -3029,7 +3026,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             else {
                 S = SysUtils.Format("%s: Check Point #%d", new object[] { CodeSiteManager.AppName, FCheckPointCounter });
             }
-            SendCodeSiteMsg(3, S, "");
+            SendCodeSiteMsg(csmCheckPoint, S, "");
         }
         
         /// <summary>
@@ -3046,14 +3043,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(11, "", "");
+            SendCodeSiteMsg(csmSeparator, "", "");
         }
         
         public void AddResetSeparator() {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(39, "", "");
+            SendCodeSiteMsg(csmResetSeparator, "", "");
         }
         
         /// <summary>
@@ -3065,28 +3062,28 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, Obj.ToString() }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, Obj.ToString() }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, object Obj) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Obj.ToString() }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Obj.ToString() }), "");
         }
         
         public void Write([In] string LineID, [In] string Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, Value }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, [In] string Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Value }), "");
         }
         
         /// <summary>
@@ -3098,7 +3095,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             try {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, SysUtils.Format(Fmt, Args) }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, SysUtils.Format(Fmt, Args) }), "");
             }
             catch (EConvertError) {
                 SendError("WriteFmtMsg Error: Invalid Format Arguments");
@@ -3109,14 +3106,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %d", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %d", new object[] { LineID, Msg, Value }), "");
         }
         
         public void Write([In] string LineID, int Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%d", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%d", new object[] { LineID, Value }), "");
         }
         
         /// <summary>
@@ -3127,10 +3124,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (AsHex == false) {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %u", new object[] { LineID, Msg, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %u", new object[] { LineID, Msg, Value }), "");
             }
             else {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s = $%x", new object[] { LineID, Msg, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = $%x", new object[] { LineID, Msg, Value }), "");
             }
         }
         
@@ -3139,10 +3136,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (AsHex == false) {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%u", new object[] { LineID, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%u", new object[] { LineID, Value }), "");
             }
             else {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@$%x", new object[] { LineID, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@$%x", new object[] { LineID, Value }), "");
             }
         }
         
@@ -3150,14 +3147,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %d", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %d", new object[] { LineID, Msg, Value }), "");
         }
         
         public void Write([In] string LineID, long Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%d", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%d", new object[] { LineID, Value }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, ulong Value, [DefaultParameterValue(false)] bool AsHex) {
@@ -3165,10 +3162,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (AsHex == false) {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %u", new object[] { LineID, Msg, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %u", new object[] { LineID, Msg, Value }), "");
             }
             else {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%s = $%x", new object[] { LineID, Msg, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = $%x", new object[] { LineID, Msg, Value }), "");
             }
         }
         
@@ -3177,10 +3174,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                 return;
             }
             if (AsHex == false) {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@%u", new object[] { LineID, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%u", new object[] { LineID, Value }), "");
             }
             else {
-                SendCodeSiteMsg(14, SysUtils.Format("%s@$%x", new object[] { LineID, Value }), "");
+                SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@$%x", new object[] { LineID, Value }), "");
             }
         }
         
@@ -3188,28 +3185,28 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %.*n", new object[] { LineID, Msg, Precision, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %.*n", new object[] { LineID, Msg, Precision, Value }), "");
         }
         
         public void Write([In] string LineID, [Extended] double Value, [DefaultParameterValue(2)] int Precision) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%.*n", new object[] { LineID, Precision, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%.*n", new object[] { LineID, Precision, Value }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, decimal Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %n", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %n", new object[] { LineID, Msg, Value }), "");
         }
         
         public void Write([In] string LineID, decimal Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%n", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%n", new object[] { LineID, Value }), "");
         }
         
         /// <summary>
@@ -3243,7 +3240,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
                     S = "False";
                 }
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, S }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, S }), "");
         }
         
         public void Write([In] string LineID, bool Value) {
@@ -3260,14 +3257,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, Value }), "");
         }
         
         public void Write([In] string LineID, System.Drawing.Color Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, Value }), "");
         }
         
         /// <summary>
@@ -3284,7 +3281,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             else {
                 Details = SysUtils.Format("%s: %s", new object[] { Msg, GetColorDetails(Value) });
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, Details }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, Details }), "");
         }
         
         public void WriteColor([In] string LineID, TColor Value) {
@@ -3301,14 +3298,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %m", new object[] { LineID, Msg, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %m", new object[] { LineID, Msg, Value }), "");
         }
         
         public void WriteCurrency([In] string LineID, Currency Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%m", new object[] { LineID, Value }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%m", new object[] { LineID, Value }), "");
         }
         
         /// <summary>
@@ -3318,14 +3315,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, SysUtils.FormatDateTime(FDateTimeFormat, Value) }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = %s", new object[] { LineID, Msg, SysUtils.FormatDateTime(FDateTimeFormat, Value) }), "");
         }
         
         public void Write([In] string LineID, TDateTime Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s", new object[] { LineID, SysUtils.FormatDateTime(FDateTimeFormat, Value) }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s", new object[] { LineID, SysUtils.FormatDateTime(FDateTimeFormat, Value) }), "");
         }
         
         /// <summary>
@@ -3336,35 +3333,35 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = ( %d, %d )", new object[] { LineID, Msg, Value.X, Value.Y }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = ( %d, %d )", new object[] { LineID, Msg, Value.X, Value.Y }), "");
         }
         
         public void Write([In] string LineID, TPoint Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@( %d, %d )", new object[] { LineID, Value.X, Value.Y }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@( %d, %d )", new object[] { LineID, Value.X, Value.Y }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, TSmallPoint Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = ( %d, %d )", new object[] { LineID, Msg, Value.X, Value.Y }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = ( %d, %d )", new object[] { LineID, Msg, Value.X, Value.Y }), "");
         }
         
         public void Write([In] string LineID, TSmallPoint Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@( %d, %d )", new object[] { LineID, Value.X, Value.Y }), "");
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@( %d, %d )", new object[] { LineID, Value.X, Value.Y }), "");
         }
         
         public void Write([In] string LineID, [In] string Msg, TRect Value) {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@%s = ( %d, %d, %d, %d )", new object[]{
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@%s = ( %d, %d, %d, %d )", new object[]{
                 LineID, 
                 Msg, 
                 Value.Left, 
@@ -3378,7 +3375,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(14, SysUtils.Format("%s@( %d, %d, %d, %d )", new object[]{
+            SendCodeSiteMsg(csmScratchPad, SysUtils.Format("%s@( %d, %d, %d, %d )", new object[]{
                 LineID, 
                 Value.Left, 
                 Value.Top, 
@@ -3450,9 +3447,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// True when the file named by GetDispatcherFileName exists on disk; nothing is contacted.
         /// </summary>
         public bool Installed() {
-            bool Result = false;
-            Result = SysUtils.FileExists(GetDispatcherFileName());
-            return Result;
+            return SysUtils.FileExists(GetDispatcherFileName());
         }
         
         /// <summary>
@@ -3475,12 +3470,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             if (FEnabled == false || CodeSiteManager.Enabled == false) {
                 return;
             }
-            SendCodeSiteMsg(13, "", "");
+            SendCodeSiteMsg(csmClear, "", "");
         }
         
         public TCodeSiteAboutInfo get_About() {
-            TCodeSiteAboutInfo Result = FAboutInfo;
-            return Result;
+            return FAboutInfo;
         }
         
         public void set_About(TCodeSiteAboutInfo Value) {
@@ -3491,8 +3485,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// Always false, so the About property is never written to the component stream.
         /// </summary>
         public bool stored_About() {
-            bool Result = false;
-            return Result;
+            return false;
         }
         
         /// <summary>
@@ -3502,8 +3495,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.Browsable(true)]
         public string Category {
             get {
-                string Result = FCategory;
-                return Result;
+                return FCategory;
             }
             set {
                 FCategory = value;
@@ -3514,8 +3506,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.DefaultValue(16777215)]
         public TColor CategoryColor {
             get {
-                TColor Result = FCategoryColor;
-                return Result;
+                return FCategoryColor;
             }
             set {
                 FCategoryColor = value;
@@ -3526,8 +3517,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.DefaultValue(0)]
         public TColor CategoryFontColor {
             get {
-                TColor Result = FCategoryFontColor;
-                return Result;
+                return FCategoryFontColor;
             }
             set {
                 FCategoryFontColor = value;
@@ -3541,8 +3531,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.Browsable(true)]
         public string DateTimeFormat {
             get {
-                string Result = FDateTimeFormat;
-                return Result;
+                return FDateTimeFormat;
             }
             set {
                 FDateTimeFormat = value;
@@ -3552,8 +3541,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.Browsable(true)]
         public TCodeSiteDestination Destination {
             get {
-                TCodeSiteDestination Result = FDestination;
-                return Result;
+                return FDestination;
             }
             set {
                 SetDestination(value);
@@ -3568,8 +3556,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.DefaultValue((short)(-1))]
         public bool Enabled {
             get {
-                bool Result = FEnabled;
-                return Result;
+                return FEnabled;
             }
             set {
                 FEnabled = value;
@@ -3578,8 +3565,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TCodeSiteSendMsgEvent get_OnSendMsg() {
-            TCodeSiteSendMsgEvent Result = FOnSendMsg;
-            return Result;
+            return FOnSendMsg;
         }
         
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -3617,8 +3603,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         
         [return: TComponentName]
         public string get_Name() {
-            string Result = GetName();
-            return Result;
+            return GetName();
         }
         
         protected internal virtual void SetName([In] [TComponentName] string NewName) {
@@ -3645,8 +3630,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         [System.ComponentModel.Browsable(true)]
         public object Tag {
             get {
-                object Result = GetTag();
-                return Result;
+                return GetTag();
             }
             set {
                 SetTag(value);
@@ -3884,42 +3868,42 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         }
         
         /// <summary>
-        /// Class-level queries that take a LoggerClassRef in place of a class reference and forward
+        /// Class-level queries that take a LoggerMetaclass in place of a class reference and forward
         /// to TObjectHelper.
         /// </summary>
         [TMethod(4u)]
-        public static string ClassName(LoggerClassRef Self) {
+        public static string ClassName(LoggerMetaclass Self) {
             return TObjectHelper.ClassName(Self);
         }
         
         [TMethod(4u)]
-        public static bool ClassNameIs(LoggerClassRef Self, [In] string Name) {
+        public static bool ClassNameIs(LoggerMetaclass Self, [In] string Name) {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         
         [TMethod(4u)]
         [return: TAliasType(typeof(ObjectClass))]
-        public static ObjectClass ClassParent(LoggerClassRef Self) {
+        public static ObjectClass ClassParent(LoggerMetaclass Self) {
             return TObjectHelper.ClassParent(Self);
         }
         
         [TMethod(4u)]
-        public static Type ClassInfo(LoggerClassRef Self) {
+        public static Type ClassInfo(LoggerMetaclass Self) {
             return TObjectHelper.ClassInfo(Self);
         }
         
         [TMethod(4u)]
-        public static bool InheritsFrom(LoggerClassRef Self, ObjectClass AClass) {
+        public static bool InheritsFrom(LoggerMetaclass Self, ObjectClass AClass) {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
         
         [TMethod(4u)]
-        public static System.Reflection.MemberInfo MethodAddress(LoggerClassRef Self, [In] string AName) {
+        public static System.Reflection.MemberInfo MethodAddress(LoggerMetaclass Self, [In] string AName) {
             return TObjectHelper.MethodAddress(Self, AName);
         }
         
         [TMethod(4u)]
-        public static string MethodName(LoggerClassRef Self, System.Reflection.MemberInfo ACode) {
+        public static string MethodName(LoggerMetaclass Self, System.Reflection.MemberInfo ACode) {
             return TObjectHelper.MethodName(Self, ACode);
         }
         
@@ -3931,7 +3915,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
             TObjectHelper.Dispatch(this, ref Message);
         }
 
-        #region func
+        #region Private Helpers
         /// <summary>
         /// Returns at most Count leading characters, or an empty string for null. Example:
         /// 'Application' with Count 4 gives 'Appl'.
@@ -3949,14 +3933,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// 0x56 come in as 0x563412 and leave as 0x123456.
         /// </summary>
         private static int ColorToRgbValue(TColor C) {
-            int Result = 0;
             int CRef = Graphics.ColorToRGB(C);
             byte R = (byte)(CRef & 255);
             byte G = (byte)((CRef & 65280) >> 8);
             byte B = (byte)((CRef & 16711680) >> 16);
-            int RVal = (R << 16) + (G << 8) + B;
-            Result = RVal;
-            return Result;
+            return (R << 16) + (G << 8) + B;
         }
         
         /// <summary>
@@ -3964,11 +3945,9 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// nibble; the +1 and -1 cancel out. Example: 0xAF gives nibbles 10 and 15, so 'AF'.
         /// </summary>
         private static string ByteToHex(byte Value) {
-            string Result = null;
             byte HiNib = (byte)((Value >> 4) + 1);
             byte LoNib = (byte)((Value & 15) + 1);
-            Result = "0123456789ABCDEF"[HiNib - 1].ToString() + "0123456789ABCDEF"[LoNib - 1].ToString();
-            return Result;
+            return "0123456789ABCDEF"[HiNib - 1].ToString() + "0123456789ABCDEF"[LoNib - 1].ToString();
         }
         
         /// <summary>
@@ -4110,13 +4089,13 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// windowed controls, one level deeper. A control with an empty name is left out together
         /// with everything below it.
         /// </summary>
-        private static void AddControlDetails([In] ref InfoDetails Info, TControl C, int Level) {
+        private static void AddControlDetails([In] ref ControlsData Data, TControl C, int Level) {
             if (!string.IsNullOrEmpty(C.Name)) {
-                Info.Details.Add(Borland.Delphi.Units.System.StringOfChar('\t', Level) + C.Name + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
+                Data.Details.Add(Borland.Delphi.Units.System.StringOfChar('\t', Level) + C.Name + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
                 if (C is TWinControl) {
                     TWinControl WinControl = C as TWinControl;
                     for (int I = 0; I < WinControl.ControlCount; I++) {
-                        AddControlDetails(ref Info, WinControl.get_Controls(I), Level + 1);
+                        AddControlDetails(ref Data, WinControl.get_Controls(I), Level + 1);
                     }
                 }
             }
@@ -4126,11 +4105,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
         /// Same walk over owned components: unnamed components and everything they own are skipped,
         /// and each level adds one tab.
         /// </summary>
-        private static void AddComponentDetails([In] ref ExtraDetails Extra, System.ComponentModel.Component C, int Level) {
+        private static void AddComponentDetails([In] ref ComponentsData Data, System.ComponentModel.Component C, int Level) {
             if (!string.IsNullOrEmpty(TComponentHelper.get_Name(C))) {
-                Extra.Details.Add(Borland.Delphi.Units.System.StringOfChar('\t', Level) + TComponentHelper.get_Name(C) + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
+                Data.Details.Add(Borland.Delphi.Units.System.StringOfChar('\t', Level) + TComponentHelper.get_Name(C) + ": " + TObjectHelper.ClassName(TObjectHelper.ClassType(C)));
                 for (int I = 0; I < TComponentHelper.get_ComponentCount(C); I++) {
-                    AddComponentDetails(ref Extra, TComponentHelper.get_Components(C, I), Level + 1);
+                    AddComponentDetails(ref Data, TComponentHelper.get_Components(C, I), Level + 1);
                 }
             }
         }
@@ -4153,21 +4132,20 @@ namespace Ralrevex.CodeSiteLogging.Vcl {
 
         #endregion
 
-        #region subtypes
+        #region Metaclass
         /// <summary>
         /// Class-reference type for the logger: its constructor records the logger's type handle,
         /// and CreateInstance builds a logger with the given owner.
         /// </summary>
         [CLSCompliant(false)]
         [ComVisible(false)]
-        public class LoggerClassRef : ObjectClass {
-            public LoggerClassRef() {
+        public class LoggerMetaclass : ObjectClass {
+            public LoggerMetaclass() {
                 FInstanceTypeHandle = typeof(TCodeSiteLogger).TypeHandle;
             }
             
             public virtual object CreateInstance(System.ComponentModel.Component AOwner) {
-                object Result = new TCodeSiteLogger(AOwner);
-                return Result;
+                return new TCodeSiteLogger(AOwner);
             }
 
             protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID) {

@@ -53,12 +53,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			public AliasDestinationFactory()
 			{
 				FInstanceTypeHandle = typeof(TAliasDestination).TypeHandle;
-				FClassParent = TBaseDestination.BaseDestinationFactory.br;
+				FClassParent = TBaseDestination.BaseDestinationFactory.BaseDestinationClass;
 			}
 
 			static AliasDestinationFactory()
 			{
-				bw = new TAliasDestination.AliasDestinationFactory();
+				AliasDestinationClass = new TAliasDestination.AliasDestinationFactory();
 				RuntimeHelpers.RunClassConstructor(typeof(TAliasDestination).TypeHandle);
 			}
 
@@ -142,12 +142,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			public TcpDestinationFactory()
 			{
 				FInstanceTypeHandle = typeof(TTcpDestination).TypeHandle;
-				FClassParent = TNetworkDestination.NetworkDestinationFactory.bu;
+				FClassParent = TNetworkDestination.NetworkDestinationFactory.NetworkDestinationClass;
 			}
 
 			static TcpDestinationFactory()
 			{
-				bx = new TTcpDestination.TcpDestinationFactory();
+				TcpDestinationClass = new TTcpDestination.TcpDestinationFactory();
 				RuntimeHelpers.RunClassConstructor(typeof(TTcpDestination).TypeHandle);
 			}
 
@@ -185,12 +185,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			public UdpDestinationFactory()
 			{
 				FInstanceTypeHandle = typeof(TUdpDestination).TypeHandle;
-				FClassParent = TNetworkDestination.NetworkDestinationFactory.bu;
+				FClassParent = TNetworkDestination.NetworkDestinationFactory.NetworkDestinationClass;
 			}
 
 			static UdpDestinationFactory()
 			{
-				bz = new TUdpDestination.UdpDestinationFactory();
+				UdpDestinationClass = new TUdpDestination.UdpDestinationFactory();
 				RuntimeHelpers.RunClassConstructor(typeof(TUdpDestination).TypeHandle);
 			}
 

@@ -25,7 +25,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 			static PropertiesMetaclass()
 			{
-				cl = new TCodeSiteProperties.PropertiesMetaclass();
+				PropertiesClass = new TCodeSiteProperties.PropertiesMetaclass();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCodeSiteProperties).TypeHandle);
 			}
 #pragma warning restore
@@ -1100,14 +1100,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			public GlobalObjectMetaclass()
 			{
 				FInstanceTypeHandle = typeof(Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject).TypeHandle;
-				FClassParent = Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass.cl;
+				FClassParent = Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass.PropertiesClass;
 			}
 #pragma warning restore
 
 #pragma warning disable
 			static GlobalObjectMetaclass()
 			{
-				cm = new Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject.GlobalObjectMetaclass();
+				GlobalObjectClass = new Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject.GlobalObjectMetaclass();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject).TypeHandle);
 			}
 #pragma warning restore
@@ -1153,7 +1153,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 			static CSObjectMetaclass()
 			{
-				cn = new Ralrevex.CodeSiteLogging.Vcl.TCSObject.CSObjectMetaclass();
+				CSObjectClass = new Ralrevex.CodeSiteLogging.Vcl.TCSObject.CSObjectMetaclass();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCSObject).TypeHandle);
 			}
 #pragma warning restore
@@ -1199,7 +1199,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 			static CodeSiteObjectMetaclass()
 			{
-				co = new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject.CodeSiteObjectMetaclass();
+				CodeSiteObjectClass = new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject.CodeSiteObjectMetaclass();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject).TypeHandle);
 			}
 #pragma warning restore

@@ -13,13 +13,13 @@ namespace Ralrevex.CodeSiteLogging.Vcl
  {
  protected internal void InvalidDestination( [In] string Parameter)
   {
-   throw  ECodeSiteInvalidDestination.CreateFmt(ECodeSiteInvalidDestination.InvalidDestinationCode.bs, Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.sInvalidDestination, new object[] { FDestName, Parameter }); 
+   throw  ECodeSiteInvalidDestination.CreateFmt(ECodeSiteInvalidDestination.InvalidDestinationMetaclass.InvalidDestinationClass, Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.sInvalidDestination, new object[] { FDestName, Parameter }); 
   }
 
 
  protected internal void InvalidDestinationOption( [In] string Parameter)
   {
-   throw  ECodeSiteInvalidDestination.CreateFmt(ECodeSiteInvalidDestination.InvalidDestinationCode.bs, Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.sInvalidDestinationOption, new object[] { FDestName, Parameter }); 
+   throw  ECodeSiteInvalidDestination.CreateFmt(ECodeSiteInvalidDestination.InvalidDestinationMetaclass.InvalidDestinationClass, Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.sInvalidDestinationOption, new object[] { FDestName, Parameter }); 
   }
 
 
@@ -275,7 +275,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
   static BaseDestinationFactory()
   {
-   br = new TBaseDestination.BaseDestinationFactory();
+   BaseDestinationClass = new TBaseDestination.BaseDestinationFactory();
    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TBaseDestination).TypeHandle);
   }
 
@@ -594,12 +594,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
   public LogFileDestinationFactory()
   {
    FInstanceTypeHandle = typeof(TLogFileDestination).TypeHandle;
-   FClassParent = TBaseDestination.BaseDestinationFactory.br;
+   FClassParent = TBaseDestination.BaseDestinationFactory.BaseDestinationClass;
   }
 
   static LogFileDestinationFactory()
   {
-   bt = new TLogFileDestination.LogFileDestinationFactory();
+   LogFileDestinationClass = new TLogFileDestination.LogFileDestinationFactory();
    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TLogFileDestination).TypeHandle);
   }
 
@@ -767,12 +767,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
   public NetworkDestinationFactory()
   {
    FInstanceTypeHandle = typeof(TNetworkDestination).TypeHandle;
-   FClassParent = TBaseDestination.BaseDestinationFactory.br;
+   FClassParent = TBaseDestination.BaseDestinationFactory.BaseDestinationClass;
   }
 
   static NetworkDestinationFactory()
   {
-   bu = new TNetworkDestination.NetworkDestinationFactory();
+   NetworkDestinationClass = new TNetworkDestination.NetworkDestinationFactory();
    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TNetworkDestination).TypeHandle);
   }
 
@@ -1051,12 +1051,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
   public HttpDestinationFactory()
   {
    FInstanceTypeHandle = typeof(THttpDestination).TypeHandle;
-   FClassParent = TBaseDestination.BaseDestinationFactory.br;
+   FClassParent = TBaseDestination.BaseDestinationFactory.BaseDestinationClass;
   }
 
   static HttpDestinationFactory()
   {
-   bv = new THttpDestination.HttpDestinationFactory();
+   HttpDestinationClass = new THttpDestination.HttpDestinationFactory();
    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(THttpDestination).TypeHandle);
   }
 

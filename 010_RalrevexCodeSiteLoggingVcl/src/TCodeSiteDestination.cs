@@ -162,7 +162,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
           }
           else if (DestType == TCodeSiteDestinationType.dtNone)
           {
-            throw ECodeSiteInvalidDestination.CreateFmt(ECodeSiteInvalidDestination.InvalidDestinationCode.bs, Borland.Delphi.Units.System.LoadResourceString(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging), "Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging:sInvalidDestinationType"), new object[] { DestName });
+            throw ECodeSiteInvalidDestination.CreateFmt(ECodeSiteInvalidDestination.InvalidDestinationMetaclass.InvalidDestinationClass, Borland.Delphi.Units.System.LoadResourceString(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging), "Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging:sInvalidDestinationType"), new object[] { DestName });
           }
         }
       }
@@ -917,7 +917,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
       static DestinationMetaclass()
       {
-        bp = new TCodeSiteDestination.DestinationMetaclass();
+        DestinationClass = new TCodeSiteDestination.DestinationMetaclass();
       }
     }
   }
@@ -936,7 +936,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
       public ViewerDestinationMetaclass()
       {
         FInstanceTypeHandle = typeof(TViewerDestination).TypeHandle;
-        FClassParent = TBaseDestination.BaseDestinationFactory.br;
+        FClassParent = TBaseDestination.BaseDestinationFactory.BaseDestinationClass;
       }
 
       public virtual object CreateInstance(TCodeSiteDestination AOwner)
@@ -947,7 +947,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
       static ViewerDestinationMetaclass()
       {
-        bq = new TViewerDestination.ViewerDestinationMetaclass();
+        ViewerDestinationClass = new TViewerDestination.ViewerDestinationMetaclass();
       }
     }
   }

@@ -1,7 +1,5 @@
 namespace Ralrevex.CodeSiteLogging.Vcl
 {
-  using ma = global::System;
-  using md = global::Borland.Vcl;
   [global::Borland.Delphi.TUnitNameAttribute("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
   public class TTcpDestination : global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination
   {
@@ -14,29 +12,27 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     {
       FDestName = "TCP";
     }
-    [ma::Runtime.InteropServices.ComVisibleAttribute(false), ma::CLSCompliantAttribute(false)]
-    new public class x : global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination.u
+    [global::System.Runtime.InteropServices.ComVisibleAttribute(false), global::System.CLSCompliantAttribute(false)]
+    public class TcpDestinationFactory : global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination.NetworkDestinationFactory
     {
-      static x()
+      static TcpDestinationFactory()
       {
-        bw = new global::Ralrevex.CodeSiteLogging.Vcl.TTcpDestination.x();
-        ma::Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Ralrevex.CodeSiteLogging.Vcl.TTcpDestination).TypeHandle);
+        TcpDestinationClass = new global::Ralrevex.CodeSiteLogging.Vcl.TTcpDestination.TcpDestinationFactory();
+        global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Ralrevex.CodeSiteLogging.Vcl.TTcpDestination).TypeHandle);
       }
-      public x()
+      public TcpDestinationFactory()
       {
         FInstanceTypeHandle = typeof(global::Ralrevex.CodeSiteLogging.Vcl.TTcpDestination).TypeHandle;
-        FClassParent = global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination.u.bt;
+        FClassParent = global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination.NetworkDestinationFactory.NetworkDestinationClass;
       }
-      public override object __n44d8890f883820620ec58307(global::Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination AOwner)
+      public override object CreateInstance(global::Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination AOwner)
       {
-        global::Ralrevex.CodeSiteLogging.Vcl.TTcpDestination b;
-        b = new global::Ralrevex.CodeSiteLogging.Vcl.TTcpDestination(AOwner);
-        return b;
+        return new global::Ralrevex.CodeSiteLogging.Vcl.TTcpDestination(AOwner);
       }
     }
     static TTcpDestination()
     {
-      ma::Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+      global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
     }
   }
   [global::Borland.Delphi.TUnitNameAttribute("Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging")]
@@ -51,29 +47,27 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     {
       FDestName = "UDP";
     }
-    [ma::Runtime.InteropServices.ComVisibleAttribute(false), ma::CLSCompliantAttribute(false)]
-    new public class y : global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination.u
+    [global::System.Runtime.InteropServices.ComVisibleAttribute(false), global::System.CLSCompliantAttribute(false)]
+    public class UdpDestinationFactory : global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination.NetworkDestinationFactory
     {
-      static y()
+      static UdpDestinationFactory()
       {
-        bx = new global::Ralrevex.CodeSiteLogging.Vcl.TUdpDestination.y();
-        ma::Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Ralrevex.CodeSiteLogging.Vcl.TUdpDestination).TypeHandle);
+        UdpDestinationClass = new global::Ralrevex.CodeSiteLogging.Vcl.TUdpDestination.UdpDestinationFactory();
+        global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Ralrevex.CodeSiteLogging.Vcl.TUdpDestination).TypeHandle);
       }
-      public y()
+      public UdpDestinationFactory()
       {
         FInstanceTypeHandle = typeof(global::Ralrevex.CodeSiteLogging.Vcl.TUdpDestination).TypeHandle;
-        FClassParent = global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination.u.bt;
+        FClassParent = global::Ralrevex.CodeSiteLogging.Vcl.TNetworkDestination.NetworkDestinationFactory.NetworkDestinationClass;
       }
-      public override object __n44d8890f883820620ec58307(global::Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination AOwner)
+      public override object CreateInstance(global::Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination AOwner)
       {
-        global::Ralrevex.CodeSiteLogging.Vcl.TUdpDestination b;
-        b = new global::Ralrevex.CodeSiteLogging.Vcl.TUdpDestination(AOwner);
-        return b;
+        return new global::Ralrevex.CodeSiteLogging.Vcl.TUdpDestination(AOwner);
       }
     }
     static TUdpDestination()
     {
-      ma::Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
+      global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
     }
   }
 }

@@ -64,8 +64,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
 			{
-				object result = new TAliasDestination(AOwner);
-				return result;
+				return new TAliasDestination(AOwner);
 			}
 		}
 
@@ -153,8 +152,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
 			{
-				object result = new TTcpDestination(AOwner);
-				return result;
+				return new TTcpDestination(AOwner);
 			}
 		}
 	}
@@ -196,8 +194,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
 			{
-				object result = new TUdpDestination(AOwner);
-				return result;
+				return new TUdpDestination(AOwner);
 			}
 		}
 	}

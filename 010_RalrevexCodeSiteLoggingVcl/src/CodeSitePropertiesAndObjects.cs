@@ -32,8 +32,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 			public virtual object CreateInstance(Component AOwner)
 			{
-				object result = ((object)new TCodeSiteProperties(AOwner));
-				return result;
+				return new TCodeSiteProperties(AOwner);
 			}
 #pragma warning restore
 
@@ -99,7 +98,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		{
 			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
 			{
-				if (!object.Equals((object)FDestination, (object)Value))
+				if (!object.Equals(FDestination, Value))
 				{
 					FDestination = Value;
 					if (Value != null)
@@ -118,7 +117,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		internal bool GetEnabled()
 		{
-			bool Result = (bool)(0 != 0);
+			bool Result = false;
 			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
 			{
 				Result = FEnabled;
@@ -269,10 +268,10 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		protected internal virtual void DefineProperties(Borland.Vcl.TFiler Filer)
 		{
 			TComponentHelper.DefineProperties(this, Filer);
-			Filer.DefineProperty(((string)("DestinationDetails")), new TReaderProc(this.ReadDestinationDetails), null, (bool)(0 != 0));
-			Filer.DefineProperty(((string)("HexNumPrefix")), new TReaderProc(this.ReadOldStringProperty), null, (bool)(0 != 0));
-			Filer.DefineProperty(((string)("HexViewWidth")), new TReaderProc(this.ReadOldIntegerProperty), null, (bool)(0 != 0));
-			Filer.DefineProperty(((string)("QuoteChar")), new TReaderProc(this.ReadOldStringProperty), null, (bool)(0 != 0));
+			Filer.DefineProperty("DestinationDetails", new TReaderProc(this.ReadDestinationDetails), null, false);
+			Filer.DefineProperty("HexNumPrefix", new TReaderProc(this.ReadOldStringProperty), null, false);
+			Filer.DefineProperty("HexViewWidth", new TReaderProc(this.ReadOldIntegerProperty), null, false);
+			Filer.DefineProperty("QuoteChar", new TReaderProc(this.ReadOldStringProperty), null, false);
 		}
 #pragma warning restore
 
@@ -287,7 +286,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		protected internal virtual void Notification(Component AComponent, Borland.Vcl.TOperation Operation)
 		{
 			TComponentHelper.Notification(this, AComponent, Operation);
-			if ((Operation == Borland.Vcl.TOperation.opRemove) && object.Equals((object)AComponent, (object)Destination))
+			if ((Operation == Borland.Vcl.TOperation.opRemove) && object.Equals(AComponent, Destination))
 			{
 				Destination = null;
 			}
@@ -350,8 +349,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 		public Ralrevex.CodeSiteLogging.Vcl.TCodeSiteAboutInfo get_About()
 		{
-			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteAboutInfo result = FAboutInfo;
-			return result;
+			return FAboutInfo;
 		}
 #pragma warning restore
 
@@ -365,8 +363,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		public bool stored_About()
 		{
-			bool Result = (bool)(0 != 0);
-			return Result;
+			return false;
 		}
 #pragma warning restore
 
@@ -376,8 +373,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		{
 			get
 			{
-				bool get_EnabledResult = GetEnabled();
-				return get_EnabledResult;
+				return GetEnabled();
 			}
 			set
 			{
@@ -391,8 +387,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		{
 			get
 			{
-				string get_CategoryResult = GetCategory();
-				return get_CategoryResult;
+				return GetCategory();
 			}
 			[param: In]
 			set
@@ -408,8 +403,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		{
 			get
 			{
-				Borland.Vcl.TColor get_CategoryColorResult = GetCategoryColor();
-				return get_CategoryColorResult;
+				return GetCategoryColor();
 			}
 			set
 			{
@@ -424,8 +418,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		{
 			get
 			{
-				Borland.Vcl.TColor get_CategoryFontColorResult = GetCategoryFontColor();
-				return get_CategoryFontColorResult;
+				return GetCategoryFontColor();
 			}
 			set
 			{
@@ -439,8 +432,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		{
 			get
 			{
-				string get_DateTimeFormatResult = GetDateTimeFormat();
-				return get_DateTimeFormatResult;
+				return GetDateTimeFormat();
 			}
 			[param: In]
 			set
@@ -455,8 +447,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		{
 			get
 			{
-				Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination get_DestinationResult = GetDestination();
-				return get_DestinationResult;
+				return GetDestination();
 			}
 			set
 			{
@@ -469,8 +460,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent get_OnSendMsg()
 		{
-			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent result = FOnSendMsg;
-			return result;
+			return FOnSendMsg;
 		}
 #pragma warning restore
 
@@ -508,8 +498,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		[return: TComponentName()]
 		public string get_Name()
 		{
-			string result = GetName();
-			return result;
+			return GetName();
 		}
 #pragma warning restore
 
@@ -537,8 +526,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		public bool stored_Name()
 		{
-			bool result = TComponentHelper.stored_Name(this);
-			return result;
+			return TComponentHelper.stored_Name(this);
 		}
 #pragma warning restore
 
@@ -558,8 +546,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			[return: Borland.Vcl.Variant]
 			get
 			{
-				object get_TagResult = GetTag();
-				return get_TagResult;
+				return GetTag();
 			}
 			[param: Borland.Vcl.Variant]
 			set
@@ -607,8 +594,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		Component Borland.Vcl.IComponentHooks.GetChildOwner()
 		{
-			Component Result = this.GetChildOwner();
-			return Result;
+			return this.GetChildOwner();
 		}
 #pragma warning restore
 
@@ -622,8 +608,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		Component Borland.Vcl.IComponentHooks.GetChildParent()
 		{
-			Component Result = this.GetChildParent();
-			return Result;
+			return this.GetChildParent();
 		}
 #pragma warning restore
 
@@ -637,8 +622,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		System.MarshalByRefObject Borland.Vcl.IPersistent.GetOwner()
 		{
-			System.MarshalByRefObject Result = this.GetOwner();
-			return Result;
+			return this.GetOwner();
 		}
 #pragma warning restore
 
@@ -841,16 +825,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		public virtual bool ExecuteAction(Borland.Vcl.TBasicAction Action)
 		{
-			bool Result = TComponentHelper.ExecuteAction(this, Action);
-			return Result;
+			return TComponentHelper.ExecuteAction(this, Action);
 		}
 #pragma warning restore
 
 #pragma warning disable
 		public Component FindComponent([In] string AName)
 		{
-			Component Result = TComponentHelper.FindComponent(this, AName);
-			return Result;
+			return TComponentHelper.FindComponent(this, AName);
 		}
 #pragma warning restore
 
@@ -871,32 +853,28 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		public Borland.Vcl.TComponentEnumerator GetEnumerator()
 		{
-			Borland.Vcl.TComponentEnumerator Result = TComponentHelper.GetEnumerator(this);
-			return Result;
+			return TComponentHelper.GetEnumerator(this);
 		}
 #pragma warning restore
 
 #pragma warning disable
 		public virtual Component GetParentComponent()
 		{
-			Component Result = TComponentHelper.GetParentComponent(this);
-			return Result;
+			return TComponentHelper.GetParentComponent(this);
 		}
 #pragma warning restore
 
 #pragma warning disable
 		public virtual string GetNamePath()
 		{
-			string Result = TComponentHelper.GetNamePath(this);
-			return Result;
+			return TComponentHelper.GetNamePath(this);
 		}
 #pragma warning restore
 
 #pragma warning disable
 		public virtual bool HasParent()
 		{
-			bool Result = TComponentHelper.HasParent(this);
-			return Result;
+			return TComponentHelper.HasParent(this);
 		}
 #pragma warning restore
 
@@ -931,24 +909,21 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		public virtual bool UpdateAction(Borland.Vcl.TBasicAction Action)
 		{
-			bool Result = TComponentHelper.UpdateAction(this, Action);
-			return Result;
+			return TComponentHelper.UpdateAction(this, Action);
 		}
 #pragma warning restore
 
 #pragma warning disable
 		public bool IsImplementorOf([In] [Borland.Delphi.IInterface] object I)
 		{
-			bool Result = TComponentHelper.IsImplementorOf(this, I);
-			return Result;
+			return TComponentHelper.IsImplementorOf(this, I);
 		}
 #pragma warning restore
 
 #pragma warning disable
 		public bool ReferenceInterface([In] [Borland.Delphi.IInterface] object I, Borland.Vcl.TOperation Operation)
 		{
-			bool Result = TComponentHelper.ReferenceInterface(this, I, Operation);
-			return Result;
+			return TComponentHelper.ReferenceInterface(this, I, Operation);
 		}
 #pragma warning restore
 
@@ -990,8 +965,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 		public virtual Borland.Vcl.IDesignerNotify GetRootDesigner()
 		{
-			Borland.Vcl.IDesignerNotify Result = TPersistentHelper.GetRootDesigner(this);
-			return Result;
+			return TPersistentHelper.GetRootDesigner(this);
 		}
 #pragma warning restore
 
@@ -1014,8 +988,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		[TMethod(4u)]
 		public static string ClassName(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self)
 		{
-			string result = TObjectHelper.ClassName(Self);
-			return result;
+			return TObjectHelper.ClassName(Self);
 		}
 #pragma warning restore
 
@@ -1023,8 +996,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		[TMethod(4u)]
 		public static bool ClassNameIs(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, [In] string Name)
 		{
-			bool result = TObjectHelper.ClassNameIs(Self, Name);
-			return result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 #pragma warning restore
 
@@ -1041,8 +1013,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		[TMethod(4u)]
 		public static System.Type ClassInfo(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self)
 		{
-			System.Type result = TObjectHelper.ClassInfo(Self);
-			return result;
+			return TObjectHelper.ClassInfo(Self);
 		}
 #pragma warning restore
 
@@ -1050,8 +1021,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		[TMethod(4u)]
 		public static bool InheritsFrom(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, Borland.Delphi.ObjectClass AClass)
 		{
-			bool result = TObjectHelper.InheritsFrom(Self, AClass);
-			return result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 #pragma warning restore
 
@@ -1059,8 +1029,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		[TMethod(4u)]
 		public static MemberInfo MethodAddress(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, [In] string AName)
 		{
-			MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
-			return result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 #pragma warning restore
 
@@ -1068,16 +1037,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		[TMethod(4u)]
 		public static string MethodName(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, MemberInfo ACode)
 		{
-			string result = TObjectHelper.MethodName(Self, ACode);
-			return result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 #pragma warning restore
 
 #pragma warning disable
 		public object FieldAddress([In] string AName)
 		{
-			object result = TObjectHelper.FieldAddress(this, AName);
-			return result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 #pragma warning restore
 
@@ -1115,8 +1082,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 			public override object CreateInstance(Component AOwner)
 			{
-				object result = ((object)new Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject(AOwner));
-				return result;
+				return new Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject(AOwner);
 			}
 #pragma warning restore
 		}
@@ -1161,8 +1127,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 			public override object CreateInstance(Component AOwner)
 			{
-				object result = ((object)new Ralrevex.CodeSiteLogging.Vcl.TCSObject(AOwner));
-				return result;
+				return new Ralrevex.CodeSiteLogging.Vcl.TCSObject(AOwner);
 			}
 #pragma warning restore
 		}
@@ -1207,8 +1172,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 #pragma warning disable
 			public override object CreateInstance(Component AOwner)
 			{
-				object result = ((object)new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject(AOwner));
-				return result;
+				return new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject(AOwner);
 			}
 #pragma warning restore
 		}

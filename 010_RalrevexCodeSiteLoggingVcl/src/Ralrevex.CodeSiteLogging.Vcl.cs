@@ -82,10 +82,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
   }
 
   while ( (s == null?0:s.Length) != 0);
-  int firstIndex=0;
-  int lastIndex=(Options.Count - 1);
-  if ( lastIndex >= firstIndex )
-  for (int i = firstIndex; i <= lastIndex; i++)
+  for (int i = 0; i <= Options.Count - 1; i++)
   {
   string  aName,aValue;
   aName = Options.get_Names(i);
@@ -118,7 +115,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
 	public TBaseDestination(TCodeSiteDestination AOwner)
 	{
-	 TPersistentHelper.Create((System.MarshalByRefObject)this);
+	 TPersistentHelper.Create(this);
 		FOwner = AOwner;
 		Clear();
 	}
@@ -131,7 +128,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	 }
 
 	 else
-	  TPersistentHelper.Assign((System.MarshalByRefObject)this, Source);
+	  TPersistentHelper.Assign(this, Source);
 	}
 
 	public virtual string AsString()
@@ -147,8 +144,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FDestName;
-		 return Result;
+		 return FDestName;
 		}
 	}
 
@@ -158,8 +154,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 bool Result = FActive;
-		 return Result;
+		 return FActive;
 		}
 
 		set
@@ -169,7 +164,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	}
  protected internal virtual void AssignTo(System.MarshalByRefObject Dest)
  {
-  TPersistentHelper.AssignTo((System.MarshalByRefObject)this,Dest);
+  TPersistentHelper.AssignTo(this,Dest);
  }
 
  void IPersistent.AssignTo(System.MarshalByRefObject Dest)
@@ -179,7 +174,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
  protected internal virtual void DefineProperties(TFiler Filer)
  {
-  TPersistentHelper.DefineProperties((System.MarshalByRefObject)this,Filer);
+  TPersistentHelper.DefineProperties(this,Filer);
  }
 
  void IPersistent.DefineProperties(TFiler Filer)
@@ -189,7 +184,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
  protected internal virtual System.MarshalByRefObject GetOwner()
  {
-  return TPersistentHelper.GetOwner((System.MarshalByRefObject)this);
+  return TPersistentHelper.GetOwner(this);
  }
 
  System.MarshalByRefObject IPersistent.GetOwner()
@@ -199,12 +194,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
  public virtual string GetNamePath()
  {
-  return TPersistentHelper.GetNamePath((System.MarshalByRefObject)this);
+  return TPersistentHelper.GetNamePath(this);
  }
 
  public virtual IDesignerNotify GetRootDesigner()
  {
-  return TPersistentHelper.GetRootDesigner((System.MarshalByRefObject)this);
+  return TPersistentHelper.GetRootDesigner(this);
  }
  public void Free()
  {
@@ -281,8 +276,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
   public virtual  object CreateInstance(TCodeSiteDestination AOwner) 
  {
-   object result = new TBaseDestination(AOwner);
-  return result;
+   return new TBaseDestination(AOwner);
  }
  }
  }
@@ -491,8 +485,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FFilePath;
-		 return Result;
+		 return FFilePath;
 		}
 
 		[param: In]
@@ -507,8 +500,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FFileName;
-		 return Result;
+		 return FFileName;
 		}
 
 		[param: In]
@@ -525,8 +517,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 int Result = FMaxSize;
-		 return Result;
+		 return FMaxSize;
 		}
 
 		set
@@ -541,8 +532,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 int Result = FMaxParts;
-		 return Result;
+		 return FMaxParts;
 		}
 
 		set
@@ -557,8 +547,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 bool Result = FLogByDate;
-		 return Result;
+		 return FLogByDate;
 		}
 
 		set
@@ -572,8 +561,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FLogByDateFormat;
-		 return Result;
+		 return FLogByDateFormat;
 		}
 
 		[param: In]
@@ -605,8 +593,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
   public virtual  object CreateInstance(TCodeSiteDestination AOwner) 
  {
-   object result = new TLogFileDestination(AOwner);
-  return result;
+   return new TLogFileDestination(AOwner);
  }
  }
  }
@@ -713,8 +700,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FHost;
-		 return Result;
+		 return FHost;
 		}
 
 		[param: In]
@@ -730,8 +716,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 int Result = FPort;
-		 return Result;
+		 return FPort;
 		}
 
 		set
@@ -745,8 +730,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FRemoteDestinationString;
-		 return Result;
+		 return FRemoteDestinationString;
 		}
 
 		[param: In]
@@ -778,8 +762,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
   public virtual  object CreateInstance(TCodeSiteDestination AOwner) 
  {
-   object result = new TNetworkDestination(AOwner);
-  return result;
+   return new TNetworkDestination(AOwner);
  }
  }
  }
@@ -949,8 +932,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FURL;
-		 return Result;
+		 return FURL;
 		}
 
 		[param: In]
@@ -965,8 +947,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FAlias;
-		 return Result;
+		 return FAlias;
 		}
 
 		[param: In]
@@ -981,8 +962,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FProxyServer;
-		 return Result;
+		 return FProxyServer;
 		}
 
 		[param: In]
@@ -998,8 +978,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 int Result = FProxyPort;
-		 return Result;
+		 return FProxyPort;
 		}
 
 		set
@@ -1013,8 +992,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FProxyUsername;
-		 return Result;
+		 return FProxyUsername;
 		}
 
 		[param: In]
@@ -1029,8 +1007,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 	{
 		get
 		{
-		 string Result = FProxyPassword;
-		 return Result;
+		 return FProxyPassword;
 		}
 
 		[param: In]
@@ -1062,8 +1039,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
   public virtual  object CreateInstance(TCodeSiteDestination AOwner) 
  {
-   object result = new THttpDestination(AOwner);
-  return result;
+   return new THttpDestination(AOwner);
  }
  }
  }

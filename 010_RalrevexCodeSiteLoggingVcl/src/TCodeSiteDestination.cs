@@ -56,7 +56,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
     protected internal string GetAsString()
     {
-      string result;
       string S = "";
       AppendString(ref S, FViewer.AsString());
       AppendString(ref S, FLogFile.AsString());
@@ -65,8 +64,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
       AppendString(ref S, FHttp.AsString());
       AppendString(ref S, FAlias.AsString());
       AppendString(ref S, FAdditional);
-      result = S;
-      return result;
+      return S;
     }
 
     protected internal void SetAsString([In] string Value)
@@ -162,7 +160,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
           }
           else if (DestType == TCodeSiteDestinationType.dtNone)
           {
-            throw ECodeSiteInvalidDestination.CreateFmt(ECodeSiteInvalidDestination.InvalidDestinationMetaclass.InvalidDestinationClass, Borland.Delphi.Units.System.LoadResourceString(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging), "Ralrevex.CodeSiteLogging.Vcl.CodeSiteLogging:sInvalidDestinationType"), new object[] { DestName });
+            throw ECodeSiteInvalidDestination.CreateFmt(ECodeSiteInvalidDestination.InvalidDestinationMetaclass.InvalidDestinationClass, Borland.Delphi.Units.System.LoadResourceString(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging), Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.sInvalidDestinationType), new object[] { DestName });
           }
         }
       }
@@ -215,13 +213,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
     protected internal int GetDestinationCode([In] string S)
     {
-      int result;
-      int di;
+      int Code;
       int I;
       int Len;
       int Step;
       int N;
-      di = 0;
+      Code = 0;
       I = 1;
       Len = S?.Length ?? 0;
       if (Len < 16)
@@ -231,7 +228,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         {
           for (;;)
           {
-            di = di * 37 + S[I - 1];
+            Code = Code * 37 + S[I - 1];
             I++;
             if (N-- == 0) break;
           }
@@ -245,15 +242,14 @@ namespace Ralrevex.CodeSiteLogging.Vcl
         {
           for (;;)
           {
-            di = di * 39 + S[I - 1];
+            Code = Code * 39 + S[I - 1];
             N -= Step;
             I += Step;
             if (N < 0) break;
           }
         }
       }
-      result = di;
-      return result;
+      return Code;
     }
 
     protected internal void SetAdditional([In] string Value)
@@ -391,7 +387,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [Browsable(false)]
     public string AsString
     {
-      get { { string result = GetAsString(); return result; } }
+      get { return GetAsString(); }
 
       [param: In]
       set { SetAsString(value); }
@@ -400,26 +396,25 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [Browsable(false)]
     public int DestinationCode
     {
-      get { { int result = FDestinationCode; return result; } }
+      get { return FDestinationCode; }
 
     }
 
     public TCodeSiteAboutInfo About
     {
-      get { { TCodeSiteAboutInfo result = FAboutInfo; return result; } }
+      get { return FAboutInfo; }
       set { FAboutInfo = value; }
     }
 
     public bool stored_About()
     {
-      bool result = false;
-      return result;
+      return false;
     }
 
     [Browsable(true)]
     public string Additional
     {
-      get { { string result = FAdditional; return result; } }
+      get { return FAdditional; }
 
       [param: In]
       set { SetAdditional(value); }
@@ -428,7 +423,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [Browsable(true)]
     public TViewerDestination Viewer
     {
-      get { { TViewerDestination result = FViewer; return result; } }
+      get { return FViewer; }
 
       set { SetViewer(value); }
     }
@@ -436,7 +431,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [Browsable(true)]
     public TLogFileDestination LogFile
     {
-      get { { TLogFileDestination result = FLogFile; return result; } }
+      get { return FLogFile; }
 
       set { SetLogFile(value); }
     }
@@ -444,7 +439,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [Browsable(true)]
     public TTcpDestination TCP
     {
-      get { { TTcpDestination result = FTcp; return result; } }
+      get { return FTcp; }
 
       set { SetTcp(value); }
     }
@@ -452,7 +447,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [Browsable(true)]
     public TUdpDestination UDP
     {
-      get { { TUdpDestination result = FUdp; return result; } }
+      get { return FUdp; }
 
       set { SetUdp(value); }
     }
@@ -460,7 +455,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [Browsable(true)]
     public THttpDestination HTTP
     {
-      get { { THttpDestination result = FHttp; return result; } }
+      get { return FHttp; }
 
       set { SetHttp(value); }
     }
@@ -468,7 +463,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [Browsable(true)]
     public TAliasDestination Alias
     {
-      get { { TAliasDestination result = FAlias; return result; } }
+      get { return FAlias; }
 
       set { SetAlias(value); }
     }
@@ -482,7 +477,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     public string Name
     {
       [return: TComponentName]
-      get { { string result = GetName(); return result; } }
+      get { return GetName(); }
 
       [param: In]
       [param: TComponentName]
@@ -515,7 +510,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     public object Tag
     {
       [return: Variant]
-      get { { object result = GetTag(); return result; } }
+      get { return GetTag(); }
 
       [param: Variant]
       set { SetTag(value); }
@@ -845,44 +840,44 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     [TMethodAttribute(4)]
     public static string ClassName(TCodeSiteDestination.DestinationMetaclass Self)
     {
-      return TObjectHelper.ClassName((ObjectClass)Self);
+      return TObjectHelper.ClassName(Self);
     }
 
     [TMethodAttribute(4)]
     public static bool ClassNameIs(TCodeSiteDestination.DestinationMetaclass Self, [In] string Name)
     {
-      return TObjectHelper.ClassNameIs((ObjectClass)Self, Name);
+      return TObjectHelper.ClassNameIs(Self, Name);
     }
 
     [TMethodAttribute(4)]
     [return: TAliasTypeAttribute(typeof(ObjectClass))]
     public static ObjectClass ClassParent(TCodeSiteDestination.DestinationMetaclass Self)
     {
-      return TObjectHelper.ClassParent((ObjectClass)Self);
+      return TObjectHelper.ClassParent(Self);
     }
 
     [TMethodAttribute(4)]
     public static Type ClassInfo(TCodeSiteDestination.DestinationMetaclass Self)
     {
-      return TObjectHelper.ClassInfo((ObjectClass)Self);
+      return TObjectHelper.ClassInfo(Self);
     }
 
     [TMethodAttribute(4)]
     public static bool InheritsFrom(TCodeSiteDestination.DestinationMetaclass Self, ObjectClass AClass)
     {
-      return TObjectHelper.InheritsFrom((ObjectClass)Self, AClass);
+      return TObjectHelper.InheritsFrom(Self, AClass);
     }
 
     [TMethodAttribute(4)]
     public static MemberInfo MethodAddress(TCodeSiteDestination.DestinationMetaclass Self, [In] string AName)
     {
-      return TObjectHelper.MethodAddress((ObjectClass)Self, AName);
+      return TObjectHelper.MethodAddress(Self, AName);
     }
 
     [TMethodAttribute(4)]
     public static string MethodName(TCodeSiteDestination.DestinationMetaclass Self, MemberInfo ACode)
     {
-      return TObjectHelper.MethodName((ObjectClass)Self, ACode);
+      return TObjectHelper.MethodName(Self, ACode);
     }
 
     public object FieldAddress([In] string AName)
@@ -906,8 +901,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
       public virtual object CreateInstance(Component AOwner)
       {
-        object result = new TCodeSiteDestination(AOwner);
-        return result;
+        return new TCodeSiteDestination(AOwner);
       }
 
       protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID)
@@ -941,8 +935,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 
       public virtual object CreateInstance(TCodeSiteDestination AOwner)
       {
-        object result = new TViewerDestination(AOwner);
-        return result;
+        return new TViewerDestination(AOwner);
       }
 
       static ViewerDestinationMetaclass()

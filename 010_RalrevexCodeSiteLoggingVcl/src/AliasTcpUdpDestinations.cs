@@ -121,7 +121,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		protected internal override void Clear()
 		{
 			base.Clear();
-			FPort = 3434;
+			FPort = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteGlobal.DEFAULT_TCP_PORT;
 		}
 
 		public TTcpDestination([In] TCodeSiteDestination AOwner) : base(AOwner)
@@ -163,7 +163,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		protected internal override void Clear()
 		{
 			base.Clear();
-			FPort = 3435;
+			FPort = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteGlobal.DEFAULT_UDP_PORT;
 		}
 
 		public TUdpDestination([In] TCodeSiteDestination AOwner) : base(AOwner)

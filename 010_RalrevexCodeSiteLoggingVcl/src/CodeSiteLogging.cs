@@ -117,7 +117,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Units
 
     static CodeSiteLogging()
     {
-      TIdentMapEntry[] LIdentMapEntry; TIdentMapEntry[] LIdentMapEntry1;
+      TIdentMapEntry[] LIdentMapEntry;
       MessageNames =
       (
         new string[]
@@ -216,8 +216,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Units
       LIdentMapEntry[20].Name = "crSizeAll";
       LIdentMapEntry[21].Value = (-22);
       LIdentMapEntry[21].Name = "crSize";
-      LIdentMapEntry1 = LIdentMapEntry;
-      Cursors = LIdentMapEntry1;
+      Cursors = LIdentMapEntry;
 
       AppDomain.CurrentDomain.ProcessExit += delegate { Finalization(); };
       CreateInstances();
@@ -225,18 +224,16 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Units
 
     internal static string GetColorDetails(TColor Value)
     {
-      string result;
       int RGBValue;
-      int B;
       int R;
       int G;
+      int B;
       RGBValue = Graphics.ColorToRGB(Value);
-      B = RGBValue & 0x000000FF;
-      R = (RGBValue & 0x0000FF00) >> 8;
-      G = (RGBValue & 0x00FF0000) >> 16;
-      result = SysUtils.Format("%s( %d, %d, %d )",
-                      new object[]{Graphics.ColorToString(Value), B, R, G});
-      return result;
+      R = RGBValue & 0x000000FF;
+      G = (RGBValue & 0x0000FF00) >> 8;
+      B = (RGBValue & 0x00FF0000) >> 16;
+      return SysUtils.Format("%s( %d, %d, %d )",
+                      new object[]{Graphics.ColorToString(Value), R, G, B});
     }
 
     internal static string GetNewComponentName(Component AOwner, [In] string BaseName,

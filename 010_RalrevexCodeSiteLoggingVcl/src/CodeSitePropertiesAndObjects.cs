@@ -329,8 +329,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			FDestination = null;
 			FEnabled = true;
 			FCategory = "";
-			FCategoryColor = (Borland.Vcl.TColor)0xFFFFFF;
-			FCategoryFontColor = 0;
+			FCategoryColor = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.DEFAULT_CATEGORY_COLOR;
+			FCategoryFontColor = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.DEFAULT_CATEGORY_FONTCOLOR;
 			FDateTimeFormat = "";
 		}
 

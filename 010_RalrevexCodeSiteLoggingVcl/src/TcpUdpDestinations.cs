@@ -6,7 +6,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     protected internal override void Clear()
     {
       base.Clear();
-      FPort = 3434;
+      FPort = global::Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteGlobal.DEFAULT_TCP_PORT;
     }
     public TTcpDestination(global::Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination AOwner) : base(AOwner)
     {
@@ -41,7 +41,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
     protected internal override void Clear()
     {
       base.Clear();
-      FPort = 3435;
+      FPort = global::Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteGlobal.DEFAULT_UDP_PORT;
     }
     public TUdpDestination(global::Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination AOwner) : base(AOwner)
     {

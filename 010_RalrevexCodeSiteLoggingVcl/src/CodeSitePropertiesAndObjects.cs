@@ -20,28 +20,22 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			{
 				FInstanceTypeHandle = typeof(TCodeSiteProperties).TypeHandle;
 			}
-#pragma warning restore
 
-#pragma warning disable
 			static PropertiesMetaclass()
 			{
 				PropertiesClass = new TCodeSiteProperties.PropertiesMetaclass();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCodeSiteProperties).TypeHandle);
 			}
-#pragma warning restore
 
 			public virtual object CreateInstance(Component AOwner)
 			{
 				return new TCodeSiteProperties(AOwner);
 			}
-#pragma warning restore
 
-#pragma warning disable
-			protected internal virtual void UpdateRegistry(bool @Register, [In] string @ClassID, [In] string @ProgID)
+			protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID)
 			{
 				Borland.Vcl.TComponentHelper.UpdateRegistry(this, Register, ClassID, ProgID);
 			}
-#pragma warning restore
 		}
 
 		internal void SendMsgHandler(object Sender, TCodeSiteMsgData MsgData, ref bool Handled)
@@ -51,9 +45,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				FOnSendMsg(Sender, MsgData, ref Handled);
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void ReadDestinationDetails(Borland.Vcl.TReader Reader)
 		{
 			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination NewDest = new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination(TComponentHelper.get_Owner(this));
@@ -61,23 +53,17 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			NewDest.AsString = Reader.ReadString();
 			Destination = NewDest;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void ReadOldStringProperty(Borland.Vcl.TReader Reader)
 		{
 			Reader.ReadString();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void ReadOldIntegerProperty(Borland.Vcl.TReader Reader)
 		{
 			Reader.ReadInteger();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination GetDestination()
 		{
 			Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination Result = default(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination);
@@ -91,9 +77,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			}
 			return Result;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void SetDestination([In] Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination Value)
 		{
 			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
@@ -112,9 +96,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Destination = Value;
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal bool GetEnabled()
 		{
 			bool Result = false;
@@ -128,9 +110,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			}
 			return Result;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void SetEnabled(bool Value)
 		{
 			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
@@ -142,9 +122,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Enabled = Value;
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal string GetCategory()
 		{
 			string result = default(string);
@@ -158,9 +136,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			}
 			return result;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void SetCategory([In] string Value)
 		{
 			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
@@ -172,9 +148,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.Category = Value;
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal Borland.Vcl.TColor GetCategoryColor()
 		{
 			Borland.Vcl.TColor result = default(Borland.Vcl.TColor);
@@ -188,9 +162,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			}
 			return result;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void SetCategoryColor(Borland.Vcl.TColor Value)
 		{
 			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
@@ -202,9 +174,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.CategoryColor = Value;
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal Borland.Vcl.TColor GetCategoryFontColor()
 		{
 			Borland.Vcl.TColor result = default(Borland.Vcl.TColor);
@@ -218,9 +188,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			}
 			return result;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void SetCategoryFontColor(Borland.Vcl.TColor Value)
 		{
 			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
@@ -232,9 +200,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.CategoryFontColor = Value;
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal string GetDateTimeFormat()
 		{
 			string result = default(string);
@@ -248,9 +214,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			}
 			return result;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		internal void SetDateTimeFormat([In] string Value)
 		{
 			if ((Borland.Vcl.TComponentHelper.get_ComponentState(this) & Borland.Vcl.TComponentState.csDesigning) != 0)
@@ -262,9 +226,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging.CodeSite.DateTimeFormat = Value;
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void DefineProperties(Borland.Vcl.TFiler Filer)
 		{
 			TComponentHelper.DefineProperties(this, Filer);
@@ -273,16 +235,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			Filer.DefineProperty("HexViewWidth", new TReaderProc(this.ReadOldIntegerProperty), null, false);
 			Filer.DefineProperty("QuoteChar", new TReaderProc(this.ReadOldStringProperty), null, false);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IPersistent.DefineProperties(Borland.Vcl.TFiler Filer)
 		{
 			this.DefineProperties(Filer);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void Notification(Component AComponent, Borland.Vcl.TOperation Operation)
 		{
 			TComponentHelper.Notification(this, AComponent, Operation);
@@ -291,16 +249,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				Destination = null;
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.Notification(Component AComponent, Borland.Vcl.TOperation Operation)
 		{
 			this.Notification(AComponent, Operation);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void SetOnSendMsg(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent Value)
 		{
 			FOnSendMsg = Value;
@@ -316,7 +270,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				}
 			}
 		}
-#pragma warning restore
 
 		static TCodeSiteProperties()
 		{
@@ -351,21 +304,16 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		{
 			return FAboutInfo;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void set_About(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteAboutInfo Value)
 		{
 			FAboutInfo = Value;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public bool stored_About()
 		{
 			return false;
 		}
-#pragma warning restore
 
 		[DefaultValue((short) -1)]
 		[Browsable(true)]
@@ -380,7 +328,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				SetEnabled(value);
 			}
 		}
-#pragma warning restore
 
 		[Browsable(true)]
 		public string Category
@@ -395,7 +342,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				SetCategory(value);
 			}
 		}
-#pragma warning restore
 
 		[Browsable(true)]
 		[DefaultValue(0xFFFFFF)]
@@ -410,7 +356,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				SetCategoryColor(value);
 			}
 		}
-#pragma warning restore
 
 		[DefaultValue(0)]
 		[Browsable(true)]
@@ -425,7 +370,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				SetCategoryFontColor(value);
 			}
 		}
-#pragma warning restore
 
 		[Browsable(true)]
 		public string DateTimeFormat
@@ -440,7 +384,6 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				SetDateTimeFormat(value);
 			}
 		}
-#pragma warning restore
 
 		[Browsable(true)]
 		public Ralrevex.CodeSiteLogging.Vcl.TCodeSiteDestination Destination
@@ -454,23 +397,18 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				SetDestination(value);
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent get_OnSendMsg()
 		{
 			return FOnSendMsg;
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public void set_OnSendMsg(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent Value)
 		{
 			SetOnSendMsg(Value);
 		}
-#pragma warning restore
 
 		public event TCodeSiteSendMsgEvent OnSendMsg
 		{
@@ -484,61 +422,45 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				this.set_OnSendMsg((global::Ralrevex.CodeSiteLogging.Vcl.TCodeSiteSendMsgEvent)System.Delegate.Remove(this.get_OnSendMsg(), value));
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[return: TComponentName()]
 		protected internal string GetName()
 		{
 			return TComponentHelper.GetName(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[return: TComponentName()]
 		public string get_Name()
 		{
 			return GetName();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void SetName([In] [TComponentName()] string NewName)
 		{
 			TComponentHelper.SetName(this, NewName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.SetName(string NewName)
 		{
 			this.SetName(NewName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void set_Name([In] [TComponentName()] string NewName)
 		{
 			SetName(NewName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public bool stored_Name()
 		{
 			return TComponentHelper.stored_Name(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[return: Borland.Vcl.Variant]
 		protected internal object GetTag()
 		{
 			return TComponentHelper.GetTag(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[Browsable(true)]
 		[Borland.Vcl.Variant]
 		public object Tag
@@ -554,506 +476,365 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				SetTag(value);
 			}
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal void SetTag([Borland.Vcl.Variant] object Value)
 		{
 			TComponentHelper.SetTag(this, Value);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal void ChangeName([In] [TComponentName()] string NewName)
 		{
 			TComponentHelper.ChangeName(this, NewName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void GetChildren(TGetChildProc Proc, Component Root)
 		{
 			TComponentHelper.GetChildren(this, Proc, Root);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.GetChildren(TGetChildProc Proc, Component Root)
 		{
 			this.GetChildren(Proc, Root);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual Component GetChildOwner()
 		{
 			return TComponentHelper.GetChildOwner(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		Component Borland.Vcl.IComponentHooks.GetChildOwner()
 		{
 			return this.GetChildOwner();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual Component GetChildParent()
 		{
 			return TComponentHelper.GetChildParent(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		Component Borland.Vcl.IComponentHooks.GetChildParent()
 		{
 			return this.GetChildParent();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual System.MarshalByRefObject GetOwner()
 		{
 			return TComponentHelper.GetOwner(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		System.MarshalByRefObject Borland.Vcl.IPersistent.GetOwner()
 		{
 			return this.GetOwner();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal TComponentSite GetSiteObject()
 		{
 			return TComponentHelper.GetSiteObject(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal void HandleDisposed(object Sender, EventArgs Args)
 		{
 			TComponentHelper.HandleDisposed(this, Sender, Args);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void Loaded()
 		{
 			TComponentHelper.Loaded(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.Loaded()
 		{
 			this.Loaded();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void PaletteCreated()
 		{
 			TComponentHelper.PaletteCreated(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.PaletteCreated()
 		{
 			this.PaletteCreated();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void ReadState(Borland.Vcl.TReader Reader)
 		{
 			TComponentHelper.ReadState(this, Reader);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.ReadState(Borland.Vcl.TReader Reader)
 		{
 			this.ReadState(Reader);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal void SetAncestor(bool Value)
 		{
 			TComponentHelper.SetAncestor(this, Value);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal void SetDesigning(bool Value, [DefaultParameterValue(true)] bool SetChildren)
 		{
 			TComponentHelper.SetDesigning(this, Value, SetChildren);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal void SetInline(bool Value)
 		{
 			TComponentHelper.SetInline(this, Value);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal void SetDesignInstance(bool Value)
 		{
 			TComponentHelper.SetDesignInstance(this, Value);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void SetChildOrder(Component Child, int Order)
 		{
 			TComponentHelper.SetChildOrder(this, Child, Order);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.SetChildOrder(Component Child, int Order)
 		{
 			this.SetChildOrder(Child, Order);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void Updating()
 		{
 			TComponentHelper.Updating(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.Updating()
 		{
 			this.Updating();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void Updated()
 		{
 			TComponentHelper.Updated(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.Updated()
 		{
 			this.Updated();
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void ValidateRename(Component AComponent, [In] string CurName, [In] string NewName)
 		{
 			TComponentHelper.ValidateRename(this, AComponent, CurName, NewName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.ValidateRename(Component AComponent, string CurName, string NewName)
 		{
 			this.ValidateRename(AComponent, CurName, NewName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void ValidateContainer(Component AComponent)
 		{
 			TComponentHelper.ValidateContainer(this, AComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.ValidateContainer(Component AComponent)
 		{
 			this.ValidateContainer(AComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void ValidateInsert(Component AComponent)
 		{
 			TComponentHelper.ValidateInsert(this, AComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.ValidateInsert(Component AComponent)
 		{
 			this.ValidateInsert(AComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void WriteState(Borland.Vcl.TWriter Writer)
 		{
 			TComponentHelper.WriteState(this, Writer);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IComponentHooks.WriteState(Borland.Vcl.TWriter Writer)
 		{
 			this.WriteState(Writer);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void DestroyComponents()
 		{
 			TComponentHelper.DestroyComponents(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void Destroying()
 		{
 			TComponentHelper.Destroying(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public virtual bool ExecuteAction(Borland.Vcl.TBasicAction Action)
 		{
 			return TComponentHelper.ExecuteAction(this, Action);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public Component FindComponent([In] string AName)
 		{
 			return TComponentHelper.FindComponent(this, AName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void FreeNotification(Component AComponent)
 		{
 			TComponentHelper.FreeNotification(this, AComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void RemoveFreeNotification(Component AComponent)
 		{
 			TComponentHelper.RemoveFreeNotification(this, AComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public Borland.Vcl.TComponentEnumerator GetEnumerator()
 		{
 			return TComponentHelper.GetEnumerator(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public virtual Component GetParentComponent()
 		{
 			return TComponentHelper.GetParentComponent(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public virtual string GetNamePath()
 		{
 			return TComponentHelper.GetNamePath(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public virtual bool HasParent()
 		{
 			return TComponentHelper.HasParent(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void InsertComponent(Component AComponent)
 		{
 			TComponentHelper.InsertComponent(this, AComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void RemoveComponent(Component AComponent)
 		{
 			TComponentHelper.RemoveComponent(this, AComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public virtual void SetParentComponent(Component Value)
 		{
 			TComponentHelper.SetParentComponent(this, Value);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void SetSubComponent(bool IsSubComponent)
 		{
 			TComponentHelper.SetSubComponent(this, IsSubComponent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public virtual bool UpdateAction(Borland.Vcl.TBasicAction Action)
 		{
 			return TComponentHelper.UpdateAction(this, Action);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public bool IsImplementorOf([In] [Borland.Delphi.IInterface] object I)
 		{
 			return TComponentHelper.IsImplementorOf(this, I);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public bool ReferenceInterface([In] [Borland.Delphi.IInterface] object I, Borland.Vcl.TOperation Operation)
 		{
 			return TComponentHelper.ReferenceInterface(this, I, Operation);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public static void ChangeComponentName(Component Instance, [In] string NewName)
 		{
 			TComponentHelper.ChangeComponentName(Instance, NewName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public static void SetComponentParent(Component Instance, Component Parent)
 		{
 			TComponentHelper.SetComponentParent(Instance, Parent);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		protected internal virtual void AssignTo(System.MarshalByRefObject Dest)
 		{
 			TPersistentHelper.AssignTo(this, Dest);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		void Borland.Vcl.IPersistent.AssignTo(System.MarshalByRefObject Dest)
 		{
 			this.AssignTo(Dest);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public virtual void Assign(System.MarshalByRefObject Source)
 		{
 			TPersistentHelper.Assign(this, Source);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public virtual Borland.Vcl.IDesignerNotify GetRootDesigner()
 		{
 			return TPersistentHelper.GetRootDesigner(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void Free()
 		{
 			TObjectHelper.Free(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[return: TAliasType(typeof(Borland.Delphi.ObjectClass))]
 		public Borland.Delphi.ObjectClass ClassType()
 		{
 			return Borland.Delphi.TObjectHelper.ClassType(this);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[TMethod(4u)]
 		public static string ClassName(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[TMethod(4u)]
 		public static bool ClassNameIs(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[TMethod(4u)]
 		[return: TAliasType(typeof(Borland.Delphi.ObjectClass))]
 		public static Borland.Delphi.ObjectClass ClassParent(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self)
 		{
 			return Borland.Delphi.TObjectHelper.ClassParent(Self);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[TMethod(4u)]
 		public static System.Type ClassInfo(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[TMethod(4u)]
 		public static bool InheritsFrom(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, Borland.Delphi.ObjectClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[TMethod(4u)]
 		public static MemberInfo MethodAddress(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		[TMethod(4u)]
 		public static string MethodName(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass Self, MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public object FieldAddress([In] string AName)
 		{
 			return TObjectHelper.FieldAddress(this, AName);
 		}
-#pragma warning restore
 
-#pragma warning disable
 		public void Dispatch(ref object Message)
 		{
 			TObjectHelper.Dispatch(this, ref Message);
 		}
-#pragma warning restore
 	}
 
 	/// <summary>Class type for Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject</summary>
@@ -1069,31 +850,23 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				FInstanceTypeHandle = typeof(Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject).TypeHandle;
 				FClassParent = Ralrevex.CodeSiteLogging.Vcl.TCodeSiteProperties.PropertiesMetaclass.PropertiesClass;
 			}
-#pragma warning restore
 
-#pragma warning disable
 			static GlobalObjectMetaclass()
 			{
 				GlobalObjectClass = new Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject.GlobalObjectMetaclass();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject).TypeHandle);
 			}
-#pragma warning restore
 
-#pragma warning disable
 			public override object CreateInstance(Component AOwner)
 			{
 				return new Ralrevex.CodeSiteLogging.Vcl.TCSGlobalObject(AOwner);
 			}
-#pragma warning restore
 		}
-#pragma warning restore
 
-#pragma warning disable
 		static TCSGlobalObject()
 		{
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
 		}
-#pragma warning restore
 
 		public TCSGlobalObject(Component AOwner)
 			:base(AOwner)
@@ -1114,31 +887,23 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				FInstanceTypeHandle = typeof(Ralrevex.CodeSiteLogging.Vcl.TCSObject).TypeHandle;
 				FClassParent = Ralrevex.CodeSiteLogging.Vcl.TCodeSiteLogger.LoggerMetaclass.ca;
 			}
-#pragma warning restore
 
-#pragma warning disable
 			static CSObjectMetaclass()
 			{
 				CSObjectClass = new Ralrevex.CodeSiteLogging.Vcl.TCSObject.CSObjectMetaclass();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCSObject).TypeHandle);
 			}
-#pragma warning restore
 
-#pragma warning disable
 			public override object CreateInstance(Component AOwner)
 			{
 				return new Ralrevex.CodeSiteLogging.Vcl.TCSObject(AOwner);
 			}
-#pragma warning restore
 		}
-#pragma warning restore
 
-#pragma warning disable
 		static TCSObject()
 		{
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
 		}
-#pragma warning restore
 
 		public TCSObject(Component AOwner)
 			:base(AOwner)
@@ -1159,31 +924,23 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 				FInstanceTypeHandle = typeof(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject).TypeHandle;
 				FClassParent = Ralrevex.CodeSiteLogging.Vcl.TCodeSiteLogger.LoggerMetaclass.ca;
 			}
-#pragma warning restore
 
-#pragma warning disable
 			static CodeSiteObjectMetaclass()
 			{
 				CodeSiteObjectClass = new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject.CodeSiteObjectMetaclass();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject).TypeHandle);
 			}
-#pragma warning restore
 
-#pragma warning disable
 			public override object CreateInstance(Component AOwner)
 			{
 				return new Ralrevex.CodeSiteLogging.Vcl.TCodeSiteObject(AOwner);
 			}
-#pragma warning restore
 		}
-#pragma warning restore
 
-#pragma warning disable
 		static TCodeSiteObject()
 		{
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteLogging).TypeHandle);
 		}
-#pragma warning restore
 
 		public TCodeSiteObject(Component AOwner)
 			:base(AOwner)

@@ -200,11 +200,11 @@ namespace Ralrevex.CodeSiteLogging.Vcl
       }
       DestDetails = Borland.Delphi.Units.System.Copy(DestDetails, (i + 1), int.MaxValue);
       Options = Borland.Delphi.Units.System.Copy(Options, 2, int.MaxValue);
-      if (result?.Length > 0)
+      if (result.Length > 0)
       {
-        if (result[(result?.Length ?? 0) - 1] == ']')
+        if (result[result.Length - 1] == ']')
         {
-          result = Borland.Delphi.Units.System.Copy(result, 1, (result?.Length ?? 0) - 1);
+          result = Borland.Delphi.Units.System.Copy(result, 1, result.Length - 1);
         }
       }
       result = SysUtils.Trim(result);

@@ -21,7 +21,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
     }
 
     /// <summary>
-    ///   Form to for displaying information about the various version of CodeSite.
+    ///   Form for displaying information about the various versions of CodeSite.
     /// </summary>
     public class TFrmAbout : TForm
     {
@@ -57,9 +57,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
         public void imgCodeSiteAboutMouseDown(Object Sender, TMouseButton Button, TShiftState Shift, int X, int Y)
         {
             const int SC_DRAGMOVE = 0xF012;
-            uint WM_SYSCOMMAND = Messages.WM_SYSCOMMAND;
             Windows.ReleaseCapture();
-            Perform(WM_SYSCOMMAND, new IntPtr(SC_DRAGMOVE), IntPtr.Zero);
+            Perform(Messages.WM_SYSCOMMAND, new IntPtr(SC_DRAGMOVE), IntPtr.Zero);
         }
 
         public void lblWebsiteClick(Object Sender)

@@ -12,9 +12,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
     {
         public override int GetVerbCount()
         {
-            int Result;
-            Result = 1;
-            return Result;
+            return 1;
         }
 
         public override string GetVerb(int Index)
@@ -358,7 +356,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
                 if (edtTCPHost.Text != "")
                 {
                     Options = "[Host=" + edtTCPHost.Text;
-                    if (spnTCPPort.Position != 3434)
+                    if (spnTCPPort.Position != Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteGlobal.DEFAULT_TCP_PORT)
                     {
                         Options = Options + ";Port=" + Borland.Vcl.Units.SysUtils.IntToStr(spnTCPPort.Position);
                     }
@@ -381,7 +379,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
                 if (edtUDPHost.Text != "")
                 {
                     Options = "[Host=" + edtUDPHost.Text;
-                    if (spnUDPPort.Position != 3435)
+                    if (spnUDPPort.Position != Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteGlobal.DEFAULT_UDP_PORT)
                     {
                         Options = Options + ";Port=" + Borland.Vcl.Units.SysUtils.IntToStr(spnUDPPort.Position);
                     }
@@ -449,8 +447,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
 
         internal void UpdateControls()
         {
-            int CommaPos;
-            int RightBracketPos;
+            int SemicolonPos;
+            int BracketCount;
             string CurDetail = "";
             string Options = "";
             string DestName;
@@ -475,16 +473,16 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
                         OptionList.Clear();
                         do
                         {
-                            CommaPos = 1;
-                            RightBracketPos = 0;
-                            while (CommaPos < Options.Length && (Options[CommaPos - 1] != ';' || RightBracketPos > 0)) {
-                                CommaPos++;
-                                if (Options[CommaPos - 1] == '[') RightBracketPos++; else if (Options[CommaPos - 1] == ']') RightBracketPos--;
+                            SemicolonPos = 1;
+                            BracketCount = 0;
+                            while (SemicolonPos < Options.Length && (Options[SemicolonPos - 1] != ';' || BracketCount > 0)) {
+                                SemicolonPos++;
+                                if (Options[SemicolonPos - 1] == '[') BracketCount++; else if (Options[SemicolonPos - 1] == ']') BracketCount--;
                             }
-                            if (CommaPos > 0)
+                            if (SemicolonPos > 0)
                             {
-                                OptionList.Add(Borland.Vcl.Units.SysUtils.Trim(Options.Substring(0, CommaPos - 1)));
-                                Options = Borland.Vcl.Units.SysUtils.Trim(Options.Substring(CommaPos));
+                                OptionList.Add(Borland.Vcl.Units.SysUtils.Trim(Options.Substring(0, SemicolonPos - 1)));
+                                Options = Borland.Vcl.Units.SysUtils.Trim(Options.Substring(SemicolonPos));
                             }
                         } while (Options != null && Options.Length != 0);
 
@@ -637,18 +635,17 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
 
         internal string ExtractNextDestination(ref string DestDetails, ref string Options)
         {
-            string Result;
             int x;
-            int y;
+            int BracketCount;
             string S;
             S = "";
             Options = "";
             x = 1;
-            y = 0;
-            while ((x <= (DestDetails == null ? 0 : DestDetails.Length)) && (DestDetails[x - 1] != ',' || y > 0))
+            BracketCount = 0;
+            while ((x <= (DestDetails == null ? 0 : DestDetails.Length)) && (DestDetails[x - 1] != ',' || BracketCount > 0))
             {
-                if (DestDetails[x - 1] == ']') y--; else if (DestDetails[x - 1] == '[') y++;
-                if (y > 0) Options = Options + char.ToString(DestDetails[x - 1]);else S = S + char.ToString(DestDetails[x - 1]);
+                if (DestDetails[x - 1] == ']') BracketCount--; else if (DestDetails[x - 1] == '[') BracketCount++;
+                if (BracketCount > 0) Options = Options + char.ToString(DestDetails[x - 1]);else S = S + char.ToString(DestDetails[x - 1]);
                 x++;
             }
             DestDetails = (DestDetails != null && x < DestDetails.Length) ? DestDetails.Substring(x) : "";
@@ -658,15 +655,12 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
                 if (S[S.Length-1] == ']') S = S.Substring(0, S.Length-1);
             }
             S = Borland.Vcl.Units.SysUtils.Trim(S);
-            Result = S;
-            return Result;
+            return S;
         }
 
         protected internal string GetDestinationDetails()
         {
-            string Result;
-            Result = edtPreview.Text;
-            return Result;
+            return edtPreview.Text;
         }
 
         protected internal void SetDestinationDetails(string Value)

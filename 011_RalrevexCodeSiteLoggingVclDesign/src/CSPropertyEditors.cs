@@ -16,9 +16,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
     {
         public override TPropertyAttributes GetAttributes()
         {
-            TPropertyAttributes result = TPropertyAttributes.paValueList | TPropertyAttributes.paMultiSelect |
-                                         TPropertyAttributes.paAutoUpdate;
-            return result;
+            return TPropertyAttributes.paValueList | TPropertyAttributes.paMultiSelect |
+                   TPropertyAttributes.paAutoUpdate;
         }
 
 
@@ -101,8 +100,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
 
         public override TPropertyAttributes GetAttributes()
         {
-            TPropertyAttributes result = TPropertyAttributes.paDialog | TPropertyAttributes.paReadOnly;
-            return result;
+            return TPropertyAttributes.paDialog | TPropertyAttributes.paReadOnly;
         }
 
 
@@ -114,8 +112,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
         /// </returns>
         public override string GetValue()
         {
-            string result = Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(CSAboutForm), CSAboutForm.sProductVersion);
-            return result;
+            return Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(CSAboutForm), CSAboutForm.sProductVersion);
         }
 
         // Constructors

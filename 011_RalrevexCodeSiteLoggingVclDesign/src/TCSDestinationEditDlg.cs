@@ -34,13 +34,13 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
         // Form Methods
         public void btnOKClick(Object Sender)
         {
-            ModalResult = 1;
+            ModalResult = Borland.Vcl.Units.Controls.mrOk;
             Close();
         }
 
         public void btnCancelClick(Object Sender)
         {
-            ModalResult = 2;
+            ModalResult = Borland.Vcl.Units.Controls.mrCancel;
             Close();
         }
 
@@ -52,10 +52,8 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
 
         public void cmbPluginCompatibilityDropDown(Object Sender)
         {
-            var i = default(int);
-
             cmbPluginCompatibility.Clear();
-            for(i = 0; i <= CodeSite.Plugins.VersionCount-1; i++)
+            for(var i = 0; i <= CodeSite.Plugins.VersionCount-1; i++)
             {
                 cmbPluginCompatibility.Items.Add(CodeSite.Plugins.get_VersionID(i));
             }

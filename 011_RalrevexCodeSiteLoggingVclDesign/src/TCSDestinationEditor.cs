@@ -29,7 +29,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl.Design
                 {
                     dlg.Destination = (TCodeSiteDestination) Component;
                     dlg.ShowModal();
-                    if (dlg.ModalResult == 1)
+                    if (dlg.ModalResult == Borland.Vcl.Units.Controls.mrOk)
                         (Designer as IFormDesigner).Modified();
                 }
                 finally

@@ -53,19 +53,18 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			public AliasDestinationFactory()
 			{
 				FInstanceTypeHandle = typeof(TAliasDestination).TypeHandle;
-				FClassParent = TBaseDestination.BaseDestinationFactory.br;
+				FClassParent = TBaseDestination.BaseDestinationFactory.BaseDestinationClass;
 			}
 
 			static AliasDestinationFactory()
 			{
-				bw = new TAliasDestination.AliasDestinationFactory();
+				AliasDestinationClass = new TAliasDestination.AliasDestinationFactory();
 				RuntimeHelpers.RunClassConstructor(typeof(TAliasDestination).TypeHandle);
 			}
 
 			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
 			{
-				object result = new TAliasDestination(AOwner);
-				return result;
+				return new TAliasDestination(AOwner);
 			}
 		}
 
@@ -122,7 +121,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		protected internal override void Clear()
 		{
 			base.Clear();
-			FPort = 3434;
+			FPort = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteGlobal.DEFAULT_TCP_PORT;
 		}
 
 		public TTcpDestination([In] TCodeSiteDestination AOwner) : base(AOwner)
@@ -142,19 +141,18 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			public TcpDestinationFactory()
 			{
 				FInstanceTypeHandle = typeof(TTcpDestination).TypeHandle;
-				FClassParent = TNetworkDestination.NetworkDestinationFactory.bu;
+				FClassParent = TNetworkDestination.NetworkDestinationFactory.NetworkDestinationClass;
 			}
 
 			static TcpDestinationFactory()
 			{
-				bx = new TTcpDestination.TcpDestinationFactory();
+				TcpDestinationClass = new TTcpDestination.TcpDestinationFactory();
 				RuntimeHelpers.RunClassConstructor(typeof(TTcpDestination).TypeHandle);
 			}
 
 			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
 			{
-				object result = new TTcpDestination(AOwner);
-				return result;
+				return new TTcpDestination(AOwner);
 			}
 		}
 	}
@@ -165,7 +163,7 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 		protected internal override void Clear()
 		{
 			base.Clear();
-			FPort = 3435;
+			FPort = Ralrevex.CodeSiteLogging.Vcl.Units.CodeSiteGlobal.DEFAULT_UDP_PORT;
 		}
 
 		public TUdpDestination([In] TCodeSiteDestination AOwner) : base(AOwner)
@@ -185,19 +183,18 @@ namespace Ralrevex.CodeSiteLogging.Vcl
 			public UdpDestinationFactory()
 			{
 				FInstanceTypeHandle = typeof(TUdpDestination).TypeHandle;
-				FClassParent = TNetworkDestination.NetworkDestinationFactory.bu;
+				FClassParent = TNetworkDestination.NetworkDestinationFactory.NetworkDestinationClass;
 			}
 
 			static UdpDestinationFactory()
 			{
-				bz = new TUdpDestination.UdpDestinationFactory();
+				UdpDestinationClass = new TUdpDestination.UdpDestinationFactory();
 				RuntimeHelpers.RunClassConstructor(typeof(TUdpDestination).TypeHandle);
 			}
 
 			public virtual object CreateInstance([In] TCodeSiteDestination AOwner)
 			{
-				object result = new TUdpDestination(AOwner);
-				return result;
+				return new TUdpDestination(AOwner);
 			}
 		}
 	}

@@ -31,7 +31,7 @@ namespace Ralrevex.CodeSiteLogging {
         private string fDispatchID = "";
         private DateTime fDispatchIDDate;
 
-        /// <summary>Connection flags of the older transporter (Ralrevex.CodeSiteLogging.2.cs).</summary>
+        /// <summary>Connection flags of the older transporter (CodeSiteTransporters.cs).</summary>
         internal bool _Connected;
         internal bool _Connecting;
 

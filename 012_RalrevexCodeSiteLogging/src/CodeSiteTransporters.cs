@@ -180,11 +180,11 @@ namespace Ralrevex.CodeSiteLogging
 			return 0;
 		}
 		
-	} // class CodeSiteTransport
+	} // class CodeSiteTransporter
 
 
 	//------------------------------------------------------------------------------	
-	// CSDefaultTransporter class. Subclass of CodeSiteTransporter
+	// CodeSiteDefaultTransporter class. Subclass of CodeSiteTransporter
 	//
 	// Uses windows message passing to transport the serialized message to the 
 	// CodeSite dispatcher
@@ -270,7 +270,7 @@ namespace Ralrevex.CodeSiteLogging
                 return "Default";
             }
 		}
-	} // class CSDefaultTransporter
+	} // class CodeSiteDefaultTransporter
 
 	
 	/// <summary>

@@ -89,7 +89,7 @@ namespace Ralrevex.CodeSiteLogging
 
         case "TCP":
           string host = "localhost";
-          int port = 3434;
+          int port = CodeSiteManager.DefaultTcpPort;
           if( section.Attributes["host"]!=null ) host = section.Attributes["host"].Value;
           // A non-numeric port throws FormatException from int.Parse, not a configuration error.
           if( section.Attributes["port"]!=null ) port = int.Parse( section.Attributes["port"].Value );
@@ -195,7 +195,7 @@ namespace Ralrevex.CodeSiteLogging
     {
       dest.TCP.Active = true;
       dest.TCP.Host = "localhost";
-      dest.TCP.Port = 3434;
+      dest.TCP.Port = CodeSiteManager.DefaultTcpPort;
 
       if( node.Attributes["host"] !=null ) 
         dest.TCP.Host = node.Attributes["host"].Value;
@@ -210,7 +210,7 @@ namespace Ralrevex.CodeSiteLogging
       dest.UDP.Active = true;
       dest.UDP.Host = "localhost";
       // UDP defaults to port 3435, one above the TCP default.
-      dest.UDP.Port = 3435;
+      dest.UDP.Port = CodeSiteManager.DefaultUdpPort;
 
       if( node.Attributes["host"] !=null ) 
         dest.UDP.Host = node.Attributes["host"].Value;

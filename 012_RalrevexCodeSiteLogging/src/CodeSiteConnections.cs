@@ -359,7 +359,7 @@ public class CodeSiteTcpConnection : CodeSiteConnection
   {
     fHost = "localhost";
     // Defaults to localhost on port 3434; the other constructors chain here and then overwrite.
-    fPort = 3434;
+    fPort = CodeSiteManager.DefaultTcpPort;
   }
   
   public CodeSiteTcpConnection(string host) : this()
@@ -428,7 +428,7 @@ public class CodeSiteTcpConnection : CodeSiteConnection
   {
     byte[] buffer = new byte[4];
     string strPacket = msg.AsTransportPacket();
-    int iLen, result;
+    int iLen;
    
     // The lock keeps each frame and its reply together, so concurrent senders cannot interleave
     // frames or read each other's replies.
@@ -448,8 +448,7 @@ public class CodeSiteTcpConnection : CodeSiteConnection
         read += n;
     }
     // Reassembles the big-endian reply, the reverse of WriteInteger.
-    result = ((int)buffer[0] << 24) + ((int)buffer[1] << 16) + ((int)buffer[2] << 8) + (int)buffer[3]; 
-    return result; 
+    return (buffer[0] << 24) + (buffer[1] << 16) + (buffer[2] << 8) + buffer[3]; 
   }
 }
 }

@@ -61,14 +61,12 @@ namespace Ralrevex.CodeSiteLogging
         {
 	        // For a TCP destination with no host this reads: Invalid TCP Destination -- missing or
 	        // incorrect Host parameter.
-	        string strMsg = string.Format(sInvalidDestination, fDestName, parameter); 
-            throw new InvalidDestinationException(strMsg);
+            throw new InvalidDestinationException(string.Format(sInvalidDestination, fDestName, parameter));
         }
 
         protected void InvalidDestinationOption(string parameter)
         {
-            string strMsg = string.Format(sInvalidDestinationOption, fDestName, parameter);
-            throw new InvalidDestinationException(strMsg);
+            throw new InvalidDestinationException(string.Format(sInvalidDestinationOption, fDestName, parameter));
         }
 
         public virtual void Validate()
@@ -699,8 +697,7 @@ namespace Ralrevex.CodeSiteLogging
 	        }
 
 	        // Every result ends in a separator, so the file name can be appended directly.
-	        result = IncludeTrailingPathDelimiter(result);
-	        return result;       
+	        return IncludeTrailingPathDelimiter(result);
         }
 
         public override void Clear()
@@ -987,7 +984,7 @@ namespace Ralrevex.CodeSiteLogging
             base.Clear();
 	        // Runs after the base Clear and replaces its port 0 with 3434, both at construction
 	        // and on each later Clear.
-	        fPort = 3434;
+	        fPort = CodeSiteManager.DefaultTcpPort;
         }
 
         public override Object Clone(CodeSiteDestination owner)
@@ -1015,7 +1012,7 @@ namespace Ralrevex.CodeSiteLogging
             base.Clear();
 	        // Runs after the base Clear and replaces its port 0 with 3435, both at construction
 	        // and on each later Clear.
-	        fPort = 3435;
+	        fPort = CodeSiteManager.DefaultUdpPort;
         }
 
         public override Object Clone(CodeSiteDestination owner)

@@ -49,11 +49,9 @@ namespace Ralrevex.CodeSiteLogging
 		//
 		protected uint GetDispatcherWindow()
 		{
-			uint retVal = 0;
 			// Matches on both window class name and caption, and a zero result means no matching
 			// window exists.
-			retVal = FindWindow("TFrmDispatcher", "CodeSite Dispatcher");
-			return retVal;
+			return FindWindow("TFrmDispatcher", "CodeSite Dispatcher");
 		}
 
 		//-------------------------------------------
@@ -233,7 +231,7 @@ namespace Ralrevex.CodeSiteLogging
         //
         public object Clone()
         {
-            return (ICloneable)new CodeSiteDefaultTransporter();
+            return new CodeSiteDefaultTransporter();
         }
 
 
@@ -298,7 +296,7 @@ namespace Ralrevex.CodeSiteLogging
             this._Host = "localhost";
             // Defaults to the local machine on port 3434; the host/port constructor runs this
             // first and then overwrites both.
-            this._Port = 3434;
+            this._Port = CodeSiteManager.DefaultTcpPort;
 		}
 
 
@@ -354,7 +352,7 @@ namespace Ralrevex.CodeSiteLogging
 		{
             // A clone gets the same host and port but no socket, so it connects on its own first
             // send.
-            return (ICloneable)new CodeSiteTcpTransporter(_Host, _Port);
+            return new CodeSiteTcpTransporter(_Host, _Port);
 		}
 
         protected void WriteInteger(Int32 Value)
@@ -414,8 +412,7 @@ namespace Ralrevex.CodeSiteLogging
                 Received += Count;
             // Reassembles the reply big-endian, the reverse of WriteInteger: bytes 00 00 01 2C
             // give 300.
-            Int32 iRes = (this._IntegerBytes[0] << 24) + (this._IntegerBytes[1] << 16) + (this._IntegerBytes[2] << 8) + this._IntegerBytes[3];
-            return iRes;
+            return (this._IntegerBytes[0] << 24) + (this._IntegerBytes[1] << 16) + (this._IntegerBytes[2] << 8) + this._IntegerBytes[3];
 		}
 
 

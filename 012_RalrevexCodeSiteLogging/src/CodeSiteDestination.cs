@@ -668,32 +668,32 @@ namespace Ralrevex.CodeSiteLogging
 		        if (iLoc == -1)
 			        InvalidDestination("FilePath");
  		        StringBuilder sb = new StringBuilder(result, 2, iLoc - 2, iLoc - 2);
-		        string strSpcFile = sb.ToString();
-		        string strMask;
+		        string strFolderName = sb.ToString();
+		        string strSubPath;
                 if ((result.Length - iLoc - 2) > 0)
 		        {
 			        sb = new StringBuilder(result, iLoc + 2, result.Length - iLoc - 2, result.Length - iLoc - 2);
-			        strMask = sb.ToString();
+			        strSubPath = sb.ToString();
 			    }
                 else
-			        strMask = "";
-		        if (string.Compare(strSpcFile, "MyDocs", true) == 0)
+			        strSubPath = "";
+		        if (string.Compare(strFolderName, "MyDocs", true) == 0)
 		        {
                     result = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);                    
 		        }
-                else if (string.Compare(strSpcFile, "AppExeDir", true) == 0)
+                else if (string.Compare(strFolderName, "AppExeDir", true) == 0)
 		        {
 			        result = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
 		        }
-		        else if ((strSpcFile[0] == '%') && (strSpcFile[strSpcFile.Length-1] == '%'))
+		        else if ((strFolderName[0] == '%') && (strFolderName[strFolderName.Length-1] == '%'))
 		        {
 			        // this is an env var
-			        sb = new StringBuilder(strSpcFile, 1, strSpcFile.Length - 2, strSpcFile.Length - 2);
+			        sb = new StringBuilder(strFolderName, 1, strFolderName.Length - 2, strFolderName.Length - 2);
 			        string strEnvVar = sb.ToString();
 			        result = System.Environment.GetEnvironmentVariable(strEnvVar);
 		        }
-		        if (strMask.Length > 0)
-			        result = IncludeTrailingPathDelimiter(result) + strMask;	
+		        if (strSubPath.Length > 0)
+			        result = IncludeTrailingPathDelimiter(result) + strSubPath;	
 	        }
 
 	        // Every result ends in a separator, so the file name can be appended directly.

@@ -289,12 +289,12 @@ namespace Ralrevex.CodeSiteLogging {
             SendCodeSiteMsg(msgType, BoolText(msg, expression));
         }
 
-        /// <summary>"Msg = True"; no " =" is added when Msg already ends in '=' or ':'.</summary>
         /// <summary>Decimal, or hexadecimal with a leading $.</summary>
         private static string NumberText(ulong value, bool asHex) {
             return asHex ? "$" + value.ToString("X") : value.ToString();
         }
 
+        /// <summary>"Msg = True"; no " =" is added when Msg already ends in '=' or ':'.</summary>
         private static string BoolText(string msg, bool value) {
             string delim = "";
             if (!string.IsNullOrEmpty(msg) && !msg.EndsWith("=") && !msg.EndsWith(":"))
@@ -865,23 +865,23 @@ namespace Ralrevex.CodeSiteLogging {
         public void SendException(string msg, Exception e) {
             if (!IsEnabled || e == null)
                 return;
-            StringBuilder ds = new StringBuilder();
-            ds.AppendFormat("{0}\n\n", e.Message);
-            ds.AppendFormat("{0} in {1}\n", e.GetType().Name, e.Source);
+            StringBuilder details = new StringBuilder();
+            details.AppendFormat("{0}\n\n", e.Message);
+            details.AppendFormat("{0} in {1}\n", e.GetType().Name, e.Source);
             if (e.TargetSite != null) {
-                ds.Append("\nMethod:\n");
-                ds.AppendFormat("  {0}\n", e.TargetSite);
+                details.Append("\nMethod:\n");
+                details.AppendFormat("  {0}\n", e.TargetSite);
             }
             if (!string.IsNullOrEmpty(e.StackTrace)) {
-                ds.Append("\nStack Trace:\n");
-                ds.AppendFormat("{0}\n", e.StackTrace);
+                details.Append("\nStack Trace:\n");
+                details.AppendFormat("{0}\n", e.StackTrace);
             }
             if (e.InnerException != null) {
-                ds.Append("\nInner Exception:\n");
-                ds.AppendFormat(" {0}\n", e.InnerException);
+                details.Append("\nInner Exception:\n");
+                details.AppendFormat(" {0}\n", e.InnerException);
             }
             string header = string.IsNullOrEmpty(msg) ? e.Message : msg + ": " + e.Message;
-            SendCodeSiteMsgDetails(CodeSiteMsgType.Exception, CodeSiteMsgType.Text, header, ds.ToString(), e.GetType().Name);
+            SendCodeSiteMsgDetails(CodeSiteMsgType.Exception, CodeSiteMsgType.Text, header, details.ToString(), e.GetType().Name);
         }
         #endregion
 

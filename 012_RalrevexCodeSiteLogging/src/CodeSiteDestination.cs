@@ -61,14 +61,12 @@ namespace Ralrevex.CodeSiteLogging
         {
 	        // For a TCP destination with no host this reads: Invalid TCP Destination -- missing or
 	        // incorrect Host parameter.
-	        string strMsg = string.Format(sInvalidDestination, fDestName, parameter); 
-            throw new InvalidDestinationException(strMsg);
+            throw new InvalidDestinationException(string.Format(sInvalidDestination, fDestName, parameter));
         }
 
         protected void InvalidDestinationOption(string parameter)
         {
-            string strMsg = string.Format(sInvalidDestinationOption, fDestName, parameter);
-            throw new InvalidDestinationException(strMsg);
+            throw new InvalidDestinationException(string.Format(sInvalidDestinationOption, fDestName, parameter));
         }
 
         public virtual void Validate()
@@ -670,37 +668,36 @@ namespace Ralrevex.CodeSiteLogging
 		        if (iLoc == -1)
 			        InvalidDestination("FilePath");
  		        StringBuilder sb = new StringBuilder(result, 2, iLoc - 2, iLoc - 2);
-		        string strSpcFile = sb.ToString();
-		        string strMask;
+		        string strFolderName = sb.ToString();
+		        string strSubPath;
                 if ((result.Length - iLoc - 2) > 0)
 		        {
 			        sb = new StringBuilder(result, iLoc + 2, result.Length - iLoc - 2, result.Length - iLoc - 2);
-			        strMask = sb.ToString();
+			        strSubPath = sb.ToString();
 			    }
                 else
-			        strMask = "";
-		        if (string.Compare(strSpcFile, "MyDocs", true) == 0)
+			        strSubPath = "";
+		        if (string.Compare(strFolderName, "MyDocs", true) == 0)
 		        {
                     result = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);                    
 		        }
-                else if (string.Compare(strSpcFile, "AppExeDir", true) == 0)
+                else if (string.Compare(strFolderName, "AppExeDir", true) == 0)
 		        {
 			        result = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
 		        }
-		        else if ((strSpcFile[0] == '%') && (strSpcFile[strSpcFile.Length-1] == '%'))
+		        else if ((strFolderName[0] == '%') && (strFolderName[strFolderName.Length-1] == '%'))
 		        {
 			        // this is an env var
-			        sb = new StringBuilder(strSpcFile, 1, strSpcFile.Length - 2, strSpcFile.Length - 2);
+			        sb = new StringBuilder(strFolderName, 1, strFolderName.Length - 2, strFolderName.Length - 2);
 			        string strEnvVar = sb.ToString();
 			        result = System.Environment.GetEnvironmentVariable(strEnvVar);
 		        }
-		        if (strMask.Length > 0)
-			        result = IncludeTrailingPathDelimiter(result) + strMask;	
+		        if (strSubPath.Length > 0)
+			        result = IncludeTrailingPathDelimiter(result) + strSubPath;	
 	        }
 
 	        // Every result ends in a separator, so the file name can be appended directly.
-	        result = IncludeTrailingPathDelimiter(result);
-	        return result;       
+	        return IncludeTrailingPathDelimiter(result);
         }
 
         public override void Clear()
@@ -987,7 +984,7 @@ namespace Ralrevex.CodeSiteLogging
             base.Clear();
 	        // Runs after the base Clear and replaces its port 0 with 3434, both at construction
 	        // and on each later Clear.
-	        fPort = 3434;
+	        fPort = CodeSiteManager.DefaultTcpPort;
         }
 
         public override Object Clone(CodeSiteDestination owner)
@@ -1015,7 +1012,7 @@ namespace Ralrevex.CodeSiteLogging
             base.Clear();
 	        // Runs after the base Clear and replaces its port 0 with 3435, both at construction
 	        // and on each later Clear.
-	        fPort = 3435;
+	        fPort = CodeSiteManager.DefaultUdpPort;
         }
 
         public override Object Clone(CodeSiteDestination owner)

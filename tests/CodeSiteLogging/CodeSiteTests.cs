@@ -249,7 +249,7 @@ namespace Evmeria.Tests.CodeSiteLogging
             Assert.Equal(7, entry.InstanceId);
         }
 
-        // Rules the jobs rest on.
+        // Destinations, their registration, and message text.
 
         [Fact]
         public void NewDestination_UnregistersTheOldIDAndRegistersANewOne()

@@ -77,35 +77,30 @@ namespace Evmeria.A2.HIIntegration
             return builder.ToString();
         }
 
-        public void  LogUpload(string fileName, long fileLength, string practiceCode)
+        public void LogUpload(string fileName, long fileLength, string practiceCode)
         {
-Logging.LogEnterMethod("HIIntegration.LogUpload", ToString());
-#region method content
+            Logging.LogEnterMethod("HIIntegration.LogUpload", ToString());
 
-try
-{
-Logging.LogVariable("fileName", fileName);
-Logging.LogVariable("fileLength", fileLength.ToString());
-Logging.LogVariable("practiceCode", practiceCode);
-string args = string.Format(CommandLineArguments, Guid.NewGuid().ToString("N"), EscapeArgument(fileName), fileLength, EscapeArgument(practiceCode));
+            try
+            {
+                Logging.LogVariable("fileName", fileName);
+                Logging.LogVariable("fileLength", fileLength.ToString());
+                Logging.LogVariable("practiceCode", practiceCode);
+                string args = string.Format(CommandLineArguments, Guid.NewGuid().ToString("N"), EscapeArgument(fileName), fileLength, EscapeArgument(practiceCode));
 
-            Logging.LogInformation("Executing command line", ToString());
-            Logging.LogVariable("commandLine", CommandLine);
-            Logging.LogVariable("args", args);
+                Logging.LogInformation("Executing command line", ToString());
+                Logging.LogVariable("commandLine", CommandLine);
+                Logging.LogVariable("args", args);
 
-            Process.Start(CommandLine, args)?.Dispose();
+                Process.Start(CommandLine, args)?.Dispose();
 
-            Logging.LogInformation("Completed command line", ToString());
-        
-}
-finally
-{
-// The exit is logged even when Process.Start throws, and the exception still propagates.
-Logging.LogExitMethod("HIIntegration.LogUpload", ToString());
-}
-
-#endregion method content
-
+                Logging.LogInformation("Completed command line", ToString());
+            }
+            finally
+            {
+                // The exit is logged even when Process.Start throws, and the exception still propagates.
+                Logging.LogExitMethod("HIIntegration.LogUpload", ToString());
+            }
         }
     }
 }
